@@ -1,0 +1,99 @@
+using UnityEngine;
+using System.Collections.Generic;
+using System;
+
+public class HPTree<T>
+{
+    public int floor{set;get;}
+
+    /// <summary>
+    /// 父节点
+    /// </summary>
+    private HPTree<T> parent;
+    public HPTree<T> Parent
+    {
+        get{return parent;}
+    }
+
+    /// <summary>
+    /// 数据
+    /// </summary>
+    public T Data { set; get; }
+
+    /// <summary>
+    /// 子节点
+    /// </summary>
+    private List<HPTree<T>> nodes;
+    public List<HPTree<T>> Nodes
+    {
+        get {return nodes; }
+    }
+
+    /// <summary>
+    /// 构造
+    /// </summary>
+    public HPTree()
+    {
+        nodes = new List<HPTree<T>>();
+    }
+
+    /// <summary>
+    /// 构造
+    /// </summary>
+    public HPTree(T data)
+    {
+        this.Data = data;
+        floor = 0;
+        nodes = new List<HPTree<T>>();
+    }
+
+    /// <summary>
+    /// 增加节点
+    /// </summary>
+    public void AddNode(HPTree<T> node)
+    {
+        if (!this.nodes.Contains(node))
+        {
+            node.parent = this;
+            node.floor = floor + 1;
+            this.nodes.Add(node);
+        }
+    }
+
+    /// <summary>
+    /// 增加节点
+    /// </summary>
+    public void AddNode(List<HPTree<T>> nodes)
+    {
+        foreach (HPTree<T> node in nodes)
+        {
+            if (!this.nodes.Contains(node))
+            {
+                node.parent = this;
+                node.floor = floor + 1;
+            
+                this.nodes.Add(node);
+            }
+        }
+    }
+
+    /// <summary>
+    /// 移除
+    /// </summary>
+    public void Remove(HPTree<T> node)
+    {
+        if (this.nodes.Contains(node))
+        {
+            this.nodes.Remove(node);
+        }
+    }
+
+    /// <summary>
+    /// 移除全部子节点
+    /// </summary>
+    public void RemoveAll()
+    {
+        this.nodes.Clear();
+    }
+
+}

@@ -1,0 +1,13 @@
+/// <summary>
+/// 心跳
+/// </summary>
+public class HeartReq : Req
+{
+}
+
+/// <summary>
+/// 心跳
+/// </summary>
+public class HeartResp : Resp
+{
+}

@@ -1,0 +1,16 @@
+/// <summary>
+/// Integer x/y pair used for the points in MoveVector.
+/// </summary>
+public class NetPoint
+{
+
+    public int mXCoord;
+
+    public int mYCoord;
+
+    public NetPoint(int x, int y)
+    {
+        this.mXCoord = x;
+        this.mYCoord = y;
+    }
+}

@@ -1,0 +1,512 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using DG.Tweening;
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// Tap-the-target mini-game. 16 pictures of three kinds are shown; tapping sets the round as right
+/// or wrong through InitTaskNewRound.
+/// </summary>
+public class Panel_TaskGame_Reading : MonoBehaviour
+{
+	private float timeSpend;
+
+	private const float TIME_ALL = 40f;
+
+	private const float TIME_READY = 4f;
+
+	private int gameState;
+
+	private const int GAME_ST_Guide = -1;
+
+	private const int GAME_ST_READY_GO = 0;
+
+	private const int GAME_ST_PLAY = 1;
+
+	private const int GAME_ST_Win = 2;
+
+	private const int GAME_ST_Lose = 3;
+
+	private int NeedClickNum_A;
+
+	private int NeedClickNum_B;
+
+	private int NeedClickNum_C;
+
+	private int TempNum_A;
+
+	private int TempNum_B;
+
+	private int TempNum_C;
+
+	private bool isTimePause = true;
+
+	private int Score;
+
+	private const float waitSecond = 0.4f;
+
+	private const int showImageNum = 16;
+
+	private int targetType;
+
+	public int targetCount;
+
+	public int anotherACount;
+
+	public int anotherBCount;
+
+	public Animator anim_ready;
+
+	private NewTaskInfo taskInfo;
+
+	private int RewardCoin;
+
+	private int RewardShuxing;
+
+	public Text text_Score;
+
+	public Text text_Time;
+
+	public Slider slider_time;
+
+	public Slider slider_Score;
+
+	public GameObject Prefab_CleanRoomItem;
+
+	public Transform[] Position;
+
+	public Image image_Block;
+
+	public Image image_FXBlock;
+
+	public GameObject FX_TimeOut;
+
+	public GameObject Fill;
+
+	public ParticleSystem ps_Right;
+
+	public ParticleSystem ps_Wrong;
+
+	public GameObject guide;
+
+	public Panel_PopUpTask task;
+
+	public SmallDuiHuaControl smallDuiHuaControl;
+
+	public Transform ItemParent;
+
+	public Transform ItemParentStart;
+
+	public Transform ItemParentEnd;
+
+	public Text text_fly;
+
+	private bool isShowFinishPackage;
+
+	public Button button_Finish;
+
+	private void Start()
+	{
+	}
+
+	private void Update()
+	{
+		switch (gameState)
+		{
+		case 0:
+			timeSpend -= Time.deltaTime;
+			button_Finish.gameObject.SetActive(false);
+			if (!(timeSpend <= 0f))
+			{
+				break;
+			}
+			gameState = 1;
+			anim_ready.gameObject.SetActive(false);
+			timeSpend = 40f;
+			break;
+		case 1:
+		{
+			if (!isShowFinishPackage)
+			{
+				isShowFinishPackage = true;
+				if (PlayerManager.Instance.playerData.finish_Package == 0)
+				{
+					Time.timeScale = 0f;
+					PackageManager.instance.ShowPopPackage(24);
+				}
+			}
+			button_Finish.gameObject.SetActive(true);
+			image_Block.gameObject.SetActive(false);
+			if (!isTimePause)
+			{
+				break;
+			}
+			timeSpend -= Time.deltaTime;
+			if (timeSpend <= 0f)
+			{
+				gameState = 3;
+				text_Time.text = "时间到";
+				slider_time.value = 0f;
+				break;
+			}
+			text_Time.text = (int)timeSpend + "秒";
+			slider_time.value = timeSpend / 40f;
+			if (timeSpend <= 10f)
+			{
+				FX_TimeOut.SetActive(true);
+				Fill.GetComponent<Animator>().enabled = true;
+				smallDuiHuaControl.ShowTimeLess();
+			}
+			break;
+		}
+		// Unlike the other game, state 2 does not move to 4, so these calls repeat every frame
+		// after a win. ShowWin is started from InitTaskNewRound and FinishOnClick instead.
+		case 2:
+			FX_TimeOut.SetActive(false);
+			Fill.GetComponent<Animator>().enabled = false;
+			smallDuiHuaControl.HideTimeLess();
+			break;
+		case 3:
+			FX_TimeOut.SetActive(false);
+			Fill.GetComponent<Animator>().enabled = false;
+			smallDuiHuaControl.HideTimeLess();
+			gameState = 4;
+			StartCoroutine(ShowLose());
+			break;
+		}
+	}
+
+	public void Init(NewTaskInfo nti)
+	{
+		isShowFinishPackage = false;
+		RemoveAllChild();
+		gameState = -1;
+		RewardCoin = 0;
+		RewardShuxing = 0;
+		task.gameObject.SetActive(false);
+		Score = 0;
+		text_Score.text = Score + "/10";
+		slider_time.value = 1f;
+		text_Time.text = 40 + "秒";
+		slider_Score.value = 0f;
+		Fill.GetComponent<Animator>().enabled = false;
+		Fill.GetComponent<Image>().color = new Color(1f, 1f, 1f, 1f);
+		taskInfo = nti;
+		anim_ready.transform.gameObject.SetActive(false);
+		image_Block.gameObject.SetActive(true);
+		image_FXBlock.gameObject.SetActive(false);
+		FX_TimeOut.SetActive(false);
+		ShowGuide();
+	}
+
+	public void ShowGuide()
+	{
+		guide.SetActive(true);
+		guide.GetComponent<TaskGuideScript>().ShowGuide1();
+	}
+
+	public void ClickGuide()
+	{
+		guide.SetActive(false);
+		timeSpend = 4f;
+		gameState = 0;
+		ReadingItem[] cri = InitCleanRoomItemData();
+		InitTask(cri, targetType);
+		anim_ready.transform.gameObject.SetActive(true);
+		anim_ready.Rebind();
+	}
+
+	private IEnumerator ShowWin()
+	{
+		SoundManager.instance.PlayNewAUD(11);
+		yield return new WaitForSeconds(0.5f);
+		task.gameObject.SetActive(true);
+		// Knowledge is the stat reward here; a loss pays half of it and half of the coin, rounded
+		// down.
+		task.Init(2, taskInfo, "任务完成", 2, taskInfo.knowledge, taskInfo.addgold, true, OnYes, OnClose);
+	}
+
+	private IEnumerator ShowLose()
+	{
+		SoundManager.instance.PlayNewAUD(11);
+		yield return new WaitForSeconds(0.5f);
+		task.gameObject.SetActive(true);
+		task.Init(2, taskInfo, "任务失败", 2, taskInfo.knowledge / 2, taskInfo.addgold / 2, false, OnNo, OnClose);
+	}
+
+	public void OnYes()
+	{
+		SoundManager.instance.PlayNewAUD(1);
+		if (CommnSdk.syncPlayerInfo)
+		{
+			PlayerManager instance = PlayerManager.Instance;
+			instance.netCallback = OnTouchGameComplete;
+			Messager.Instance.SyncPlayerInfo(SyncPlayerCmd.taskcleanroom, taskInfo.id + "|0", instance.updatePlayerInfo);
+		}
+		else
+		{
+			PlayerManager.Instance.SelfInfo.money += taskInfo.addgold;
+			PlayerManager.Instance.playerData.knowledge += taskInfo.knowledge;
+			RewardCoin = taskInfo.addgold;
+			RewardShuxing = taskInfo.knowledge;
+			Messager.Instance.ChangePlayerInfo(PlayerManager.Instance.SelfInfo, OnTouchGameComplete);
+		}
+	}
+
+	public void OnNo()
+	{
+		SoundManager.instance.PlayNewAUD(1);
+		if (CommnSdk.syncPlayerInfo)
+		{
+			PlayerManager instance = PlayerManager.Instance;
+			instance.netCallback = OnTouchGameCompleteNo;
+			Messager.Instance.SyncPlayerInfo(SyncPlayerCmd.taskcleanroom, taskInfo.id + "|-1", instance.updatePlayerInfo);
+		}
+		else
+		{
+			PlayerManager.Instance.SelfInfo.money += taskInfo.addgold / 2;
+			PlayerManager.Instance.playerData.knowledge += taskInfo.knowledge / 2;
+			RewardCoin = taskInfo.addgold / 2;
+			RewardShuxing = taskInfo.knowledge / 2;
+			Messager.Instance.ChangePlayerInfo(PlayerManager.Instance.SelfInfo, OnTouchGameComplete);
+		}
+	}
+
+	private void OnTouchGameComplete()
+	{
+		RewardCoin = taskInfo.addgold;
+		RewardShuxing = taskInfo.knowledge;
+		OnClose();
+		Main.instance.obj_topBar.gameObject.SetActive(true);
+		// OnClose does not reopen the task panel in this class, so each completion path calls
+		// ShowPanelNewTask itself.
+		Main.instance.ShowPanelNewTask();
+		Main.instance.obj_topBar.ShowMoneyEffect(RewardCoin);
+		Main.instance.obj_topBar.ShowKnowledgeEffect(RewardShuxing);
+	}
+
+	private void OnTouchGameCompleteNo()
+	{
+		RewardCoin = taskInfo.addgold / 2;
+		RewardShuxing = taskInfo.knowledge / 2;
+		OnClose();
+		Main.instance.obj_topBar.gameObject.SetActive(true);
+		Main.instance.ShowPanelNewTask();
+		Main.instance.obj_topBar.ShowMoneyEffect(RewardCoin);
+		Main.instance.obj_topBar.ShowKnowledgeEffect(RewardShuxing);
+	}
+
+	private void OnTouchGameComplete(Header header, string s)
+	{
+		if (header.code == 0)
+		{
+			ChangePlayerInfoResp changePlayerInfoResp = JsonParser.ToObject<ChangePlayerInfoResp>(s);
+			if (changePlayerInfoResp.data == 0)
+			{
+				DateTimeUtils.instance.initDefaultDateTime(header.time);
+				OnClose();
+				Main.instance.obj_topBar.gameObject.SetActive(true);
+				Main.instance.ShowPanelNewTask();
+				Main.instance.obj_topBar.ShowMoneyEffect(RewardCoin);
+				Main.instance.obj_topBar.ShowKnowledgeEffect(RewardShuxing);
+			}
+		}
+	}
+
+	public void OnClose()
+	{
+		AdsManager.instance.showInsertAds_TaskResult();
+		base.gameObject.SetActive(false);
+		Main.instance.obj_topBar.Move_Out();
+	}
+
+	public void InitTask(ReadingItem[] cri, int targetType)
+	{
+		RemoveAllChild();
+		// The board is built at the end position and then tweened to the start over 0.6s, so new
+		// items slide in.
+		ItemParent.position = ItemParentEnd.position;
+		for (int i = 0; i < cri.Length; i++)
+		{
+			GameObject go = UnityEngine.Object.Instantiate(Prefab_CleanRoomItem);
+			go.GetComponent<Prefab_ReadingItem>().Init(cri[i]);
+			// Position needs at least cri.Length slots (16); fewer gives an index error.
+			go.transform.parent = Position[i];
+			go.transform.localPosition = Vector3.zero;
+			go.transform.localScale = Vector3.one;
+			// Each lambda captures its own go, because go is declared inside the loop body.
+			go.GetComponent<Button>().onClick.AddListener(delegate
+			{
+				go.GetComponent<Prefab_ReadingItem>().OnClick();
+			});
+		}
+		ItemParent.DOMove(ItemParentStart.position, 0.6f);
+	}
+
+	private void RemoveAllChild()
+	{
+		// Clears exactly 16 slots, matching showImageNum and the array size in RandomCountList.
+		for (int i = 0; i < 16; i++)
+		{
+			ToolFunc.RemoveAllChild(Position[i]);
+		}
+	}
+
+	private ReadingItem[] InitCleanRoomItemData()
+	{
+		// Range with int bounds excludes the maximum, so the target kind is 0, 1 or 2.
+		targetType = UnityEngine.Random.Range(0, 3);
+		Debug.Log("===targetType:" + targetType);
+		int[] array = RandomCountList(targetType);
+		List<ReadingItem> list = new List<ReadingItem>();
+		for (int i = 0; i < array.Length; i++)
+		{
+			ReadingItem item = new ReadingItem
+			{
+				Index = i,
+				Type = array[i],
+				RightClick = ((targetType == array[i]) ? true : false)
+			};
+			list.Add(item);
+		}
+		return list.ToArray();
+	}
+
+	private int[] RandomCountList(int TargteType)
+	{
+		targetCount = 0;
+		anotherACount = 0;
+		anotherBCount = 0;
+		int num = 0;
+		int num2 = 0;
+		// num and num2 are the two kinds that are not the target.
+		if (TargteType == 0)
+		{
+			num = 1;
+			num2 = 2;
+		}
+		if (TargteType == 1)
+		{
+			num = 0;
+			num2 = 2;
+		}
+		if (TargteType == 2)
+		{
+			num = 0;
+			num2 = 1;
+		}
+		int[] array = new int[16];
+		for (int i = 0; i < array.Length; i++)
+		{
+			array[i] = UnityEngine.Random.Range(0, 3);
+		}
+		for (int j = 0; j < array.Length; j++)
+		{
+			if (array[j] == TargteType)
+			{
+				targetCount++;
+			}
+			if (array[j] == num)
+			{
+				anotherACount++;
+			}
+			if (array[j] == num2)
+			{
+				anotherBCount++;
+			}
+		}
+		// Keeps only boards with at least 7 targets and at least 2 of each other kind, for example
+		// 8/4/4. Otherwise it rerolls by recursion, with no limit on retries.
+		if (targetCount >= 7 && anotherACount > 1 && anotherBCount > 1)
+		{
+			Debug.Log("TargteType:" + TargteType + "targetCount:" + targetCount + "anotherACount:" + anotherACount + "anotherBCount:" + anotherBCount);
+			return array;
+		}
+		Debug.Log("TargteType:" + TargteType + "targetCount:" + targetCount + "anotherACount:" + anotherACount + "anotherBCount:" + anotherBCount);
+		return RandomCountList(TargteType);
+	}
+
+	public void InitTaskNewRound(bool win)
+	{
+		if (win)
+		{
+			Score++;
+			ShowRightFX();
+			text_Score.text = Score + "/10";
+			// Score is shown before the check, so the tenth hit shows "10/10" and then goes to the
+			// win.
+			if (Score != 10)
+			{
+				slider_Score.value = (float)Score * 1f / 10f;
+				ReadingItem[] cri = InitCleanRoomItemData();
+				InitTask(cri, targetType);
+			}
+			else
+			{
+				slider_Score.value = 1f;
+				gameState = 2;
+				StartCoroutine(ShowWin());
+			}
+		}
+		else
+		{
+			ShowWrongFX();
+			text_fly.text = "-2";
+			ToolFunc.FlyTo(text_fly);
+			// A wrong tap costs 2 seconds and deals a new board without scoring.
+			timeSpend -= 2f;
+			ReadingItem[] cri2 = InitCleanRoomItemData();
+			InitTask(cri2, targetType);
+		}
+	}
+
+	private void ShowRightFX()
+	{
+		SoundManager.instance.PlayNewAUD(9);
+		isTimePause = false;
+		ps_Right.gameObject.SetActive(false);
+		ps_Right.gameObject.SetActive(true);
+		ps_Right.Play();
+		smallDuiHuaControl.ShowRight();
+		float second = ToolFunc.ParticleSystemLength(ps_Right.transform);
+		StartCoroutine(ChangeTimePause(second));
+	}
+
+	private void ShowWrongFX()
+	{
+		SoundManager.instance.PlayNewAUD(10);
+		isTimePause = false;
+		ps_Wrong.gameObject.SetActive(false);
+		ps_Wrong.gameObject.SetActive(true);
+		ps_Wrong.Play();
+		smallDuiHuaControl.ShowWrong();
+		float second = ToolFunc.ParticleSystemLength(ps_Wrong.transform);
+		StartCoroutine(ChangeTimePause(second));
+	}
+
+	private IEnumerator ChangeTimePause(float time)
+	{
+		image_FXBlock.gameObject.SetActive(true);
+		yield return new WaitForSeconds(time);
+		image_FXBlock.gameObject.SetActive(false);
+		isTimePause = true;
+	}
+
+	public void FinishOnClick()
+	{
+		if (PlayerManager.Instance.playerData.finish_Package == 1)
+		{
+			Score = 10;
+			slider_Score.value = 1f;
+			gameState = 2;
+			StartCoroutine(ShowWin());
+		}
+		else
+		{
+			Time.timeScale = 0f;
+			PackageManager.instance.ShowPopPackage(24);
+		}
+	}
+}

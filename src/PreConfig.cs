@@ -1,0 +1,116 @@
+using System;
+using UnityEngine;
+
+public class PreConfig : MonoBehaviour
+{
+    bool isDownTouchVideo;
+    bool firstFinish;
+    bool touchVideoFinish;
+    int downIndex;
+    int downMaxIndex;
+
+    public System.Collections.Generic.List<DownFile> downFileList;
+    bool canDown;
+    long downBeginTime;
+
+    private void Awake() {
+
+    }
+
+    void Start()
+    {
+
+    }
+
+    void Update()
+    {
+        if (firstFinish && touchVideoFinish) {
+            gameObject.SetActive(false);
+            Destroy(gameObject);
+        }
+
+        if (Config.isGetUfileUrl) {
+            Config.isGetUfileUrl = false;
+            if (Main.instance.gameMainProgress != 110000)
+            {
+                downPreVideo(new int[] { 0, 53, 90 }, false);
+            }
+
+            if (Main.instance.gameMainProgress == 110000) {
+                isDownTouchVideo = true;
+                downPreVideo(new int[] { 62, 65, 68, 71, 2, 5, 8, 11 }, true);
+            }
+        }
+
+        if (canDown && downIndex < downMaxIndex - 1 && downFileList[downIndex].isDown)
+        {
+            downIndex ++;
+            DownManager.instance.InitDown(downFileList[downIndex].downUrl, downFileList[downIndex].downFolder, downFileList[downIndex].downFileName, OnDown, OnDownOneComplete, false);
+        }
+    }
+
+    public void downPreVideo(int[] indexInt, bool isTouch)
+    {
+        System.TimeSpan cur_span = System.DateTime.UtcNow - new DateTime(1970, 1, 1,0,0,0,0);
+        downBeginTime = Convert.ToInt64(cur_span.TotalSeconds);
+
+        downFileList = new System.Collections.Generic.List<DownFile>();
+        canDown = true;
+        downIndex = 0;
+        downMaxIndex = indexInt.Length;
+
+        for (int i = 0; i < indexInt.Length; i++)
+        {
+            DownFile _tmpDownFile = new DownFile();
+            _tmpDownFile.downIndex = i;
+            _tmpDownFile.downUrl = Config.downLoadURL;
+
+            if (isTouch)
+            {
+                NewTouchVideoData _ntvd = ToolFunc.searchTouchVideoIndex(indexInt[i]);
+                _tmpDownFile.downFolder = "/" + _ntvd.url + "/" + _ntvd.stage;
+                _tmpDownFile.downFileName = _ntvd.videoName + ".mp4";
+            }
+            else {
+                NewStoryVideoInfo _nsvi = ToolFunc.searchStoryVideoIndex(indexInt[i]);
+                _tmpDownFile.downFolder = "/" + _nsvi.url + "/" + _nsvi.stage;
+                _tmpDownFile.downFileName = _nsvi.name + ".mp4";
+            }
+
+            _tmpDownFile.isDown = false;
+            downFileList.Add(_tmpDownFile);
+        }
+
+        if (downFileList.Count > 0)
+        {
+            DownManager.instance.InitDown(downFileList[downIndex].downUrl, downFileList[downIndex].downFolder, downFileList[downIndex].downFileName, OnDown, OnDownOneComplete, true);
+        }
+
+
+    }
+
+    void OnDown(string _s, float _f)
+    {
+    }
+
+    void OnDownOneComplete()
+    {
+        Debug.Log("文件：" + downFileList[downIndex].downFileName + "已下载完毕" + downIndex * 1f / (downMaxIndex -1));
+        Debug.Log("下载：" + (downIndex * 1f / (downMaxIndex - 1)).ToString("0%"));
+        downFileList[downIndex].isDown = true;
+        if (downIndex == downMaxIndex - 1)
+        {
+            canDown = false;
+            System.TimeSpan cur_span = System.DateTime.UtcNow - new DateTime(1970, 1, 1, 0, 0, 0, 0);
+            long _s = Convert.ToInt64(cur_span.TotalSeconds) - downBeginTime;
+            Debug.Log("下载完成需要：" + _s + "秒");
+
+            Main.instance.downFirst = true;
+            firstFinish = true;
+            if (isDownTouchVideo)
+            {
+                touchVideoFinish = true;
+            }
+        }
+    }
+}
