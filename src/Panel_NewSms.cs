@@ -5,9 +5,6 @@ using System.Collections.Generic;
 using UnityEngine.EventSystems;
 using System;
 using DG.Tweening;
-using Facebook.MiniJSON;
-using Trinity;
-using Session;
 using UnityEngine.Events;
 
 public class Panel_NewSms : MonoBehaviour

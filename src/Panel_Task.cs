@@ -1,9 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using UnityEngine.UI;
-using PurchaseType = renvitra.manager.PurchaseManager.PurchaseType;
-using ItemType = renvitra.manager.PurchaseManager.ItemType;
-using PAYMENT_SYSTEM = renvitra.manager.PurchaseManager.PAYMENT_SYSTEM;
 using DG.Tweening;
 
 //任务面板

@@ -3,9 +3,6 @@ using System.Collections;
 using DG.Tweening;
 using UnityEngine.UI;
 using System.Collections.Generic;
-using PurchaseType = renvitra.manager.PurchaseManager.PurchaseType;
-using ItemType = renvitra.manager.PurchaseManager.ItemType;
-using PAYMENT_SYSTEM = renvitra.manager.PurchaseManager.PAYMENT_SYSTEM;
 
 public class Panel_TaskGame_CleanRoom : MonoBehaviour {
 	private float timeSpend;
