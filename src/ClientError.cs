@@ -1,0 +1,7 @@
+/// <summary>
+/// header.code of a reply without error.
+/// </summary>
+public class ClientError
+{
+    public const int NONE = 0;
+}
