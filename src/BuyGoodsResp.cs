@@ -1,0 +1,7 @@
+/// <summary>
+/// 购买商品
+/// </summary>
+public class BuyGoodsResp : Resp
+{
+    public PlayerInfoRespData data;
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// 商城角色
+/// </summary>
+public class GetShopHeroResp : Resp
+{
+}
