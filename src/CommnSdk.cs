@@ -462,7 +462,7 @@ public class CommnSdk : MonoBehaviour
         TDGAMission.OnFailed(missionId, cause);
     }
 
-    public void OnTDEvent(String actionId, Dictionary<string, object> parameters)
+    public void OnTDEvent(String actionId, Dictionary<string, object> parameters = null)
     {
         if (parameters == null)
         {

@@ -21,6 +21,7 @@ public class Main : MonoBehaviour
     {
         GAMETYPE_NONE,
         GAMETYPE_TEST_MOVE,
+        GAMETYPE_TEST_STORY,
     }
 
     public GameObject panel_Bg;

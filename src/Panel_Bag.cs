@@ -68,7 +68,7 @@ public class Panel_Bag : MonoBehaviour
         {
             if (Main.instance.gameSubProgress == 0)
             {
-                Main.instance.ShowIntroduce(ENUM_INTRODUCE_TYPE.TYPE_BAG_OBJ_SCROLLVIEW);
+                Main.instance.ShowIntroduce((int)ENUM_INTRODUCE_TYPE.TYPE_BAG_OBJ_SCROLLVIEW, null);
             }
 
             btn_toShop.gameObject.SetActive(false);
@@ -174,7 +174,7 @@ public class Panel_Bag : MonoBehaviour
         {
           
             Main.instance.gameSubProgress = 1;
-            Main.instance.ShowIntroduce(ENUM_INTRODUCE_TYPE.TYPE_BAG_USE_ITEM_BTN);
+            Main.instance.ShowIntroduce((int)ENUM_INTRODUCE_TYPE.TYPE_BAG_USE_ITEM_BTN, null);
         }
 
         int itemID = PlayerManager.Instance.playerData.playerBag[_index].itemID;
@@ -294,7 +294,7 @@ public class Panel_Bag : MonoBehaviour
     {
         if (Main.instance.panel_newMainMenu.isTutorial && Main.instance.gameMainProgress == 120)
         {
-            Main.instance.ShowIntroduce(ENUM_INTRODUCE_TYPE.TYPE_BAG_OBJ_SCROLLVIEW);
+            Main.instance.ShowIntroduce((int)ENUM_INTRODUCE_TYPE.TYPE_BAG_OBJ_SCROLLVIEW, null);
         }
     }
 

@@ -235,7 +235,7 @@ public class SoundManager : MonoBehaviour
     /// <summary>
     /// _index must be within newAudio, or this throws IndexOutOfRangeException.
     /// </summary>
-    public void PlayNewAUD(int _index, bool _isLoop)
+    public void PlayNewAUD(int _index, bool _isLoop = false)
     {
         if (isSoundOn)
         {

@@ -9,6 +9,7 @@ public class WarningManager : MonoBehaviour {
     public static int WARNING_TYPE_0 = 0;
     public static int WARNING_TYPE_1 = 1;
     public static int WARNING_TYPE_2 = 2;
+    public static class WARNING_TYPE { public const int NORMAL = 0; }
 
     public static bool NoHide = false;
 

@@ -1,0 +1,62 @@
+using UnityEngine;
+
+public class LoadingManager : MonoBehaviour {
+
+    public static LoadingManager instance;
+
+    public Obj_Loading loading;
+
+    /// <summary>
+    /// While true, HideLoading leaves the loading overlay up.
+    /// </summary>
+    public static bool NoHide = false;
+
+    public static void Init()
+    {
+        if (instance == null)
+        {
+            GameObject obj = new GameObject("LoadingManager");
+            DontDestroyOnLoad(obj);
+
+            instance = obj.AddComponent<LoadingManager>();
+        }
+    }
+
+    void Awake () {
+        instance = this;
+    }
+
+    public void InitData()
+    {
+        if (loading == null)
+        {
+            Canvas[] canvass = GameObject.FindObjectsOfType<Canvas>();
+            for (int i = 0; i < canvass.Length; i++)
+            {
+                if (canvass[i].tag.Equals("_UICanvas"))
+                {
+                    GameObject obj = Instantiate(Resources.Load<GameObject>("Obj_Loading")) as GameObject;
+                    obj.transform.SetParent(canvass[i].transform, false);
+                    loading = obj.transform.GetComponent<Obj_Loading>();
+                    loading.initData();
+                }
+            }
+        }
+    }
+
+    public void ShowLoading()
+    {
+        loading.pop_loading.gameObject.SetActive(true);
+        loading.pop_loading.ShowLoading();
+    }
+
+    public void HideLoading()
+    {
+        if (NoHide)
+        {
+            return;
+        }
+        loading.pop_loading.HideLoading();
+        loading.pop_loading.gameObject.SetActive(false);
+    }
+}
