@@ -127,7 +127,6 @@ public class GameServer
         JsonNode body = msg["body"] ?? new JsonObject();
         int cmd = (int)header["cmd"];
         string token = (string)body["token"] ?? (string)header["token"] ?? "";
-        Console.WriteLine("cmd " + cmd);
         lock (gate)
         {
             if (cmd == CMD_REGISTER)

@@ -1,0 +1,69 @@
+using System;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using UnityEngine;
+using UnityEngine.Internal;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// The game as the start joins it (GameStart.Boot), against the stand-in server in this process,
+/// driven through the console.
+/// </summary>
+public class GameSession : IDisposable
+{
+    public readonly GameServer Server = new GameServer();
+    public readonly string RunDir = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
+    readonly StringWriter output = new StringWriter();
+
+    public GameSession()
+    {
+        TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+        probe.Start();
+        int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+        probe.Stop();
+        Server.Start(port);
+        Loop.Out = output;
+    }
+
+    /// <summary>Starts the game (again) and waits through the title video to the login screen.</summary>
+    public GameSession Boot()
+    {
+        GameStart.Boot(Server.Url, RunDir);
+        return Run("wait 10");
+    }
+
+    public GameSession Run(params string[] lines)
+    {
+        foreach (string line in lines) Shell.Execute(line);
+        return this;
+    }
+
+    /// <summary>Everything printed since the last call.</summary>
+    public string Output()
+    {
+        string text = output.ToString();
+        output.GetStringBuilder().Clear();
+        return text;
+    }
+
+    public bool Shows(string path)
+    {
+        GameObject go = Loop.Resolve(path);
+        return go != null && go.activeInHierarchy;
+    }
+
+    public GameSession Login(string user)
+    {
+        return Run("send CommnSdk setUserId " + user, "send Main/panel_login OnClick_QuickLogin", "wait 5");
+    }
+
+    public void Dispose()
+    {
+        Server.Stop();
+        Loop.Out = Console.Out;
+        Directory.Delete(RunDir, true);
+    }
+}
