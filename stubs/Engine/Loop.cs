@@ -16,13 +16,11 @@ namespace UnityEngine
     {
         internal readonly MonoBehaviour owner;
         internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
-        internal string method;
         internal object wait;
         internal float resumeAt;
         internal int yieldFrame;
         internal bool done;
         internal Coroutine(MonoBehaviour owner, IEnumerator routine) { this.owner = owner; stack.Push(routine); }
-        internal bool Runs(IEnumerator routine) { return stack.Contains(routine); }
     }
 }
 
@@ -62,7 +60,7 @@ namespace UnityEngine.Internal
             }
             roots.Clear(); behaviours.Clear(); coroutines.Clear(); invokes.Clear(); destroys.Clear();
             QuitRequested = false; pending = 0;
-            Time.timeScale = 1; Time.time = Time.unscaledTime = 0; Time.frameCount = 0;
+            Time.timeScale = 1; Time.time = 0; Time.frameCount = 0;
             PlayerPrefs.Reload();
         }
 
@@ -231,7 +229,6 @@ namespace UnityEngine.Internal
                 return null;
             }
             Coroutine co = new Coroutine(owner, routine);
-            co.method = routine.GetType().Name;
             coroutines.Add(co);
             Step(co);
             return co;
@@ -286,10 +283,6 @@ namespace UnityEngine.Internal
         {
             invokes.RemoveAll(i => i.owner == owner && (method == null || i.method == method));
         }
-        internal static bool IsInvoking(MonoBehaviour owner, string method)
-        {
-            return invokes.Any(i => i.owner == owner && i.method == method);
-        }
 
         // ---- the frame ----
         public static void RunFrame()
@@ -297,7 +290,6 @@ namespace UnityEngine.Internal
             Time.frameCount++;
             Time.unscaledDeltaTime = FrameTime;
             Time.deltaTime = FrameTime * Time.timeScale;
-            Time.unscaledTime += FrameTime;
             Time.time += Time.deltaTime;
             Behaviour[] all = behaviours.ToArray();
             foreach (Behaviour b in all)

@@ -44,7 +44,6 @@ namespace UnityEngine
         {
             return Loop.SceneObjects().Where(g => g.activeInHierarchy).SelectMany(g => g.components).OfType<T>().ToArray();
         }
-        public static T FindObjectOfType<T>() where T : Object { return FindObjectsOfType<T>().FirstOrDefault(); }
     }
 
     public sealed class GameObject : Object
@@ -79,7 +78,6 @@ namespace UnityEngine
             selfActive = value;
             if (before != activeInHierarchy) Loop.ActivationChanged(this, !before);
         }
-        public bool CompareTag(string t) { return tag == t; }
 
         public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
         public Component AddComponent(Type type)
@@ -122,15 +120,6 @@ namespace UnityEngine
         public void SendMessage(string methodName, object value)
         {
             foreach (Component c in components.ToArray()) Loop.Call(c, methodName, value);
-        }
-
-        public static GameObject Find(string name)
-        {
-            return Loop.SceneObjects().FirstOrDefault(g => g.activeInHierarchy && (g.name == name || Loop.PathOf(g) == name.TrimStart('/')));
-        }
-        public static GameObject[] FindGameObjectsWithTag(string tag)
-        {
-            return Loop.SceneObjects().Where(g => g.activeInHierarchy && g.tag == tag).ToArray();
         }
     }
 }

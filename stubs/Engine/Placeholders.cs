@@ -89,8 +89,7 @@ namespace UnityEngine.Internal
             map[from] = to;
             map[from.transform] = to.transform;
             RectTransform a = (RectTransform)from.transform, b = (RectTransform)to.transform;
-            b.localPosition = a.localPosition; b.localScale = a.localScale; b.localEulerAngles = a.localEulerAngles;
-            b.sizeDelta = a.sizeDelta; b.anchorMin = a.anchorMin; b.anchorMax = a.anchorMax; b.pivot = a.pivot;
+            b.localPosition = a.localPosition; b.localScale = a.localScale; b.sizeDelta = a.sizeDelta;
             foreach (Component c in from.components)
             {
                 if (c is Transform) continue;
