@@ -66,7 +66,6 @@ namespace UnityEngine
         }
 
         public GameObject gameObject { get { return this; } }
-        public bool activeSelf { get { return selfActive; } }
         public bool activeInHierarchy
         {
             get { return selfActive && !destroyed && (transform.parent == null ? !asset : transform.parent.gameObject.activeInHierarchy); }
