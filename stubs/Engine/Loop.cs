@@ -43,7 +43,10 @@ namespace UnityEngine.Internal
         public static string RunDir = Path.Combine(Directory.GetCurrentDirectory(), "run");
         public static string ResourcesRoot = Path.Combine(AppContext.BaseDirectory, "Resources");
         public static bool QuitRequested { get; private set; }
-        /// <summary>Web requests in flight; `wait` runs on until they are done.</summary>
+        /// <summary>
+        /// Web requests in flight. A frame starts only when none is (the network takes no game
+        /// time), so a run gives the same result however fast the requests are answered.
+        /// </summary>
         public static int PendingRequests { get { return Volatile.Read(ref pending); } }
         public static void RequestStarted() { Interlocked.Increment(ref pending); }
         public static void RequestDone() { Interlocked.Decrement(ref pending); }
@@ -287,6 +290,8 @@ namespace UnityEngine.Internal
         // ---- the frame ----
         public static void RunFrame()
         {
+            DateTime giveUp = DateTime.UtcNow.AddSeconds(30);
+            while (PendingRequests > 0 && DateTime.UtcNow < giveUp) Thread.Sleep(1);
             Time.frameCount++;
             Time.unscaledDeltaTime = FrameTime;
             Time.deltaTime = FrameTime * Time.timeScale;
@@ -320,17 +325,7 @@ namespace UnityEngine.Internal
         {
             int frames = (int)Math.Round(seconds / FrameTime);
             for (int i = 0; i < frames && !QuitRequested; i++) RunFrame();
-            DateTime giveUp = DateTime.UtcNow.AddSeconds(60);
-            while (!QuitRequested && DateTime.UtcNow < giveUp)
-            {
-                if (PendingRequests == 0)
-                {
-                    RunFrame();
-                    if (PendingRequests == 0) break;
-                }
-                Thread.Sleep(2);
-                RunFrame();
-            }
+            for (int i = 0; i < 300 && !QuitRequested && PendingRequests > 0; i++) RunFrame();
         }
 
         public static void Focus(bool focus) { Broadcast("OnApplicationFocus", focus); }

@@ -1,7 +1,7 @@
 // Stand-in for Unity's web access: UnityEngine.WWW and UnityEngine.Networking (UnityWebRequest,
 // DownloadHandler, DownloadHandlerScript), Unity 5.6-era members. Real HTTP through one HttpClient
 // on a background task; "file://" URLs read the file. A request counts in Loop.PendingRequests from
-// start to done, and a coroutine that yields it resumes when it is done. Status >= 400 sets error
+// start until its response has arrived, and a coroutine that yields it resumes when it is done. Status >= 400 sets error
 // ("404 Not Found") and isError, as a refused connection does (with the exception's message).
 using System;
 using System.Buffers.Binary;
@@ -187,8 +187,8 @@ namespace UnityEngine.Networking
             {
                 operation.done = true;
                 Loop.Frame -= Deliver;
-                Loop.RequestDone();
             });
+            Loop.RequestDone();
         }
 
         void Deliver()
