@@ -7,11 +7,13 @@ cd "$(dirname "$0")"
 dotnet build -nologo -v q -clp:ErrorsOnly Game.csproj >&2
 dotnet build -nologo -v q -clp:ErrorsOnly stubs/GameServer/GameServer.csproj >&2
 port=$(python3 -c 'import socket; s = socket.socket(); s.bind(("127.0.0.1", 0)); print(s.getsockname()[1])')
-dotnet stubs/GameServer/bin/Debug/net10.0/GameServer.dll "$port" >&2 &
+run="${1:-run}"
+mkdir -p "$run"
+dotnet stubs/GameServer/bin/Debug/net10.0/GameServer.dll "$port" "$run/server-players.json" >&2 &
 server=$!
 trap 'kill $server 2>/dev/null' EXIT
 python3 -c 'import socket, sys, time
 for _ in range(300):
     try: socket.create_connection(("127.0.0.1", int(sys.argv[1])), 1).close(); break
     except OSError: time.sleep(0.1)' "$port"
-dotnet bin/Debug/net10.0/Game.dll --server "http://127.0.0.1:$port" --run "${1:-run}"
+dotnet bin/Debug/net10.0/Game.dll --server "http://127.0.0.1:$port" --run "$run"

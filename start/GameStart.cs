@@ -26,6 +26,8 @@ public static class GameStart
         Loop.Reset();
         Loop.RunDir = System.IO.Path.GetFullPath(runDir);
         Config.cpUrl = serverUrl;
+        // The stand-in server keeps no game rules, so the game applies its own (its local mode).
+        CommnSdk.syncPlayerInfo = false;
         AndroidJavaClass.Answers["initTalkData"] = "stand-in#standin";
         AndroidJavaClass.Answers["hasAds"] = true;
         AndroidJavaClass.Answers["getAppIsExistes"] = false;

@@ -5,7 +5,8 @@
 //                                 answered {"header":{"code","desc","time"},"body":{...}}
 //   GET  /Game/activite/getInfo   activity config as ResultBean<ActiviteInfo>
 //   GET  /down/..., /online/...   blank placeholder bytes, Range honoured
-// Pay orders stay unpaid unless a test calls MarkPaid on this object.
+// Pay orders stay unpaid unless a test calls MarkPaid on this object. Given a store file, the
+// players are read from it at start and written to it on every change, so they outlive a restart.
 using System.Net;
 using System.Text;
 using System.Text.Encodings.Web;
@@ -30,7 +31,7 @@ public class GameServer
     public const int CMD_BUY_GOODS = 13;
 
     const int FileLength = 1024;
-    static readonly JsonSerializerOptions Plain = new JsonSerializerOptions { Encoder = JavaScriptEncoder.UnsafeRelaxedJsonEscaping };
+    static readonly JsonSerializerOptions Plain = new JsonSerializerOptions { Encoder = JavaScriptEncoder.UnsafeRelaxedJsonEscaping, IncludeFields = true };
 
     class Player
     {
@@ -44,15 +45,26 @@ public class GameServer
 
     readonly HttpListener listener = new HttpListener();
     readonly object gate = new object();
-    readonly Dictionary<string, string> tokenOfUser = new Dictionary<string, string>();
-    readonly Dictionary<string, Player> players = new Dictionary<string, Player>();
+    class Store
+    {
+        public Dictionary<string, string> tokenOfUser = new Dictionary<string, string>();
+        public Dictionary<string, Player> players = new Dictionary<string, Player>();
+    }
+
+    Store store = new Store();
+    string storePath;
     readonly Dictionary<string, bool> orderPaid = new Dictionary<string, bool>();
     int orderCount;
 
     public string Url { get; private set; }
 
-    public void Start(int port)
+    public void Start(int port, string storePath = null)
     {
+        this.storePath = storePath;
+        if (storePath != null && File.Exists(storePath))
+        {
+            store = JsonSerializer.Deserialize<Store>(File.ReadAllText(storePath), Plain);
+        }
         Url = "http://127.0.0.1:" + port;
         listener.Prefixes.Add(Url + "/");
         listener.Start();
@@ -129,65 +141,75 @@ public class GameServer
         string token = (string)body["token"] ?? (string)header["token"] ?? "";
         lock (gate)
         {
-            if (cmd == CMD_REGISTER)
+            string reply = Command(cmd, token, body);
+            if (storePath != null && cmd != CMD_QUERY_PAY_ORDER)
             {
-                string user = (string)body["username"] ?? "";
-                if (!tokenOfUser.TryGetValue(user, out string newToken))
+                File.WriteAllText(storePath, JsonSerializer.Serialize(store, Plain));
+            }
+            return reply;
+        }
+    }
+
+    string Command(int cmd, string token, JsonNode body)
+    {
+        if (cmd == CMD_REGISTER)
+        {
+            string user = (string)body["username"] ?? "";
+            if (!store.tokenOfUser.TryGetValue(user, out string newToken))
+            {
+                newToken = Guid.NewGuid().ToString("N");
+                store.tokenOfUser[user] = newToken;
+                store.players[newToken] = new Player { id = store.players.Count + 1 };
+            }
+            return Reply(0, "", new JsonObject { ["data"] = newToken });
+        }
+        if (!store.players.TryGetValue(token, out Player p))
+        {
+            return Reply(2, "登录已失效", new JsonObject());
+        }
+        switch (cmd)
+        {
+            case CMD_INIT_CHARACTER:
+            case CMD_SYNC_PLAYER_INFO:
+                if (!p.created)
                 {
-                    newToken = Guid.NewGuid().ToString("N");
-                    tokenOfUser[user] = newToken;
-                    players[newToken] = new Player { id = players.Count + 1 };
+                    return Reply(1, "角色不存在", new JsonObject());
                 }
-                return Reply(0, "", new JsonObject { ["data"] = newToken });
-            }
-            if (!players.TryGetValue(token, out Player p))
-            {
-                return Reply(2, "登录已失效", new JsonObject());
-            }
-            switch (cmd)
-            {
-                case CMD_INIT_CHARACTER:
-                case CMD_SYNC_PLAYER_INFO:
-                    if (!p.created)
-                    {
-                        return Reply(1, "角色不存在", new JsonObject());
-                    }
-                    return Reply(0, "", new JsonObject { ["data"] = PlayerJson(p) });
-                case CMD_GENERATE_CHARACTER:
-                    p.created = true;
-                    p.nickname = (string)body["nickname"] ?? "";
-                    p.face = (int?)body["face"] ?? 0;
-                    p.playerData = "";
-                    return Reply(0, "", new JsonObject { ["data"] = PlayerJson(p) });
-                case CMD_CHANGE_PLAYER_INFO:
-                    p.nickname = (string)body["nickname"] ?? p.nickname;
-                    p.face = (int?)body["face"] ?? p.face;
-                    p.money = (int?)body["money"] ?? p.money;
-                    p.level = (int?)body["level"] ?? p.level;
-                    p.playerData = (string)body["data"] ?? p.playerData;
-                    return Reply(0, "", new JsonObject { ["data"] = 0 });
-                case CMD_GET_ACTIVITE_INFO:
-                    return Reply(0, "", new JsonObject { ["downed"] = p.downed, ["downReward"] = p.downReward, ["uploaded"] = p.uploaded, ["uploadReward"] = p.uploadReward });
-                case CMD_SET_ACTIVITE_DOWNED:
-                    p.downed = p.downReward = 1;
-                    return Reply(0, "", new JsonObject());
-                case CMD_SET_ACTIVITE_UPLOADED:
-                    p.uploaded = p.uploadReward = 1;
-                    return Reply(0, "", new JsonObject());
-                case CMD_GET_PAY_ORDER_ID:
-                    orderCount++;
-                    string orderId = "order" + orderCount;
-                    orderPaid[orderId] = false;
-                    return Reply(0, "", new JsonObject { ["id"] = orderCount, ["order_id"] = orderId });
-                case CMD_QUERY_PAY_ORDER:
-                case CMD_CHANGLE_IS_SUCCESS:
-                    bool paid = orderPaid.TryGetValue((string)body["orderId"] ?? "", out bool isPaid) && isPaid;
-                    return Reply(0, "", new JsonObject { ["code"] = paid ? 200 : 404, ["msg"] = paid ? "" : "订单未支付" });
-                case CMD_EXIT_GAME:
-                    return Reply(0, "", new JsonObject());
-                default:
-                    return Reply(1, "不支持的请求", new JsonObject());
-            }
+                return Reply(0, "", new JsonObject { ["data"] = PlayerJson(p) });
+            case CMD_GENERATE_CHARACTER:
+                p.created = true;
+                p.nickname = (string)body["nickname"] ?? "";
+                p.face = (int?)body["face"] ?? 0;
+                p.playerData = "";
+                return Reply(0, "", new JsonObject { ["data"] = PlayerJson(p) });
+            case CMD_CHANGE_PLAYER_INFO:
+                p.nickname = (string)body["nickname"] ?? p.nickname;
+                p.face = (int?)body["face"] ?? p.face;
+                p.money = (int?)body["money"] ?? p.money;
+                p.level = (int?)body["level"] ?? p.level;
+                p.playerData = (string)body["data"] ?? p.playerData;
+                return Reply(0, "", new JsonObject { ["data"] = 0 });
+            case CMD_GET_ACTIVITE_INFO:
+                return Reply(0, "", new JsonObject { ["downed"] = p.downed, ["downReward"] = p.downReward, ["uploaded"] = p.uploaded, ["uploadReward"] = p.uploadReward });
+            case CMD_SET_ACTIVITE_DOWNED:
+                p.downed = p.downReward = 1;
+                return Reply(0, "", new JsonObject());
+            case CMD_SET_ACTIVITE_UPLOADED:
+                p.uploaded = p.uploadReward = 1;
+                return Reply(0, "", new JsonObject());
+            case CMD_GET_PAY_ORDER_ID:
+                orderCount++;
+                string orderId = "order" + orderCount;
+                orderPaid[orderId] = false;
+                return Reply(0, "", new JsonObject { ["id"] = orderCount, ["order_id"] = orderId });
+            case CMD_QUERY_PAY_ORDER:
+            case CMD_CHANGLE_IS_SUCCESS:
+                bool paid = orderPaid.TryGetValue((string)body["orderId"] ?? "", out bool isPaid) && isPaid;
+                return Reply(0, "", new JsonObject { ["code"] = paid ? 200 : 404, ["msg"] = paid ? "" : "订单未支付" });
+            case CMD_EXIT_GAME:
+                return Reply(0, "", new JsonObject());
+            default:
+                return Reply(1, "不支持的请求", new JsonObject());
         }
     }
 
