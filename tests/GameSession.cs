@@ -60,6 +60,31 @@ public class GameSession : IDisposable
         return Run("send CommnSdk setUserId " + user, "send Main/panel_login OnClick_QuickLogin", "wait 5");
     }
 
+    const string Tap = "send Main/panel_introduce Event_PointerClick";
+    const string Story = "send Main/panel_newMainMenu OnClickJuQingButton";
+    const string ChooseFirst = "send Main/panel_chooseText/tf_addPfb/pfb_chooseText(Clone) OnClick_Text";
+
+    /// <summary>
+    /// The tutorial as a player goes through it, one entry a saved step: the taps through its pages,
+    /// then its story watched to the end (the first choice taken at a branch); the last entry only taps.
+    /// </summary>
+    public static readonly string[][] TutorialSteps =
+    {
+        new[] { Tap, Tap, Tap, Story, "wait 12", ChooseFirst, "wait 8" },
+        new[] { Tap, Tap, Story, "wait 20" },
+        new[] { Tap, Tap, Story, "wait 15" },
+        new[] { Tap, Tap, Story, "wait 12", ChooseFirst, "wait 8" },
+        new[] { Tap, Tap, Tap, Tap, Story, "wait 20" },
+        new[] { Tap, Tap, Tap, Tap, "wait 2" },
+    };
+
+    /// <summary>A new player through the whole tutorial, to the open main menu.</summary>
+    public GameSession PlayTutorial()
+    {
+        foreach (string[] step in TutorialSteps) Run(step);
+        return this;
+    }
+
     public void Dispose()
     {
         Server.Stop();
