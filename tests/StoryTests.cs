@@ -1,0 +1,78 @@
+using UnityEngine;
+using UnityEngine.Internal;
+using UnityEngine.UI;
+using Xunit;
+
+public class StoryTests
+{
+    const string Tap = "send Main/panel_introduce Event_PointerClick";
+    const string Item = "Main/panel_movieList/tr_addMovie0/Pfb_MovieList_Item";
+    const string Yes = "send Canvas/Panel_PopUp(Clone) OnClick_OK";
+
+    static string Text(string path)
+    {
+        return Loop.Resolve(path).GetComponent<Text>().text;
+    }
+
+    [Fact]
+    public void AStoryShowsItsSubtitlesPlaysTheChosenBranchAndSavesItsEnd()
+    {
+        using GameSession game = new GameSession();
+        game.Boot().Login("u1").Run(Tap, Tap, Tap, "send Main/panel_newMainMenu OnClickJuQingButton", "wait 1.5");
+        Assert.True(game.Shows("Main/panel_movie/img_dialogBg1"));
+        Assert.Equal("你好，我是刚搬来的，以后就是邻居了。", Text("Main/panel_movie/text_dialog1"));
+        game.Run("wait 2.5");
+        Assert.False(game.Shows("Main/panel_movie/img_dialogBg1"));
+        Assert.True(game.Shows("Main/panel_movie/img_dialogBg0"));
+        Assert.Equal("你好，欢迎欢迎。", Text("Main/panel_movie/text_dialog0"));
+
+        game.Output();
+        game.Run("wait 8", "show Main/panel_chooseText/tf_addPfb");
+        string output = game.Output();
+        Assert.Contains("/Story/Girl0/1/1.m3u8", output);
+        Assert.Contains("(Clone)/text_choose [text \"帮她搬箱子\"]", output);
+        Assert.Contains("(Clone)#1/text_choose [text \"在一旁看着\"]", output);
+        game.Run("send Main/panel_chooseText/tf_addPfb/pfb_chooseText(Clone)#1 OnClick_Text", "wait 8");
+        Assert.Contains("/Story/Girl0/3/3.m3u8", game.Output());
+
+        game.Boot().Login("u1");
+        PlayerData saved = PlayerManager.Instance.playerData;
+        Assert.Equal(15, saved.gameProgress);
+        PlayerVideoItemData end = Assert.Single(saved.playerVideo);
+        Assert.Equal((0, 0, true, 1), (end.girlID, end.videoName, end.isPlayed, end.State));
+        Assert.Equal(new[] { 4, 53, 90, 94 }, saved.playerVideoNames);
+    }
+
+    [Fact]
+    public void AWatchedVideoUnlocksForItsPriceOnlyWithEnoughMoneyThenReplays()
+    {
+        using GameSession game = new GameSession();
+        game.Boot().Login("u1").PlayTutorial().Run("send Main/panel_newMainMenu OnClick_MovieList", "wait 2", "show " + Item + "0");
+        Assert.Contains("img_icon [image cover_0]", game.Output());
+        Assert.True(game.Shows(Item + "0/img_lock"));
+        Assert.False(game.Shows(Item + "0/btn_play"));
+
+        game.Run("send " + Item + "0 OnClick_Buy", "wait 1");
+        Assert.Equal("解锁视频需要花费<color=#f1b741>50</color>金币，是否继续？", Text("Canvas/Panel_PopUp(Clone)/text_tisp"));
+        game.Run(Yes, "wait 2");
+        Assert.Equal(50, PlayerManager.Instance.SelfInfo.money);
+        Assert.False(game.Shows(Item + "0/img_lock"));
+        Assert.True(game.Shows(Item + "0/btn_play"));
+        game.Run("send " + Item + "1 OnClick_Buy", Yes, "wait 2");
+        Assert.Equal(0, PlayerManager.Instance.SelfInfo.money);
+
+        const string girl1 = "Main/panel_movieList/tr_addMovie1/Pfb_MovieList_Item0";
+        game.Run("send Main/panel_movieList InitMovieList 1", "wait 1", "send " + girl1 + " OnClick_Buy", Yes, "wait 2", "show Canvas");
+        Assert.Contains("[text \"金币不足\"]", game.Output());
+        Assert.True(game.Shows(girl1 + "/img_lock"));
+
+        game.Boot().Login("u1");
+        Assert.Equal(0, PlayerManager.Instance.SelfInfo.money);
+        Assert.Equal(new[] { 2, 2, 1, 1, 1 }, PlayerManager.Instance.playerData.playerVideo.ConvertAll(v => v.State));
+        game.Run("send Main/panel_newMainMenu OnClick_MovieList", "wait 2", "send " + Item + "0 OnClick_Play", "wait 1");
+        Assert.Contains("/online/Story/Girl0/0/0.m3u8", game.Output());
+        Assert.True(game.Shows("Main/panel_movie"));
+        game.Run("wait 6");
+        Assert.True(game.Shows(Item + "0/btn_play"));
+    }
+}
