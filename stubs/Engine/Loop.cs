@@ -247,7 +247,7 @@ namespace UnityEngine.Internal
                 IEnumerator top = co.stack.Peek();
                 bool moved;
                 try { moved = top.MoveNext(); }
-                catch (Exception e) { Log("Exception in coroutine of " + co.owner.GetType().Name + ": " + e); moved = false; co.stack.Clear(); }
+                catch (Exception e) { Log("Exception in coroutine of " + co.owner.GetType().Name + ": " + e); moved = false; co.stack.Clear(); co.stack.Push(top); }
                 if (!moved)
                 {
                     co.stack.Pop();
