@@ -944,6 +944,9 @@ public class Panel_GameVideoPlay : MonoBehaviour
                 }
                 break;
         }
+        // Local mode: the win's money is saved at once.
+        if (RewardCoin != 0 && !CommnSdk.syncPlayerInfo)
+            Messager.Instance.ChangePlayerInfo(PlayerManager.Instance.SelfInfo, null);
         Debug.Log("看看显示不显示返回按钮");
         AdsManager.instance.showBanner();
         Panel_PopUp.SetActive(true);
