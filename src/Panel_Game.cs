@@ -708,8 +708,8 @@ public class Panel_Game : MonoBehaviour
         //add stamina of diamond
         public void OnYes()
         {
-            // The affordability check uses the single-purchase price.
-            if (PlayerManager.Instance.playerData.diamond >= Config.TaskBuyStaminaUseDiamond)
+            // The affordability check uses the price this purchase is charged (the local count below).
+            if (PlayerManager.Instance.playerData.diamond >= Config.TaskBuyStaminaUseDiamond * Math.Min(PlayerPrefs.GetInt(Panel_Login.userId + "buyJingli") + 1, 5))
             {
                 if (CommnSdk.syncPlayerInfo)
                 {
