@@ -4,6 +4,8 @@
 //   POST /Game                    envelopes {"header":{"cmd",...},"body":{...}} dispatched on header.cmd,
 //                                 answered {"header":{"code","desc","time"},"body":{...}}
 //   GET  /Game/activite/getInfo   activity config as ResultBean<ActiviteInfo>
+//   GET  /getPackageCodeInfo, /saveUsecode   gift codes (?userId=&code=): a code's contents, each
+//                                 code usable once per user; saveUsecode marks it used
 //   GET  /down/..., /online/...   blank placeholder bytes, Range honoured
 // Pay orders stay unpaid unless a test calls MarkPaid on this object. Given a store file, the
 // players are read from it at start and written to it on every change, so they outlive a restart.
@@ -49,7 +51,15 @@ public class GameServer
     {
         public Dictionary<string, string> tokenOfUser = new Dictionary<string, string>();
         public Dictionary<string, Player> players = new Dictionary<string, Player>();
+        public HashSet<string> usedCodes = new HashSet<string>();
     }
+
+    // Gift codes (server data): what each gives, as the game's PackageCodeResult reads it.
+    static readonly Dictionary<string, string> GiftCodes = new Dictionary<string, string>
+    {
+        ["LOVE666"] = "{\"tiLi\":30,\"jingLi\":30,\"diamond\":100,\"itemData\":{\"manhua\":1},\"giftDataTable\":{\"jjcz\":1}}",
+        ["DIAMOND88"] = "{\"diamond\":88}",
+    };
 
     Store store = new Store();
     string storePath;
@@ -112,6 +122,10 @@ public class GameServer
                 };
                 Send(ctx, 200, new JsonObject { ["code"] = 200, ["data"] = info }.ToJsonString(Plain));
             }
+            else if (path == "/getPackageCodeInfo" || path == "/saveUsecode")
+            {
+                Send(ctx, 200, PackageCode(path == "/saveUsecode", ctx.Request.QueryString["userId"], ctx.Request.QueryString["code"] ?? ""));
+            }
             else if (ctx.Request.HttpMethod == "POST" && path.StartsWith("/Game"))
             {
                 string text = new StreamReader(ctx.Request.InputStream, Encoding.UTF8).ReadToEnd();
@@ -142,11 +156,47 @@ public class GameServer
         lock (gate)
         {
             string reply = Command(cmd, token, body);
-            if (storePath != null && cmd != CMD_QUERY_PAY_ORDER)
+            if (cmd != CMD_QUERY_PAY_ORDER)
             {
-                File.WriteAllText(storePath, JsonSerializer.Serialize(store, Plain));
+                Save();
             }
             return reply;
+        }
+    }
+
+    void Save()
+    {
+        if (storePath != null)
+        {
+            // Written aside, then moved in place, so a server stopped mid-write keeps the last store.
+            File.WriteAllText(storePath + ".tmp", JsonSerializer.Serialize(store, Plain));
+            File.Move(storePath + ".tmp", storePath, true);
+        }
+    }
+
+    /// <summary>A gift code's contents while this user has not used it; saving marks it used.</summary>
+    string PackageCode(bool save, string user, string code)
+    {
+        string userCode = user + "|" + code;
+        lock (gate)
+        {
+            if (!GiftCodes.TryGetValue(code, out string contents))
+            {
+                return new JsonObject { ["code"] = 404, ["message"] = "礼包码不存在" }.ToJsonString(Plain);
+            }
+            if (store.usedCodes.Contains(userCode))
+            {
+                return new JsonObject { ["code"] = 403, ["message"] = "礼包码已使用" }.ToJsonString(Plain);
+            }
+            JsonObject reply = JsonNode.Parse(contents).AsObject();
+            reply["code"] = 200;
+            reply["message"] = "";
+            if (save)
+            {
+                store.usedCodes.Add(userCode);
+                Save();
+            }
+            return reply.ToJsonString(Plain);
         }
     }
 
