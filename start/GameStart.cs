@@ -39,5 +39,7 @@ public static class GameStart
         Loop.NewPlaceholder("DownManager").AddComponent<DownManager>();
         Loop.NewPlaceholder("PreConfig").AddComponent<PreConfig>();
         Loop.NewPlaceholder("Main").AddComponent<Main>();
+        // The top bar's gift-code panel is the Pfb_packagecode prefab.
+        global::Main.instance.obj_topBar.panel_packagecode.AddComponent<Pfb_packagecode>();
     }
 }
