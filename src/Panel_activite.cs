@@ -131,9 +131,9 @@ public class Panel_activite : MonoBehaviour
         isLocked = false;
         if (header.code == 0)
         {
-            // The balance is raised locally by the same 100 and the state moves on to the upload
-            // step.
+            // The balance is raised by 100 and saved, and the state moves on to the upload step.
             PlayerManager.Instance.playerData.diamond += 100;
+            Messager.Instance.ChangePlayerInfo(PlayerManager.Instance.SelfInfo, null);
             Main.instance.UpdateTopBar();
             ActiviteManager.instance.currentType = ActiviteManager.ActiviteType.NOUPLOAD;
 
@@ -192,6 +192,7 @@ public class Panel_activite : MonoBehaviour
         {
             ActiviteManager.instance.currentType = ActiviteManager.ActiviteType.NONE;
             PlayerManager.Instance.playerData.diamond += 66;
+            Messager.Instance.ChangePlayerInfo(PlayerManager.Instance.SelfInfo, null);
             Main.instance.UpdateTopBar();
 
             CommnSdk.instance.OnTDEvent("上传<乐舞团>截图完成获取奖励", null);
