@@ -206,6 +206,7 @@ public class Panel_Login : MonoBehaviour
             CommnSdk.instance.setUserId(userId);
             this.gameObject.SetActive(false);
             CommnSdk.instance.notifyGameing();
+            Main.instance.startTimer();
             Main.instance.SetGameMainProgress(PlayerManager.Instance.playerData.gameProgress);
         }
         else//------------------------------这里是新玩家，需要创建角色，名字，随机生成
@@ -351,6 +352,8 @@ public class Panel_Login : MonoBehaviour
                 obj_panelCreatePlayer.SetActive(false);
                 CommnSdk.instance.setPlayerInfo("createRole");
                 Main.instance.SetGameMainProgress(0);
+                Main.instance.startTimer();
+                isLogined = true;
             }
         }
         else
