@@ -36,6 +36,9 @@ namespace UnityEngine.Internal
         static readonly List<(Object obj, float at)> destroys = new List<(Object, float)>();
         static readonly Dictionary<(Type, string), MethodInfo[]> methods = new Dictionary<(Type, string), MethodInfo[]>();
         static int pending;
+        static long bootClock = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds();
+        static double away;
+        static bool unfocused;
 
         /// <summary>Raised once a frame after LateUpdate (tweens are driven from here).</summary>
         public static event Action Frame;
@@ -53,6 +56,12 @@ namespace UnityEngine.Internal
 
         public static void Log(string line) { lock (Out) Out.WriteLine(line); }
 
+        /// <summary>
+        /// The device's clock (epoch ms): the wall clock at the start, then the game's time and the
+        /// time waited without focus. The stand-in server answers with it, so both keep one time.
+        /// </summary>
+        public static long ClockMs { get { return bootClock + (long)((Time.frameCount * (double)FrameTime + away) * 1000); } }
+
         /// <summary>Ends the whole scene (its objects count as destroyed) and the clock, for a new start in the same process.</summary>
         public static void Reset()
         {
@@ -63,6 +72,7 @@ namespace UnityEngine.Internal
             }
             roots.Clear(); behaviours.Clear(); coroutines.Clear(); invokes.Clear(); destroys.Clear();
             QuitRequested = false; pending = 0;
+            bootClock = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds(); away = 0; unfocused = false;
             Time.timeScale = 1; Time.time = 0; Time.frameCount = 0;
             PlayerPrefs.Reload();
         }
@@ -323,12 +333,14 @@ namespace UnityEngine.Internal
         /// <summary>Runs frames for that much game time, then on until started web requests are done.</summary>
         public static void Wait(float seconds)
         {
+            // Without focus the app is in the background: no frames run, only the clock goes on.
+            if (unfocused) { away += seconds; return; }
             int frames = (int)Math.Round(seconds / FrameTime);
             for (int i = 0; i < frames && !QuitRequested; i++) RunFrame();
             for (int i = 0; i < 300 && !QuitRequested && PendingRequests > 0; i++) RunFrame();
         }
 
-        public static void Focus(bool focus) { Broadcast("OnApplicationFocus", focus); }
+        public static void Focus(bool focus) { unfocused = !focus; Broadcast("OnApplicationFocus", focus); }
         public static void Quit()
         {
             if (QuitRequested) return;

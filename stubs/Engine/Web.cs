@@ -3,6 +3,7 @@
 // on a background task; "file://" URLs read the file. A request counts in Loop.PendingRequests from
 // start until its response has arrived, and a coroutine that yields it resumes when it is done. Status >= 400 sets error
 // ("404 Not Found") and isError, as a refused connection does (with the exception's message).
+// WWW sends the device's clock (Loop.ClockMs) in the header X-Game-Clock.
 using System;
 using System.Buffers.Binary;
 using System.Collections.Concurrent;
@@ -20,6 +21,7 @@ namespace UnityEngine
     public class WWW : CustomYieldInstruction
     {
         readonly string url;
+        readonly long clock = Loop.ClockMs;
         volatile bool done;
         public byte[] bytes { get; private set; } = new byte[0];
         public string error { get; private set; }
@@ -44,6 +46,7 @@ namespace UnityEngine
                 {
                     HttpRequestMessage msg = new HttpRequestMessage(postData == null ? HttpMethod.Get : HttpMethod.Post, url);
                     if (postData != null) msg.Content = new ByteArrayContent(postData);
+                    msg.Headers.TryAddWithoutValidation("X-Game-Clock", clock.ToString());
                     foreach (KeyValuePair<string, string> h in headers ?? new Dictionary<string, string>())
                         if (!msg.Headers.TryAddWithoutValidation(h.Key, h.Value)) msg.Content?.Headers.TryAddWithoutValidation(h.Key, h.Value);
                     using (HttpResponseMessage resp = await Web.Client.SendAsync(msg))

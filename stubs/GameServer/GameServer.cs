@@ -67,6 +67,8 @@ public class GameServer
     int orderCount;
 
     public string Url { get; private set; }
+    // The game's clock (header X-Game-Clock, epoch ms) for the request in hand, else the wall clock.
+    [ThreadStatic] static long gameClock;
 
     public void Start(int port, string storePath = null)
     {
@@ -106,6 +108,7 @@ public class GameServer
     void Handle(HttpListenerContext ctx)
     {
         string path = ctx.Request.Url.AbsolutePath;
+        long.TryParse(ctx.Request.Headers["X-Game-Clock"], out gameClock);
         try
         {
             if (path == "/getServerConfig")
@@ -274,7 +277,7 @@ public class GameServer
 
     static string Reply(int code, string desc, JsonObject body)
     {
-        JsonObject header = new JsonObject { ["code"] = code, ["desc"] = desc, ["time"] = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds() };
+        JsonObject header = new JsonObject { ["code"] = code, ["desc"] = desc, ["time"] = gameClock > 0 ? gameClock : DateTimeOffset.UtcNow.ToUnixTimeMilliseconds() };
         return new JsonObject { ["header"] = header, ["body"] = body }.ToJsonString(Plain);
     }
 
