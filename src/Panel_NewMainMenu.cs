@@ -366,7 +366,7 @@ public class Panel_NewMainMenu : MonoBehaviour
 	/// <summary>
 	/// Cycles curGirlId through 0, 1, 2 with wrap-around: left from 0 gives 2, right from 2 gives
 	/// 0. It then picks that girl's outfit, reloads the menu video and syncs "girl|clothes" to the
-	/// server.
+	/// server, or in local mode saves the player.
 	/// </summary>
 	private void putClose(bool isLeft)
 	{
@@ -433,7 +433,14 @@ public class Panel_NewMainMenu : MonoBehaviour
 		PlayerManager.Instance.netCallback = null;
 		// Example: girl 1 in outfit 105 is sent as "1|105".
 		string value = PlayerManager.Instance.playerData.curGirlId + "|" + PlayerManager.Instance.playerData.curClothesId;
-		Messager.Instance.SyncPlayerInfo(SyncPlayerCmd.PutOnClothes, value, PlayerManager.Instance.updatePlayerInfo);
+		if (CommnSdk.syncPlayerInfo)
+		{
+			Messager.Instance.SyncPlayerInfo(SyncPlayerCmd.PutOnClothes, value, PlayerManager.Instance.updatePlayerInfo);
+		}
+		else
+		{
+			Messager.Instance.ChangePlayerInfo(PlayerManager.Instance.SelfInfo, null);
+		}
 	}
 
 	/// <summary>
