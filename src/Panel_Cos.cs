@@ -190,6 +190,7 @@ public class Panel_Cos : MonoBehaviour
 				// OnPutOnClothes(Header, string).
 				PlayerManager.Instance.playerData.curGirlId = newClothesData.girl;
 				PlayerManager.Instance.playerData.curClothesId = newClothesData.id;
+				PlayerPrefs.SetInt(Panel_Login.userId + "girl" + newClothesData.girl, newClothesData.id);
 				this.InitData(this.curChooseType);
 				this.InitUI(this.needChooseClothesList[this.CurChooseID]);
 				Main.instance.panel_newMainMenu.mainMenuMovieCtrl.InitIdleVideoData();
