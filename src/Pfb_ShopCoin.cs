@@ -125,6 +125,7 @@ public class Pfb_ShopCoin : MonoBehaviour
     }
     void serverCallback() {
         PlayerManager.Instance.playerData.diamond += 6;
+        Messager.Instance.ChangePlayerInfo(PlayerManager.Instance.SelfInfo, null);
         Main.instance.UpdateTopBar();
         WarningManager.instance.ShowWarning(WarningManager.WARNING_TYPE_0, "视频播放成功");
     }

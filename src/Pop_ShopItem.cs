@@ -66,7 +66,7 @@ public class Pop_ShopItem : MonoBehaviour {
         if (!isSpenTime) {
             isSpenTime = true;
             SoundManager.instance.PlayNewAUD(1, false);
-            if (CommnSdk.syncPlayerInfo)
+            if (CommnSdk.syncPlayerInfo || shopGoodsInfo.id == -99)
             {
                 if (shopGoodsInfo.id == -99) {
                     AdsManager.instance.videoSuccessCallback = playVideoAdSuc;
@@ -114,6 +114,7 @@ public class Pop_ShopItem : MonoBehaviour {
     }
     void serverCallback() {
         PlayerManager.Instance.playerData.diamond += 6;
+        Messager.Instance.ChangePlayerInfo(PlayerManager.Instance.SelfInfo, null);
         Main.instance.UpdateTopBar();
         WarningManager.instance.ShowWarning(WarningManager.WARNING_TYPE_0, "视频播放成功");
     }
