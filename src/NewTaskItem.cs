@@ -195,6 +195,7 @@ public class NewTaskItem : MonoBehaviour {
             PlayerManager.Instance.playerData.tiliBuyCount = 5;
         }
 
+        Messager.Instance.ChangePlayerInfo(PlayerManager.Instance.SelfInfo, null);
     }
 
     public void OnNo() {
