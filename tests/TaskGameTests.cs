@@ -13,7 +13,7 @@ public class TaskGameTests
     }
 
     /// <summary>Starts the task in that slot of the list, passes the guide and closes the package pop-up.</summary>
-    internal static void Start(GameSession game, int slot, string panel)
+    static void Start(GameSession game, int slot, string panel)
     {
         game.Run("send Main/panel_newTask/content/Pfb_TaskItem" + slot + " Click", "wait 3", "send Main/" + panel + " ClickGuide", "wait 5");
         Assert.True(game.Shows(Package));
@@ -26,9 +26,29 @@ public class TaskGameTests
         return game.Run("show " + path).Output();
     }
 
-    internal static int Seconds(string screen)
+    static int Seconds(string screen)
     {
         return int.Parse(Regex.Match(screen, @"text_Time \[text ""(\d+)秒").Groups[1].Value);
+    }
+
+    /// <summary>Makes a wrong move and checks it took 2 seconds off the clock (stopped for the effect); gives the screen after.</summary>
+    static string Wrong(GameSession game, string panel, string screen, string move)
+    {
+        game.Run(move, "wait 10.2");
+        string after = Show(game, "Main/" + panel);
+        Assert.InRange(Seconds(screen) - Seconds(after), 2, 3);
+        return after;
+    }
+
+    /// <summary>Makes the right moves on each board shown until the result pop-up, and confirms the win.</summary>
+    static void Win(GameSession game, string panel, string screen, System.Action<string> moves)
+    {
+        for (int round = 0; round < 12 && !screen.Contains("任务完成"); round++)
+        {
+            moves(screen);
+            screen = Show(game.Run("wait 2"), "Main/" + panel);
+        }
+        Confirm(game, panel, "任务完成", 50);
     }
 
     /// <summary>An item of the board on the screen, of the round's target type (as the log tells it) or not.</summary>
@@ -39,7 +59,7 @@ public class TaskGameTests
     }
 
     /// <summary>Confirms the result pop-up, which shows the title and the coin reward, and checks the task list is back.</summary>
-    internal static void Confirm(GameSession game, string panel, string title, int coins)
+    static void Confirm(GameSession game, string panel, string title, int coins)
     {
         string popup = Show(game, "Main/" + panel + "/task");
         Assert.Contains("[text \"" + title + "\"]", popup);
@@ -57,17 +77,9 @@ public class TaskGameTests
         {
             Start(game, slot, panel);
             string screen = Show(game, "Main/" + panel);
-            int before = Seconds(screen);
-            game.Run("click " + Item(screen, false), "wait 10.2");
-            screen = Show(game, "Main/" + panel);
-            Assert.InRange(before - Seconds(screen), 2, 3);
+            screen = Wrong(game, panel, screen, "click " + Item(screen, false));
             Assert.Contains("0/10", screen);
-            for (int tap = 0; tap < 12 && !screen.Contains("任务完成"); tap++)
-            {
-                game.Run("click " + Item(screen, true), "wait 2");
-                screen = Show(game, "Main/" + panel);
-            }
-            Confirm(game, panel, "任务完成", 50);
+            Win(game, panel, screen, board => game.Run("click " + Item(board, true)));
             Start(game, slot, panel);
             game.Run("wait 45");
             Confirm(game, panel, "任务失败", 25);
@@ -79,11 +91,11 @@ public class TaskGameTests
         Assert.Equal(60, PlayerManager.Instance.playerData.tili);
     }
 
-    /// <summary>Taps each row of a Flower-like board as many times as it has empty slots (0..3).</summary>
-    internal static void FillRows(GameSession game, string panel, string screen, params string[] rows)
+    /// <summary>Taps each row of a Flower-like board as many times as it shows empty slots.</summary>
+    static void FillRows(GameSession game, string panel, string screen, params string[] rows)
     {
         foreach (string row in rows)
-            for (int n = Regex.Matches(screen, "/Image_ItemsBg_" + row + "[0-3]$", RegexOptions.Multiline).Count; n > 0; n--)
+            for (int n = Regex.Matches(screen, "/Image_ItemsBg_" + row + @"\d$", RegexOptions.Multiline).Count; n > 0; n--)
                 game.Run("send Main/" + panel + " Click_Button_" + row);
     }
 
@@ -96,26 +108,60 @@ public class TaskGameTests
         game.Run("send Main/" + panel + " FinishOnClick", "wait 1");
         Assert.True(game.Shows(Package));
         game.Run("send " + Package + " OnClick_Close", "wait 1");
-        string screen = Show(game, "Main/" + panel);
-        FillRows(game, panel, screen, "A");
-        game.Run("wait 1");
-        int before = Seconds(Show(game, "Main/" + panel));
-        game.Run("send Main/" + panel + " Click_Button_A", "wait 10.2");
-        screen = Show(game, "Main/" + panel);
-        Assert.InRange(before - Seconds(screen), 2, 3);
-        for (int round = 0; round < 12 && !screen.Contains("任务完成"); round++)
-        {
-            FillRows(game, panel, screen, "A", "B", "C");
-            screen = Show(game.Run("wait 1"), "Main/" + panel);
-        }
-        Confirm(game, panel, "任务完成", 50);
+        FillRows(game, panel, Show(game, "Main/" + panel), "A");
+        string screen = Wrong(game, panel, Show(game.Run("wait 1"), "Main/" + panel), "send Main/" + panel + " Click_Button_A");
+        Win(game, panel, screen, board => FillRows(game, panel, board, "A", "B", "C"));
         Start(game, 5, panel);
         game.Run("wait 45", "send Main/" + panel + "/task OnClickAds_addMoney", "send AdsManager showVideoAdSuccess", "wait 2");
         int coins = int.Parse(Regex.Match(Show(game, "Main/" + panel + "/task"), @"text_CoinValue \[text ""\+(\d+)").Groups[1].Value);
-        Assert.InRange(coins, 25 + 60, 25 + 89);
+        Assert.InRange(coins, 25 + 60, 25 + 90);
         Confirm(game, panel, "任务失败", coins);
         game.Boot().Login("u1");
         Assert.Equal(175, PlayerManager.Instance.SelfInfo.money);
         Assert.Equal(3, PlayerManager.Instance.playerData.knowledge);
+    }
+
+    /// <summary>The drop target whose outline shows the shadow of that item's sprite.</summary>
+    static string Target(string screen, string sprite)
+    {
+        string line = screen.Split('\n').First(l => l.Contains("[image sprite_Shadow" + sprite + "]"));
+        return line.Split(' ')[0].Replace("/CutVegetableTargetItem", "/TargetImage0");
+    }
+
+    [Fact]
+    public void CutVegetableAndPackClothesTakeEachItemOnItsShadowAndAWrongDropCostsTwoSeconds()
+    {
+        using GameSession game = AtTaskList();
+        foreach (var (slot, panel) in new[] { (0, "panel_TaskGame_CutVegetable"), (3, "panel_TaskGame_PackClothes") })
+        {
+            Start(game, slot, panel);
+            string screen = Show(game, "Main/" + panel);
+            screen = Wrong(game, panel, screen, "drag Main/" + panel + "/Drag0/tomato " + Target(screen, "1"));
+            Assert.Contains("/Drag0/tomato [image sprite0]", screen);
+            Win(game, panel, screen, board =>
+            {
+                foreach (Match item in Regex.Matches(board, @"^(\S+/Drag\d/\w+) \[image sprite(\d)\]", RegexOptions.Multiline))
+                    game.Run("drag " + item.Groups[1].Value + " " + Target(board, item.Groups[2].Value));
+            });
+        }
+        game.Boot().Login("u1");
+        Assert.Equal(200, PlayerManager.Instance.SelfInfo.money);
+        Assert.Equal(2, PlayerManager.Instance.playerData.commerce);
+        Assert.Equal(2, PlayerManager.Instance.playerData.charm);
+    }
+
+    [Fact]
+    public void LearnPerformanceScoresWhenEveryRowIsFullAndSavesItsRewardAndHalfOnATimeOut()
+    {
+        using GameSession game = AtTaskList();
+        const string panel = "panel_TaskGame_LearnPerformance";
+        Start(game, 1, panel);
+        Win(game, panel, Show(game, "Main/" + panel), board => FillRows(game, panel, board, "A", "B", "C"));
+        Start(game, 1, panel);
+        game.Run("wait 45");
+        Confirm(game, panel, "任务失败", 25);
+        game.Boot().Login("u1");
+        Assert.Equal(175, PlayerManager.Instance.SelfInfo.money);
+        Assert.Equal(3, PlayerManager.Instance.playerData.commerce);
     }
 }

@@ -11,6 +11,8 @@ namespace UnityEngine.Internal
     public static class Placeholders
     {
         public const int ArraySize = 32;
+        /// <summary>The scene's length of an array field ("Type.field") whose count the code fixes; the start fills it.</summary>
+        public static readonly Dictionary<string, int> Lengths = new Dictionary<string, int>();
         static readonly List<Component> chain = new List<Component>();
         const BindingFlags Fields = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
 
@@ -28,7 +30,7 @@ namespace UnityEngine.Internal
         }
 
         /// <summary>
-        /// Rule 1: null fields of engine object types get placeholders (arrays 32). The owner wakes
+        /// Rule 1: null fields of engine object types get placeholders (arrays 32 or Lengths). The owner wakes
         /// first, then what was made for it: Main's Awake loads the tables that its panels' Awake reads.
         /// </summary>
         internal static void Fill(Component c)
@@ -43,8 +45,9 @@ namespace UnityEngine.Internal
                         f.SetValue(c, Make(t, f.Name, c));
                     else if (t.IsArray && typeof(Object).IsAssignableFrom(t.GetElementType()) && ((f.GetValue(c) as Array)?.Length ?? 0) == 0)
                     {
-                        Array arr = Array.CreateInstance(t.GetElementType(), ArraySize);
-                        for (int i = 0; i < ArraySize; i++) arr.SetValue(Make(t.GetElementType(), f.Name + i, c), i);
+                        int n = Lengths.TryGetValue(c.GetType().Name + "." + f.Name, out int length) ? length : ArraySize;
+                        Array arr = Array.CreateInstance(t.GetElementType(), n);
+                        for (int i = 0; i < n; i++) arr.SetValue(Make(t.GetElementType(), f.Name + i, c), i);
                         f.SetValue(c, arr);
                     }
                 }
