@@ -3,5 +3,6 @@
 /// </summary>
 public enum PACKAGEID
 {
-    ID_25 = 25,
+    // The 25th package, the finish package (id 24) that the other task games show.
+    ID_25 = 24,
 }

@@ -85,6 +85,13 @@ public class GameSession : IDisposable
         return this;
     }
 
+    /// <summary>Enters a gift code in the top bar's panel, as a player types it.</summary>
+    public GameSession UseGiftCode(string code)
+    {
+        return Run("send Main/obj_topBar OnClick_PackageCode", "type Main/obj_topBar/panel_packagecode/inputFiled " + code,
+            "send Main/obj_topBar/panel_packagecode OnClick_Send", "wait 3");
+    }
+
     public void Dispose()
     {
         Server.Stop();

@@ -52,20 +52,20 @@ public class StaminaGameTests
     public void TooLittleEnergyOffersItForDiamondsAtTheCountedPriceAndRefusesWhenTooFew()
     {
         using GameSession game = PlayerAtTheGameList();
-        Data.stamina = 3;
-        Data.diamond = 50;
-        game.Run("send Main/panel_Game StartGame_One", "wait 1");
-        Assert.Equal("是否花费20钻石补满精力", Loop.Resolve("Canvas/Panel_PopUp(Clone)/text_tisp").GetComponent<Text>().text);
-        game.Run(PopUp + "OnClick_OK", "wait 1");
-        Assert.Equal((100, 30), (Data.stamina, Data.diamond));
-
-        Data.stamina = 3;
-        game.Run("send Main/panel_Game StartGame_One", "wait 1", PopUp + "OnClick_OK", "wait 1");
-        Assert.Equal((3, 30), (Data.stamina, Data.diamond));
+        game.UseGiftCode("DIAMOND88");
+        // each purchase costs 20 more than the last: 88 diamonds pay 20 and 40, not 60
+        foreach (var (stamina, diamond) in new[] { (100, 68), (100, 28), (3, 28) })
+        {
+            Data.stamina = 3;
+            game.Run("send Main/panel_Game StartGame_One", "wait 1");
+            Assert.Equal("是否花费20钻石补满精力", Loop.Resolve("Canvas/Panel_PopUp(Clone)/text_tisp").GetComponent<Text>().text);
+            game.Run(PopUp + "OnClick_OK", "wait 1");
+            Assert.Equal((stamina, diamond), (Data.stamina, Data.diamond));
+        }
         Assert.True(game.Shows("Canvas/Add_Warning(Clone)/Panel_Pop_Warning(Clone)"));
         Assert.False(game.Shows("Main/panel_GameVideoPlay"));
 
         game.Boot().Login("u1");
-        Assert.Equal((100, 30), (Data.stamina, Data.diamond));
+        Assert.Equal((100, 28), (Data.stamina, Data.diamond));
     }
 }

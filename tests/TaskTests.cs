@@ -15,12 +15,11 @@ public class TaskTests
         Assert.Contains("[text \"钻石不足\"]", TaskGameTests.Show(game, "Canvas/Add_Warning(Clone)"));
         Assert.Equal(5, PlayerManager.Instance.playerData.tili);
 
-        PlayerManager.Instance.playerData.diamond = 30;
-        game.Run(task, "wait 1", "send " + popup + " OnClick_OK", "wait 1");
+        game.UseGiftCode("DIAMOND88").Run(task, "wait 1", "send " + popup + " OnClick_OK", "wait 1");
         Assert.Contains("Text_CurTiLi [text \"100\"]", TaskGameTests.Show(game, "Main/panel_newTask/Text_CurTiLi"));
         game.Boot().Login("u1");
         Assert.Equal(100, PlayerManager.Instance.playerData.tili);
-        Assert.Equal(10, PlayerManager.Instance.playerData.diamond);
+        Assert.Equal(68, PlayerManager.Instance.playerData.diamond);
 
         game.Run("send Main/panel_newMainMenu OnClick_NewTask", "wait 2");
         Assert.Contains("[text \"帮娜美打扫房间\"]", TaskGameTests.Show(game, "Main/panel_newTask/content/Pfb_TaskItem2"));
