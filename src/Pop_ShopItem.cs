@@ -148,7 +148,7 @@ public class Pop_ShopItem : MonoBehaviour {
             if (response.data == 0)
             {
                 DateTimeUtils.instance.initDefaultDateTime(header.time);
-
+                Main.instance.UpdateTopBar();
                 WarningManager.instance.ShowWarning(WarningManager.WARNING_TYPE_0, StaticText.TIPS_BUY_OK);
             }
         }

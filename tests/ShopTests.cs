@@ -19,8 +19,10 @@ public class ShopTests
     public void AnItemIsBoughtWithCoinsAndSavedTooFewCoinsChangeNothing()
     {
         using GameSession game = PastTheTutorial();
-        game.Run(Shop, "wait 1", Item + "1 BuyButtonClick", "wait 2", Item + "1 BuyButtonClick", "wait 2", "show Canvas");
-        Assert.Contains("[text \"金币不足\"]", game.Output());
+        game.Run(Shop, "wait 1", Item + "1 BuyButtonClick", "wait 2", "show Main/obj_topBar/text_money", Item + "1 BuyButtonClick", "wait 2", "show Canvas");
+        string output = game.Output();
+        Assert.Contains("text_money [text \"0\"]", output);
+        Assert.Contains("[text \"金币不足\"]", output);
         Assert.Equal(0, Money);
         game.Boot().Login("u1");
         Assert.Equal(0, Money);
