@@ -155,7 +155,7 @@ public class NewTaskItem : MonoBehaviour {
 
     public void OnYes() {
 
-        if (PlayerManager.Instance.playerData.diamond >= Config.TaskBuyTiLiUseDiamond) {
+        if (PlayerManager.Instance.playerData.diamond >= Config.TaskBuyTiLiUseDiamond * System.Math.Min(PlayerPrefs.GetInt(Panel_Login.userId + "buyTili") + 1, 5)) {
             if (CommnSdk.syncPlayerInfo) {
                 PlayerManager.Instance.netCallback = OnBuySuccess;
                 Messager.Instance.SyncPlayerInfo(SyncPlayerCmd.tili, string.Empty + PlayerManager.Instance.playerData.tiliBuyCount, PlayerManager.Instance.updatePlayerInfo);

@@ -17,9 +17,16 @@ public class TaskTests
 
         game.UseGiftCode("DIAMOND88").Run(task, "wait 1", "send " + popup + " OnClick_OK", "wait 1");
         Assert.Contains("Text_CurTiLi [text \"100\"]", TaskGameTests.Show(game, "Main/panel_newTask/Text_CurTiLi"));
+        // the second purchase costs 40, the third 60: 28 diamonds are too few
+        foreach (var (tili, diamond) in new[] { (100, 28), (5, 28) })
+        {
+            PlayerManager.Instance.playerData.tili = 5;
+            game.Run(task, "wait 1", "send " + popup + " OnClick_OK", "wait 1");
+            Assert.Equal((tili, diamond), (PlayerManager.Instance.playerData.tili, PlayerManager.Instance.playerData.diamond));
+        }
         game.Boot().Login("u1");
         Assert.Equal(100, PlayerManager.Instance.playerData.tili);
-        Assert.Equal(68, PlayerManager.Instance.playerData.diamond);
+        Assert.Equal(28, PlayerManager.Instance.playerData.diamond);
 
         game.Run("send Main/panel_newMainMenu OnClick_NewTask", "wait 2");
         Assert.Contains("[text \"帮娜美打扫房间\"]", TaskGameTests.Show(game, "Main/panel_newTask/content/Pfb_TaskItem2"));
