@@ -9,11 +9,8 @@ dotnet build -nologo -v q -clp:ErrorsOnly stubs/GameServer/GameServer.csproj >&2
 port=$(python3 -c 'import socket; s = socket.socket(); s.bind(("127.0.0.1", 0)); print(s.getsockname()[1])')
 run="${1:-run}"
 mkdir -p "$run"
-dotnet stubs/GameServer/bin/Debug/net10.0/GameServer.dll "$port" "$run/server-players.json" >&2 &
+exec 3< <(dotnet stubs/GameServer/bin/Debug/net10.0/GameServer.dll "$port" "$run/server-players.json")
 server=$!
 trap 'kill $server 2>/dev/null' EXIT
-python3 -c 'import socket, sys, time
-for _ in range(300):
-    try: socket.create_connection(("127.0.0.1", int(sys.argv[1])), 1).close(); break
-    except OSError: time.sleep(0.1)' "$port"
+read -r ready <&3; echo "$ready" >&2
 dotnet bin/Debug/net10.0/Game.dll --server "http://127.0.0.1:$port" --run "$run"
