@@ -227,63 +227,63 @@ public class Pfb_packagecode : MonoBehaviour {
         {
             if (table.aixinzaocan > 0)
             {
-                ToolFunc.BuyItem(GameInfoManager.ItemData[0], table.aixinzaocan);
+                ToolFunc.AddItem(GameInfoManager.ItemData[0], table.aixinzaocan);
             }
             if (table.gaogengxie > 0)
             {
-                ToolFunc.BuyItem(GameInfoManager.ItemData[1], table.gaogengxie);
+                ToolFunc.AddItem(GameInfoManager.ItemData[1], table.gaogengxie);
             }
             if (table.jingshengliaofa > 0)
             {
-                ToolFunc.BuyItem(GameInfoManager.ItemData[2], table.jingshengliaofa);
+                ToolFunc.AddItem(GameInfoManager.ItemData[2], table.jingshengliaofa);
             }
             if (table.manhua > 0)
             {
-                ToolFunc.BuyItem(GameInfoManager.ItemData[3], table.manhua);
+                ToolFunc.AddItem(GameInfoManager.ItemData[3], table.manhua);
             }
             if (table.kouhong > 0)
             {
-                ToolFunc.BuyItem(GameInfoManager.ItemData[4], table.kouhong);
+                ToolFunc.AddItem(GameInfoManager.ItemData[4], table.kouhong);
             }
             if (table.xuxiang > 0)
             {
-                ToolFunc.BuyItem(GameInfoManager.ItemData[5], table.xuxiang);
+                ToolFunc.AddItem(GameInfoManager.ItemData[5], table.xuxiang);
             }
             if (table.shuji > 0)
             {
-                ToolFunc.BuyItem(GameInfoManager.ItemData[6], table.shuji);
+                ToolFunc.AddItem(GameInfoManager.ItemData[6], table.shuji);
             }
             if (table.biao > 0)
             {
-                ToolFunc.BuyItem(GameInfoManager.ItemData[7], table.biao);
+                ToolFunc.AddItem(GameInfoManager.ItemData[7], table.biao);
             }
             if (table.hufuping > 0)
             {
-                ToolFunc.BuyItem(GameInfoManager.ItemData[8], table.hufuping);
+                ToolFunc.AddItem(GameInfoManager.ItemData[8], table.hufuping);
             }
             if (table.wanou > 0)
             {
-                ToolFunc.BuyItem(GameInfoManager.ItemData[9], table.wanou);
+                ToolFunc.AddItem(GameInfoManager.ItemData[9], table.wanou);
             }
             if (table.xianglian > 0)
             {
-                ToolFunc.BuyItem(GameInfoManager.ItemData[10], table.xianglian);
+                ToolFunc.AddItem(GameInfoManager.ItemData[10], table.xianglian);
             }
             if (table.zhongzi> 0)
             {
-                ToolFunc.BuyItem(GameInfoManager.ItemData[11], table.zhongzi);
+                ToolFunc.AddItem(GameInfoManager.ItemData[11], table.zhongzi);
             }
             if (table.shouban > 0)
             {
-                ToolFunc.BuyItem(GameInfoManager.ItemData[12], table.shouban);
+                ToolFunc.AddItem(GameInfoManager.ItemData[12], table.shouban);
             }
             if (table.baobao > 0)
             {
-                ToolFunc.BuyItem(GameInfoManager.ItemData[13], table.baobao);
+                ToolFunc.AddItem(GameInfoManager.ItemData[13], table.baobao);
             }
             if (table.xinlixue> 0)
             {
-                ToolFunc.BuyItem(GameInfoManager.ItemData[14], table.xinlixue);
+                ToolFunc.AddItem(GameInfoManager.ItemData[14], table.xinlixue);
             }
         }
     }

@@ -10,12 +10,14 @@ public class TopBarTests
         using GameSession game = new GameSession();
         game.Boot().Login("u1").PlayTutorial().Output();
         string[] send = { "send Main/obj_topBar OnClick_PackageCode", "type Main/obj_topBar/panel_packagecode/inputFiled LOVE666",
-            "send Main/obj_topBar/panel_packagecode OnClick_Send", "wait 3", "show Canvas", "show Main/obj_topBar/text_diamond" };
+            "send Main/obj_topBar/panel_packagecode OnClick_Send", "wait 3", "show Canvas", "show Main/obj_topBar/text_diamond", "show Main/obj_topBar/text_money" };
         game.Run(send);
         string output = game.Output();
         Assert.Contains("[text \"领取成功\"]", output);
         // 100 diamonds of the code and 60 of its package; one comic from the code, one breakfast from the package
         Assert.Contains("text_diamond [text \"160\"]", output);
+        // 100 coins of the player and 2000 of the package: the code's items are given, not bought
+        Assert.Contains("text_money [text \"2100\"]", output);
         Assert.Equal(new[] { (9003, 1), (9000, 1) }, Data.playerBag.ConvertAll(b => (b.itemID, b.itemNum)));
 
         game.Run(send);
@@ -35,13 +37,19 @@ public class TopBarTests
         using GameSession game = new GameSession();
         game.Boot().Login("u1").PlayTutorial().Output();
         Assert.True(game.Shows("Main/panel_newMainMenu/btn_activite"));
-        game.Run("send Main/panel_newMainMenu ClickShowActivite", "send Main/panel_activite OnClick_down", "send Main/panel_activite OnDownFinish", "wait 2");
-        Assert.Contains("Android: com.raldabex.love.AndroidAPI.startDownload(" + game.Server.Url + "/down/partner.apk)", game.Output());
+        game.Run("send Main/panel_newMainMenu ClickShowActivite", "send Main/panel_activite OnClick_down", "send Main/panel_activite OnDownFinish", "wait 2",
+            "send Main/panel_activite OnDownFinish", "wait 2", "show Canvas");
+        string output = game.Output();
+        Assert.Contains("[text \"已经领取过下载奖励\"]", output);
+        Assert.Contains("Android: com.raldabex.love.AndroidAPI.startDownload(" + game.Server.Url + "/down/partner.apk)", output);
         Assert.Equal(100, Data.diamond);
         Assert.True(game.Shows("Main/panel_activite/panel_upload"));
 
-        game.Run("send Main/panel_activite OnClick_upload", "send Main/panel_activite OnUploadFinish", "wait 2");
-        Assert.Contains("AndroidAPI.startToPhoto(" + PlayerManager.token + ", " + Config.gameURL + "/activite/uploadImage)", game.Output());
+        game.Run("send Main/panel_activite OnClick_upload", "send Main/panel_activite OnUploadFinish", "wait 2",
+            "send Main/panel_activite OnUploadFinish", "wait 2", "show Canvas");
+        output = game.Output();
+        Assert.Contains("[text \"已经领取过上传奖励\"]", output);
+        Assert.Contains("AndroidAPI.startToPhoto(" + PlayerManager.token + ", " + Config.gameURL + "/activite/uploadImage)", output);
         Assert.Equal(166, Data.diamond);
         Assert.False(game.Shows("Main/panel_activite"));
         Assert.False(game.Shows("Main/panel_newMainMenu/btn_activite"));

@@ -245,9 +245,17 @@ public class GameServer
             case CMD_GET_ACTIVITE_INFO:
                 return Reply(0, "", new JsonObject { ["downed"] = p.downed, ["downReward"] = p.downReward, ["uploaded"] = p.uploaded, ["uploadReward"] = p.uploadReward });
             case CMD_SET_ACTIVITE_DOWNED:
+                if (p.downed == 1)
+                {
+                    return Reply(3, "已经领取过下载奖励", new JsonObject());
+                }
                 p.downed = p.downReward = 1;
                 return Reply(0, "", new JsonObject());
             case CMD_SET_ACTIVITE_UPLOADED:
+                if (p.uploaded == 1)
+                {
+                    return Reply(3, "已经领取过上传奖励", new JsonObject());
+                }
                 p.uploaded = p.uploadReward = 1;
                 return Reply(0, "", new JsonObject());
             case CMD_GET_PAY_ORDER_ID:
