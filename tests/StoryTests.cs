@@ -43,6 +43,56 @@ public class StoryTests
         Assert.Equal(new[] { 4, 53, 90, 94 }, saved.playerVideoNames);
     }
 
+    /// <summary>That girl's chat played to its end (the second reply), then back to the main menu.</summary>
+    static string[] Chat(int girl)
+    {
+        const string sms = "send Main/panel_newSms ";
+        return new[] { "send Main/panel_newMainMenu OnClick_Sms", sms + "ClickChooseGirl " + girl, "wait 0.2", sms + "OnClick_SendSms",
+            sms + "OnClick_InputBar", sms + "OnClick_ChooseSms 1", sms + "OnClick_SendSms", "wait 13", sms + "OnClick_BackToMainMenu", "wait 1" };
+    }
+
+    [Fact]
+    public void PastTheTutorialAGirlsNextStoryWaitsForHerChatToEndAndAnotherForTheCharmATaskGameGives()
+    {
+        using GameSession game = new GameSession();
+        const string story = "send Main/panel_newMainMenu OnClickJuQingButton";
+        string button = "Main/panel_newMainMenu/obj_btn" + Panel_NewMainMenu.btn_juQing;
+        game.Boot().Login("u1").PlayTutorial().Run(story, "wait 1");
+        Assert.False(game.Shows(button));
+        Assert.False(game.Shows("Main/panel_movie"));
+
+        game.Run(Chat(0));
+        Assert.True(game.Shows(button));
+        game.Run(story, "wait 1.5");
+        Assert.Equal("我做了三明治，快尝尝。", Text("Main/panel_movie/text_dialog1"));
+        game.Output();
+        game.Run("wait 12", "show Main/panel_chooseText/tf_addPfb");
+        string output = game.Output();
+        Assert.Contains("(Clone)/text_choose [text \"帮她洗碗\"]", output);
+        Assert.Contains("(Clone)#1/text_choose [text \"夸她做饭好吃\"]", output);
+        game.Run("send Main/panel_chooseText/tf_addPfb/pfb_chooseText(Clone)#1 OnClick_Text", "wait 8");
+        Assert.Contains("/Story/Girl0/10/10.m3u8", game.Output());
+        Assert.False(game.Shows(button));
+
+        // girl 1's next level asks for charm 2; a timed-out cleaning task gives 1
+        game.Run(Chat(1));
+        for (int charm = 0; charm < 2; charm++)
+        {
+            Assert.Equal(charm, PlayerManager.Instance.playerData.charm);
+            Assert.False(game.Shows(button));
+            game.Run("send Main/panel_newMainMenu OnClick_NewTask", "wait 2", "send Main/panel_newTask/content/Pfb_TaskItem2 Click", "wait 3",
+                "send Main/panel_TaskGame_CleanRoom ClickGuide", "wait 5", "send Canvas/Panel_Pop_Package(Clone) OnClick_Close", "wait 46",
+                "send Main/panel_TaskGame_CleanRoom/task ClickOk", "wait 3", "send Main/panel_newTask OnClick_Back", "wait 2");
+        }
+        Assert.True(game.Shows(button));
+        game.Run(story, "wait 12");
+        Assert.Contains("/Story/Girl1/56/56.m3u8", game.Output());
+
+        game.Boot().Login("u1");
+        Assert.Equal(new[] { 0, 4, 53, 90, 94, 7, 55 }, PlayerManager.Instance.playerData.playerVideo.ConvertAll(v => v.videoName));
+        Assert.Empty(PlayerManager.Instance.playerData.playerVideoNames);
+    }
+
     [Fact]
     public void AWatchedVideoUnlocksForItsPriceOnlyWithEnoughMoneyThenReplays()
     {

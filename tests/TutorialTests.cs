@@ -15,10 +15,11 @@ public class TutorialTests
             game.Run(GameSession.TutorialSteps[i]);
             Assert.Equal(saved[i], PlayerManager.Instance.playerData.gameProgress);
             if (page[i] != null) Assert.True(game.Shows("Main/panel_introduce/" + page[i]));
+            // the SMS button comes with the tutorial's end
+            Assert.Equal(page[i] == null, game.Shows("Main/panel_newMainMenu/obj_btn" + Panel_NewMainMenu.btn_sms));
         }
         Assert.False(game.Shows("Main/panel_introduce"));
         Assert.True(game.Shows("Main/obj_topBar"));
-        Assert.True(game.Shows("Main/panel_newMainMenu/checkLeft"));
         Assert.Equal(5, PlayerManager.Instance.playerData.playerVideo.Count);
 
         game.Run("send Main/panel_introduce Event_PointerClick", "wait 1");
