@@ -113,11 +113,15 @@ public class NewTaskItem : MonoBehaviour {
                 Main.instance.panel_newTask.text_Fly.text = "-" + curNTI.NeedTiLi;
                 Main.instance.panel_newTask.InitTiLiUI();
                 ToolFunc.FlyTo(Main.instance.panel_newTask.text_Fly, EnterGame);
-
+                return;
             }
         } else {
             WarningManager.instance.ShowWarning(WarningManager.WARNING_TYPE_0, header.desc);
         }
+        // Not saved: the stamina taken in Click is given back and the list unblocked.
+        PlayerManager.Instance.playerData.tili += curNTI.NeedTiLi;
+        Main.instance.panel_newTask.ShowBlock(false);
+        Main.instance.panel_newTask.InitTiLiUI();
     }
 
 

@@ -62,8 +62,9 @@ public class Panel_NewTask : MonoBehaviour {
       TabGirl2();
     }
 
-    // The panel is snapped to StartPosition first so the slide-in always begins off-screen, even
-    // if a hide tween was cut short.
+    // A hide still sliding out is killed, so its completion cannot close the reopened panel; the
+    // panel is then snapped to StartPosition so the slide-in always begins off-screen.
+    Image_Bg.transform.DOKill();
     Image_Bg.transform.position = StartPosition.position;
     Image_Bg.transform.DOMove(EndPosition.transform.position, Config.GameInitTime)
     .SetUpdate(true)
@@ -119,9 +120,10 @@ public class Panel_NewTask : MonoBehaviour {
     FX_Tili_Parent.transform.localPosition = position;
     FX_Tili.SetActive(true);
     FX_Tili.GetComponentInChildren<ParticleSystem>().Play();
-    // The effect is switched off only after the particle system's full length, so a new call
-    // during a running effect restarts it but keeps the earlier close coroutine.
+    // The effect is switched off only after the particle system's full length; a new call during
+    // a running effect restarts it and replaces the earlier close coroutine.
     float length = ToolFunc.ParticleSystemLength(FX_Tili.GetComponentInChildren<ParticleSystem>().transform);
+    StopAllCoroutines();
     StartCoroutine(CloseFX(length));
   }
 
@@ -133,8 +135,8 @@ public class Panel_NewTask : MonoBehaviour {
 
 
   /// <summary>
-  /// The callback is stored in a field and run from the tween completion. A second Hide before
-  /// completion replaces the callback of the first.
+  /// The callback is stored in a field; each tween's completion runs the callback given to its own
+  /// Hide.
   /// </summary>
   public void Hide(OnHideComplete ohc = null) {
     this.onHideComplete = ohc;
@@ -147,8 +149,8 @@ public class Panel_NewTask : MonoBehaviour {
       this.gameObject.SetActive(false);
       isOpen = false;
       Main.instance.panel_newMainMenu.AllImageBgHide();
-      if (onHideComplete != null) {
-        onHideComplete();
+      if (ohc != null) {
+        ohc();
       }
 
     });

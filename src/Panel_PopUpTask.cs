@@ -86,6 +86,8 @@ public class Panel_PopUpTask : MonoBehaviour {
     oldMoney = coinValue;
     if (showFX) {
       FX.SetActive(true);
+    } else {
+      FX.SetActive(false);
     }
   }
 
@@ -95,15 +97,18 @@ public class Panel_PopUpTask : MonoBehaviour {
 
   public void ClickOk() {
     this.gameObject.SetActive(false);
-    // Both callbacks are called without a null check, so ClickOk and ClickExit need the yes and no
-    // callbacks passed to Init.
-    onYes();
+    // Either callback may be left out of Init; the popup is hidden and can show again all the same.
+    if (onYes != null) {
+      onYes();
+    }
     setIsHide();
   }
 
   public void ClickExit() {
     this.gameObject.SetActive(false);
-    onNo();
+    if (onNo != null) {
+      onNo();
+    }
     setIsHide();
   }
 
@@ -140,7 +145,7 @@ public class Panel_PopUpTask : MonoBehaviour {
     Debug.Log("------------addMoneySuc-------------");
     btn_ads_money.SetActive(false);
     // The sequence is kept alive after finishing so the tween can be appended to it after the
-    // coroutine's short delay.
+    // coroutine's short delay; it is killed once that tween completes.
     Sequence _mScoreSequence = DOTween.Sequence();
     _mScoreSequence.SetAutoKill(false);
     StartCoroutine(playTeXiao(_mScoreSequence, text_CoinValue, oldMoney, oldMoney + randAddMoney));
@@ -164,7 +169,7 @@ public class Panel_PopUpTask : MonoBehaviour {
         currentScoreText.text = "+" + fx;
       },
       mOldScore,
-      newScore, 1));
+      newScore, 1)).OnComplete(() => mScoreSequence.Kill());
 
   }
 }

@@ -104,6 +104,7 @@ public class Pfb_TaskItem : MonoBehaviour {
                 Main.instance.ShowPanelTaskGame_Worm(itemInfo);
             }
         } else {
+            PlayerManager.Instance.playerData.playerTask[itemIndex].taskNum++;
             WarningManager.instance.ShowWarning(WarningManager.WARNING_TYPE_0, header.desc);
         }
 

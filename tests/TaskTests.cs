@@ -35,4 +35,32 @@ public class TaskTests
         Assert.True(game.Shows("Main/panel_TaskGame_CleanRoom/guide"));
         Assert.False(game.Shows("Main/panel_newTask"));
     }
+
+    [Fact]
+    public void ATaskStartTheServerRefusesGivesTheStaminaBackAndUnblocksTheList()
+    {
+        using GameSession game = TaskGameTests.AtTaskList();
+        string token = PlayerManager.token;
+        PlayerManager.token = "expired";
+        game.Run("send Main/panel_newTask/content/Pfb_TaskItem2 Click", "wait 3");
+        Assert.Contains("[text \"登录已失效\"]", TaskGameTests.Show(game, "Canvas/Add_Warning(Clone)"));
+        Assert.Equal(100, PlayerManager.Instance.playerData.tili);
+        Assert.Contains("Text_CurTiLi [text \"100\"]", TaskGameTests.Show(game, "Main/panel_newTask/Text_CurTiLi"));
+        Assert.False(game.Shows("Main/panel_newTask/image_Block"));
+
+        PlayerManager.token = token;
+        game.Run("send Main/panel_newTask/content/Pfb_TaskItem2 Click", "wait 3");
+        Assert.Equal(90, PlayerManager.Instance.playerData.tili);
+        Assert.True(game.Shows("Main/panel_TaskGame_CleanRoom/guide"));
+    }
+
+    [Fact]
+    public void TheListReopenedWhileItSlidesOutStaysOpen()
+    {
+        using GameSession game = TaskGameTests.AtTaskList();
+        // the bottom button closes the list; a finished task game reopens it before the slide-out ends
+        game.Run("send Main/panel_newMainMenu OnClick_NewTask", "wait 0.2", "send Main ShowPanelNewTask", "wait 2");
+        Assert.True(game.Shows("Main/panel_newTask/content/Pfb_TaskItem2"));
+        Assert.True(Main.instance.panel_newTask.isOpen);
+    }
 }
