@@ -204,11 +204,13 @@ public class CommnSdk : MonoBehaviour
             }
             else
             {
+                Main.instance.HidePanelPayLoading();
                 WarningManager.instance.ShowWarning(WarningManager.WARNING_TYPE_0, res.msg);
             }
         }
         else
         {
+            Main.instance.HidePanelPayLoading();
             WarningManager.instance.ShowWarning(WarningManager.WARNING_TYPE_0, header.desc);
         }
     }

@@ -68,6 +68,21 @@ public class ShopTests
     }
 
     [Fact]
+    public void APaymentQueryTheServerRefusesHidesThePayLoading()
+    {
+        using GameSession game = PastTheTutorial();
+        game.Run("send Main/panel_newMainMenu OnClick_SigleGift", "wait 1", "send Canvas/Panel_Pop_Package(Clone) OnClick_Buy", "wait 1");
+        // A restarted server has forgotten the login, so the query's header fails.
+        game.Server.Stop();
+        GameServer restarted = new GameServer();
+        restarted.Start(new System.Uri(game.Server.Url).Port);
+        game.Run("send CommnSdk BuySuccessSend", "wait 2", "show Canvas");
+        restarted.Stop();
+        Assert.Contains("[text \"登录已失效\"]", game.Output());
+        Assert.False(game.Shows("Canvas/panel_payloading(Clone)"));
+    }
+
+    [Fact]
     public void UsingAnItemAddsItsStatsAndTakesOneTheLastOneLeavesTheBag()
     {
         using GameSession game = PastTheTutorial();
