@@ -56,14 +56,14 @@ public class ActiviteManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Calls a custom Android Java class, so it only works on Android. It needs result to be
-    /// loaded, otherwise it throws.
+    /// Calls a custom Android Java class, so it only works on Android. It checks appPackageName,
+    /// which canShowActivite takes from the loaded config; before that it is the default.
     /// </summary>
     public bool getAppIsExistes()
     {
         bool isExites = false;
         AndroidJavaClass jc = new AndroidJavaClass("com.raldabex.love.AndroidAPI");
-        isExites = jc.CallStatic<bool>("getAppIsExistes", result.data.apkpackagename);
+        isExites = jc.CallStatic<bool>("getAppIsExistes", appPackageName);
         return isExites;
     }
 
@@ -201,7 +201,7 @@ public class ActiviteManager : MonoBehaviour
             // downUrl is replaced only when the server sends a non-empty value, so the default
             // stays as a fallback.
             result = JsonParser.ToObject<ResultBean<ActiviteInfo>>(www.downloadHandler.text);
-            if (result.data.downUrl != null && result.data.downUrl.Length > 0)
+            if (result.code == 200 && result.data.downUrl != null && result.data.downUrl.Length > 0)
             {
                 downUrl = result.data.downUrl;
             }
@@ -210,6 +210,7 @@ public class ActiviteManager : MonoBehaviour
         {
             WarningManager.instance.ShowWarning(WarningManager.WARNING_TYPE_0,"连接服务器失败");
         }
+        www.Dispose();
     }
 
     /// <summary>
