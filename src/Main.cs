@@ -212,6 +212,7 @@ public class Main : MonoBehaviour
                 WarningManager.instance.ShowWarning(WarningManager.WARNING_TYPE_0, "连接服务器失败");
             }
         }
+        www.Dispose();
     }
 
     /// <summary>
@@ -242,6 +243,7 @@ public class Main : MonoBehaviour
                 }
             }
         }
+        www.Dispose();
     }
 
     /// <summary>
@@ -1351,6 +1353,10 @@ public class Main : MonoBehaviour
             return;
         }
         NewStoryVideoInfo newStoryVideoInfo = ToolFunc.searchStoryVideoName(curVideoName);
+        if (newStoryVideoInfo == null)
+        {
+            return;
+        }
         currentGirlVideo = newStoryVideoInfo.girlId;
 
         Debug.Log("video OnClickYes " + curVideoName + " " + newStoryVideoInfo.name);
