@@ -196,8 +196,8 @@ public class Panel_Login : MonoBehaviour
             }
             return;
         }
-        // Without sync, any non-zero code is taken as a new player and a character is made with a
-        // random name, with no chance to choose.
+        // Without sync, code 1 (no character yet) makes a character with a random name, with no
+        // chance to choose; any other non-zero code shows the server's message.
         if (header.code == 0)//-------------------------------这里代表是老玩家，已经创建了角色，直接进入游戏
         {
             InitCharacterResp resp = JsonParser.ToObject<InitCharacterResp>(s);
@@ -209,10 +209,14 @@ public class Panel_Login : MonoBehaviour
             Main.instance.startTimer();
             Main.instance.SetGameMainProgress(PlayerManager.Instance.playerData.gameProgress);
         }
-        else//------------------------------这里是新玩家，需要创建角色，名字，随机生成
+        else if (header.code == 1)//------------------------------这里是新玩家，需要创建角色，名字，随机生成
         {
             // headIndex is 0 unless Event_ChangeHead ran before.
             Messager.Instance.GenerateCharacter(PlayerManager.Instance.RegInfo.token, ToolFunc.CreateName(), 0, headIndex, new DelegateGameNetCallBack(OnCreatePlayerComplete));
+        }
+        else
+        {
+            WarningManager.instance.ShowWarning(WarningManager.WARNING_TYPE_0, header.desc);
         }
     }
 
@@ -294,7 +298,7 @@ public class Panel_Login : MonoBehaviour
 
     /// <summary>
     /// Both branches hide the panel; the sync path starts the game now, the other only after the
-    /// new data is saved.
+    /// new data is saved, and shows the create panel again if the save fails.
     /// </summary>
     void OnCreatePlayerComplete(Header header, string _s)
     {
@@ -344,8 +348,8 @@ public class Panel_Login : MonoBehaviour
         if (header.code == 0)
         {
             ChangePlayerInfoResp resp = JsonParser.ToObject<ChangePlayerInfoResp>(s);
-            // data 0 means the save worked; any other value leaves the player on a hidden panel
-            // with no warning.
+            // data 0 means the save worked; otherwise a warning shows and the character can be
+            // created again.
             if (resp.data == 0)
             {
                 DateTimeUtils.instance.initDefaultDateTime(header.time);
@@ -355,10 +359,16 @@ public class Panel_Login : MonoBehaviour
                 Main.instance.startTimer();
                 isLogined = true;
             }
+            else
+            {
+                WarningManager.instance.ShowWarning(WarningManager.WARNING_TYPE_0, "创建角色失败");
+                ShowCreatePlayer();
+            }
         }
         else
         {
             WarningManager.instance.ShowWarning(WarningManager.WARNING_TYPE_0, header.desc);
+            ShowCreatePlayer();
         }
     }
     private void SetPlayerInfo(InitCharacterResp _resp)
