@@ -89,9 +89,10 @@ public class DateTimeUtils : MonoBehaviour
     }
     void Update()
     {
-        // Unscaled delta keeps the clock running while timeScale is zero or slowed.
+        // Unscaled delta keeps the clock running while timeScale is zero or slowed. Added as ticks,
+        // since AddSeconds rounds each step to whole milliseconds on Unity's runtime.
         float lastTime = Time.unscaledDeltaTime;
-        appTime = appTime.AddSeconds(lastTime);
+        appTime = appTime.AddTicks((long)(lastTime * TimeSpan.TicksPerSecond));
     }
     /// <summary>
     /// 获取DateTime时间戳
