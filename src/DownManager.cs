@@ -104,9 +104,8 @@ public class DownManager : MonoBehaviour
     /// <returns></returns>
     public IEnumerator StartDownload1(string uri, string _folder, string saveFile)
     {
-        // A time-based query value keeps caches from serving a stale copy. In this format "mm" is
-        // minutes and "hh" is the 12-hour clock.
-        string datetimeString = DateTime.Now.ToString("yyyymmddhhmmss");
+        // A time-based query value keeps caches from serving a stale copy.
+        string datetimeString = DateTime.Now.ToString("yyyyMMddHHmmss");
         uri += "?v=" + datetimeString;
         if (!Directory.Exists(_folder))
         {
@@ -131,7 +130,10 @@ public class DownManager : MonoBehaviour
             }
             handle.RegisteProgressBack(Progress1);
             handle.RegisteReceiveTotalLengthBack(Total);
-            handle.RegisteCompleteBack(Complete);
+            // Each download keeps the callback it was started with, so a later InitDown does not
+            // take over its completion.
+            OnDownComplete _onDownComplete = onDownComplete;
+            handle.RegisteCompleteBack(path => Complete(_onDownComplete));
         }
     }
     /// <summary>
@@ -142,7 +144,7 @@ public class DownManager : MonoBehaviour
     /// <param name="saveFile"></param>
     public void StartDownload2(string uri, string _folder, string saveFile)
     {
-        string datetimeString = DateTime.Now.ToString("yyyymmddhhmmss");
+        string datetimeString = DateTime.Now.ToString("yyyyMMddHHmmss");
         uri += "?v=" + datetimeString;
         if (!Directory.Exists(_folder))
         {
@@ -166,14 +168,15 @@ public class DownManager : MonoBehaviour
             }
             handle.RegisteProgressBack(Progress1);
             handle.RegisteReceiveTotalLengthBack(Total);
-            handle.RegisteCompleteBack(Complete);
+            OnDownComplete _onDownComplete = onDownComplete;
+            handle.RegisteCompleteBack(path => Complete(_onDownComplete));
         }
     }
-    void Complete(string path)
+    void Complete(OnDownComplete _onDownComplete)
     {
-        if (onDownComplete != null)
+        if (_onDownComplete != null)
         {
-            onDownComplete();
+            _onDownComplete();
         }
     }
     void Total(int length)
@@ -184,13 +187,19 @@ public class DownManager : MonoBehaviour
     }
 
     /// <summary>
-    /// The streams are closed before the move so the .tmp file is not held open while it is renamed
-    /// to its final name.
+    /// The streams, when open, are closed before the move so the .tmp file is not held open while it
+    /// is renamed to its final name.
     /// </summary>
     public void DownComplete(string saveFile)
     {
-        ns.Close();
-        fs.Close();
+        if (ns != null)
+        {
+            ns.Close();
+        }
+        if (fs != null)
+        {
+            fs.Close();
+        }
         File.Move(saveFile + ".tmp", saveFile);
 
         if (onDownComplete != null)

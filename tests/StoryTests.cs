@@ -125,4 +125,15 @@ public class StoryTests
         game.Run("wait 6");
         Assert.True(game.Shows(Item + "0/btn_play"));
     }
+
+    [Fact]
+    public void ThumbnailsOfTwoGirlsDownloadingAtOnceEachReachTheirOwnList()
+    {
+        using GameSession game = new GameSession();
+        game.Boot().Login("u1").PlayTutorial().Run("send Main/panel_newMainMenu OnClick_MovieList", "wait 0.04",
+            "send Main/panel_movieList InitMovieList 2", "wait 2", "show Main/panel_movieList");
+        string output = game.Output();
+        Assert.Contains("tr_addMovie0/Pfb_MovieList_Item1/img_icon [image cover_4]", output);
+        Assert.Contains("tr_addMovie2/Pfb_MovieList_Item0/img_icon [image cover_90]", output);
+    }
 }
