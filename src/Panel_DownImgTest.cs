@@ -41,8 +41,8 @@ public class Panel_DownImgTest : MonoBehaviour
 
 	public void HPonDownComplete ()
 	{
-		// Marks the current entry and advances; the next entry is downloaded even when its file
-		// already exists.
+		// Marks the current entry and advances; the next entry is downloaded only when its file
+		// does not exist yet, else it counts as done at once.
 		downFileList[downIndex].isDown = true;
 		downIndex++;
 
@@ -50,7 +50,14 @@ public class Panel_DownImgTest : MonoBehaviour
 		{
 			saveFolder = Application.streamingAssetsPath + downFileList[downIndex].downFolder;
 			savePath = Application.streamingAssetsPath + downFileList[downIndex].downFolder +"/" + downFileList[downIndex].downFileName;
-			StartCoroutine (FPointDown (string.Empty + downFileList[downIndex].downUrl + downFileList[downIndex].downFolder + "/"+downFileList[downIndex].downFileName, saveFolder, savePath));
+			if (!File.Exists (savePath)) 
+			{
+				StartCoroutine (FPointDown (string.Empty + downFileList[downIndex].downUrl + downFileList[downIndex].downFolder + "/"+downFileList[downIndex].downFileName, saveFolder, savePath));
+			} 
+			else if (onDownComplete != null)
+			{
+				onDownComplete ();
+			}
 		}
 	}
 
@@ -63,6 +70,8 @@ public class Panel_DownImgTest : MonoBehaviour
 		string f = "/planet";
 
 		downFileList = new List<DownFile> ();
+		downIndex = 0;
+		downMaxIndex = 0;
 
 		// The loops build 99 folders × 5 × 5 × 2 = 4950 entries, e.g. folder /planet3 holds files
 		// 3_1_1_0.png to 3_5_5_1.png.
@@ -91,8 +100,7 @@ public class Panel_DownImgTest : MonoBehaviour
 			}
 		}
 
-		// Only the first entry is checked for an existing file; later entries go through
-		// HPonDownComplete.
+		// The first entry is checked here; later entries are checked in HPonDownComplete.
 		saveFolder = Application.streamingAssetsPath + downFileList[downIndex].downFolder;
 		savePath = Application.streamingAssetsPath + downFileList[downIndex].downFolder +"/" + downFileList[downIndex].downFileName;
 		if (!File.Exists (savePath)) 
@@ -116,9 +124,13 @@ public class Panel_DownImgTest : MonoBehaviour
 		// not served; GetLength uses the same stamped URL.
 		uri += "?" + DateTime.Now.ToString();
 		HttpWebRequest request;
+		long countLength;
 		try
 		{
 			request = WebRequest.Create(uri) as HttpWebRequest;
+			// GetLength sends a separate HEAD request; its ContentLength is the full size that resume
+			// and progress are measured against.
+			countLength = GetLength(uri);
 		}
 		catch(WebException ex)
 		{
@@ -129,10 +141,6 @@ public class Panel_DownImgTest : MonoBehaviour
 			}
 			yield break;
 		}
-
-		// GetLength sends a separate HEAD request; its ContentLength is the full size that resume
-		// and progress are measured against.
-		long countLength = GetLength(uri);
 		long lStartPos = 0;
 
 		if (File.Exists(saveFile+".tmp"))
@@ -166,7 +174,21 @@ public class Panel_DownImgTest : MonoBehaviour
 			request.AddRange((int)lStartPos);
 		}
 
-		HttpWebResponse hwr = request.GetResponse() as HttpWebResponse;
+		HttpWebResponse hwr;
+		try
+		{
+			hwr = request.GetResponse() as HttpWebResponse;
+		}
+		catch(WebException ex)
+		{
+			Debug.Log ("FPointDown WebException "+ex);
+			fs.Close();
+			if (onDownComplete != null)
+			{
+				onDownComplete ();
+			}
+			yield break;
+		}
 		ns = hwr.GetResponseStream();
 
 		int len = 8192;
@@ -212,8 +234,10 @@ public class Panel_DownImgTest : MonoBehaviour
 	{
 		HttpWebRequest httpRequest = (HttpWebRequest)WebRequest.Create(_fileUrl);
 		httpRequest.Method = "HEAD";
-		HttpWebResponse resp = (HttpWebResponse)httpRequest.GetResponse();
-		return (long)resp.ContentLength;
+		using (HttpWebResponse resp = (HttpWebResponse)httpRequest.GetResponse())
+		{
+			return (long)resp.ContentLength;
+		}
 
 	}
 }
