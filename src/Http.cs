@@ -44,6 +44,7 @@ public class Http : Net
             data = req.bytes;
             this.headers = req.responseHeaders;
         }
+        req.Dispose();
         isDone = true;
     }
 }

@@ -7,7 +7,8 @@ public class HttpUtils
 {
     /// <summary>
     /// Asks the current download host for a new base URL. The flag is set even when the request
-    /// fails, so the lookup is marked finished either way; on failure the old URL is kept.
+    /// fails, so the lookup is marked finished either way; on failure, an error status included,
+    /// the old URL is kept.
     /// </summary>
     public static IEnumerator getUfileUrl()
     {
@@ -15,7 +16,7 @@ public class HttpUtils
         using (UnityWebRequest www = UnityWebRequest.Get(url))
         {
             yield return www.Send();
-            if (www.isError)
+            if (www.isError || www.responseCode != 200)
             {
                 Debug.Log(www.error);
                 Config.isGetUfileUrl = true;

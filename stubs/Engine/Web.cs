@@ -18,7 +18,7 @@ using UnityEngine.Networking;
 
 namespace UnityEngine
 {
-    public class WWW : CustomYieldInstruction
+    public class WWW : CustomYieldInstruction, IDisposable
     {
         readonly string url;
         readonly long clock = Loop.ClockMs;
@@ -81,6 +81,9 @@ namespace UnityEngine
         }
 
         public AudioClip GetAudioClip() { return new AudioClip { name = Path.GetFileNameWithoutExtension(url) }; }
+
+        /// <summary>Nothing native is held here.</summary>
+        public void Dispose() { }
     }
 }
 
