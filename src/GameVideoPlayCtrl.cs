@@ -4,8 +4,8 @@ using System;
 
 /// <summary>
 /// Update runs a small state machine. State 0 waits until the file is ready, then loads it. State 2
-/// waits for onMovieComplete, then autoplays. State 3 waits for playback to end. State 4 stays idle
-/// until InitPlayMovie is called again.
+/// calls onMovieComplete, if one is set, then autoplays. State 3 waits for playback to end. State 4
+/// stays idle until InitPlayMovie is called again.
 /// </summary>
 public class GameVideoPlayCtrl : MonoBehaviour
 {
@@ -137,14 +137,13 @@ public class GameVideoPlayCtrl : MonoBehaviour
                 }
                 break;
             case PM_STATE_2:
-                // Without an onMovieComplete callback this state never advances and autoplay is
-                // never set.
+                // Without an onMovieComplete callback the video still autoplays.
                 if (onMovieComplete != null)
                 {
                     onMovieComplete();
-                    mmt.m_bAutoPlay = true;
-                    playMovieState = PM_STATE_3;
                 }
+                mmt.m_bAutoPlay = true;
+                playMovieState = PM_STATE_3;
                 break;
             case PM_STATE_3:
                 if (mmt.GetCurrentState() == MediaPlayerCtrl.MEDIAPLAYER_STATE.END)

@@ -58,9 +58,10 @@ public class MainMenuMovieCtrl : MonoBehaviour {
 
 		playMovieState = PM_STATE_0;
 
-		// Android and the Windows editor read from streamingAssetsPath. iPhone and the macOS
-		// editor use persistentDataPath or Config.localhost. On any other platform no path is set
-		// and isDownMovie stays false, so nothing ever loads.
+		// Android and the Windows editor read packaged videos from streamingAssetsPath and
+		// downloaded ones from persistentDataPath. iPhone and the macOS editor use
+		// persistentDataPath or Config.localhost. On any other platform no path is set and
+		// isDownMovie stays false, so nothing ever loads.
 		if (Application.platform == RuntimePlatform.Android || Application.platform == RuntimePlatform.WindowsEditor)
 		{
 			saveFolder = Application.streamingAssetsPath+ tempPath;
@@ -88,13 +89,14 @@ public class MainMenuMovieCtrl : MonoBehaviour {
 			}
 			else
 			{
-				saveFolder = Application.streamingAssetsPath+ tempPath;
+				saveFolder = Application.persistentDataPath+ tempPath;
 				savePath_Movie = videoURL+ "/" + videoStage + "/" + fileName + ".mp4";
-				string path = Application.streamingAssetsPath+ tempPath+ "/" + fileName + ".mp4";
+				string path = Application.persistentDataPath+ tempPath+ "/" + fileName + ".mp4";
+				loadPath_Movie = "file://" + path;
 
 				string path2 = Application.streamingAssetsPath+ tempPath+ "/" + fileName + "/" + fileName + ".m3u8";
-				// The m3u8 is preferred over the mp4. When only the mp4 exists, loadPath_Movie
-				// keeps the relative path set above.
+				// The m3u8 is preferred over the mp4. When only the mp4 exists, or once it is
+				// downloaded, the player reads the downloaded file.
 				if (File.Exists (path2))
 				{
 					isDownMovie = true;
@@ -402,10 +404,14 @@ public class MainMenuMovieCtrl : MonoBehaviour {
 	/// </summary>
 	public void PlayAnotherVideo(TouchEype typeID)
 	{
-		// Stops and unloads the current video before the touch clip replaces it.
+		// Stops and unloads the current video before the touch clip replaces it. Test-move mode
+		// keeps its one long video and only seeks in it.
 		StopAllCoroutines();
-		mmt.Stop();
-		mmt.UnLoad();
+		if (Main.instance.testGameType != Main.GameType.GAMETYPE_TEST_MOVE)
+		{
+			mmt.Stop();
+			mmt.UnLoad();
+		}
 		List<NewTouchVideoData> curNewTouchVideoDataList = new List<NewTouchVideoData>();
 		NewTouchVideoData curNewTouchVideoData = new NewTouchVideoData();
 		if (newTouchVideoDataList != null && newTouchVideoDataList.Count > 0)
@@ -509,8 +515,8 @@ public class MainMenuMovieCtrl : MonoBehaviour {
 	{
 		mmt.Stop();
 		mmt.UnLoad();
-		// Always returns to the current idle clip from the package, whatever its clothes value.
-		InitPlayMovie(newIdleVideoDataList[curVideoNum].url, newIdleVideoDataList[curVideoNum].stage, newIdleVideoDataList[curVideoNum].videoName, true, () =>
+		// Returns to the current idle clip, from the package only for the packaged clothes.
+		InitPlayMovie(newIdleVideoDataList[curVideoNum].url, newIdleVideoDataList[curVideoNum].stage, newIdleVideoDataList[curVideoNum].videoName, newIdleVideoDataList[curVideoNum].cloth == 5000 || newIdleVideoDataList[curVideoNum].cloth == 5102|| newIdleVideoDataList[curVideoNum].cloth == 5200, () =>
 		{
 			Debug.Log("OnMovieComplete");
 		}, Event_OnMovieEnd);

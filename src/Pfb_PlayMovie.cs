@@ -212,6 +212,9 @@ public class Pfb_PlayMovie : MonoBehaviour
             {
                 Debug.Log("下载播放");
                 isDownMovie = false;
+                saveFolder = Application.persistentDataPath + _downPath;
+                savePath_Movie = Application.persistentDataPath + _downPath + "/" + _movieName + ".mp4";
+                loadPath_Movie = "file://" + savePath_Movie;
                 StartDownload2((string.Empty + Config.downLoadURL) + _downPath + "/" + _movieName + ".mp4", saveFolder, savePath_Movie);
             }
         }

@@ -1,5 +1,6 @@
 using System.IO;
 using System.Linq;
+using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 
@@ -53,10 +54,15 @@ public class WardrobeTests
         game.Run(Cos + "ClickLeft", Cos + "ByClothesIdTODownLoadIdelAndTouchVideos", "wait 3");
         Assert.True(File.Exists(Application.persistentDataPath + "/Idle/Girl0/idle_5001.mp4"));
         Assert.True(File.Exists(Application.persistentDataPath + "/Touch/Girl0/touch_5001_4.mp4"));
+        // a downloaded outfit's videos play from where they were downloaded, also after a touch
+        string idle = "Load file://" + Application.persistentDataPath + "/Idle/Girl0/idle_5001.mp4";
         game.Run(Cos + "PutOnClothes", "wait 1", Back, Back, "wait 2");
-        Assert.Contains("Load Idle/Girl0/idle_5001.mp4", game.Output());
+        Assert.Contains(idle, game.Output());
+        Assert.False(File.Exists(Application.streamingAssetsPath + "/Idle/Girl0/idle_5001.mp4"));
         game.Run(Menu + "OnClickCheckLeft", "wait 1", Menu + "OnClickCheckRight", "wait 1");
-        Assert.Contains("Load Idle/Girl0/idle_5001.mp4", game.Output());
+        Assert.Contains(idle, game.Output());
+        game.Run(Menu + "OnClick_TouchFace", "wait 6");
+        Assert.Matches("Load file://.*/Touch/Girl0/touch_5001_1.mp4[\\s\\S]*" + Regex.Escape(idle), game.Output());
 
         game.Boot().Login("u1");
         Assert.Equal(900, PlayerManager.Instance.SelfInfo.money);
