@@ -180,7 +180,8 @@ public class Panel_Movie : MonoBehaviour
     {
         Debug.Log("money " + PlayerManager.Instance.SelfInfo.money + "  " + curVideoNeedItemInfo.price);
         // Money is deducted and the item id is recorded locally first. ChangePlayerInfo then sends
-        // the updated SelfInfo, and OnUseItemComplete reports the result.
+        // the updated SelfInfo, and OnUseItemComplete reports the result and undoes both when the
+        // server refuses the change.
         if (PlayerManager.Instance.SelfInfo.money >= curVideoNeedItemInfo.price)
         {
             PlayerManager.Instance.SelfInfo.money -= curVideoNeedItemInfo.price;
@@ -199,6 +200,11 @@ public class Panel_Movie : MonoBehaviour
 
     private void OnUseItemComplete(Header header, string s)
     {
+        if (header.code != 0 || JsonParser.ToObject<ChangePlayerInfoResp>(s).data != 0)
+        {
+            PlayerManager.Instance.SelfInfo.money += curVideoNeedItemInfo.price;
+            PlayerManager.Instance.playerData.playerBuyVideoItem.Remove(curVideoNeedItemInfo.id);
+        }
         // The call counts as successful only when both header.code and resp.data are 0. Only then
         // is the clock reset from header.time and the item marked as used.
         if (header.code == 0)
@@ -772,7 +778,8 @@ public class Panel_Movie : MonoBehaviour
     /// <param name="iCodeExtra"></param>
     private void OnPlayError(MediaPlayerCtrl.MEDIAPLAYER_ERROR iCode, MediaPlayerCtrl.MEDIAPLAYER_ERROR iCodeExtra)
     {
-        // Errors are only logged and playback state is left unchanged.
+        // The error is logged, the loading panel is hidden and the close button shown, so the
+        // player can leave the video as after a pause.
         string _s = string.Empty;
         switch (iCode)
         {
@@ -809,6 +816,9 @@ public class Panel_Movie : MonoBehaviour
                 break;
         }
         Debug.Log("play video error:" + _s);
+        panel_loading.SetActive(false);
+        obj_panelUIBg.SetActive(true);
+        btn_Close.gameObject.SetActive(true);
     }
 
 }

@@ -72,8 +72,8 @@ public class Panel_MovieList : MonoBehaviour {
 	void Update(){
 		if (downIndex0 < (downMaxIndex0 - 1)) {
 			// downIndex counts DownFile entries while go_movie_item is indexed by slot; for
-			// character 0, slots whose videoName is -1 add no DownFile, so the two can differ.
-			if(go_movie_item0[downIndex0].loadImageOK){
+			// character 0, slots whose videoName is -1 add no DownFile, so the entry's slot is read.
+			if(go_movie_item0[downFileList0[downIndex0].downIndex].loadImageOK){
 				downIndex0 ++;
 				// InitDown gets the completion callback of the same character, which reads
 				// downIndex0 after the increment above.
@@ -101,6 +101,8 @@ public class Panel_MovieList : MonoBehaviour {
 	/// </summary>
 	public void Init(){
 		isOpen = true;
+		// A hide still running is killed, so its completion does not close the reopened panel.
+		Image_Bg.transform.DOKill();
 		Image_Bg.transform.position = StartPosition.position;
 		// SetUpdate(true) runs the slide on unscaled time, so it still plays when Time.timeScale
 		// is 0.
@@ -176,12 +178,6 @@ public class Panel_MovieList : MonoBehaviour {
 			sr_movie1.gameObject.SetActive(false);
 			sr_movie2.gameObject.SetActive(false);
 			
-			// The queue is reset before the early returns below, so a character with no videos, or
-			// unchanged data, is left with downMaxIndex 0 and Update starts nothing for it.
-			downFileList0 = new List<DownFile>();
-			downIndex0 = 0;
-			downMaxIndex0 = 0;
-			
 			List<PlayerVideoItemData> tempPlayerVoideoItemDataGirl0 = new List<PlayerVideoItemData>();
 			for(int i = 0; i < vid.Count; i++){
 				if(vid[i].girlID == 0){
@@ -205,6 +201,11 @@ public class Panel_MovieList : MonoBehaviour {
 				return;
 			}
 			playerVoideoItemDataGirl0 = tempPlayerVoideoItemDataGirl0;
+			// The queue is reset only for a rebuild, so unchanged data keeps the covers still
+			// downloading for the kept thumbnails.
+			downFileList0 = new List<DownFile>();
+			downIndex0 = 0;
+			downMaxIndex0 = 0;
 
 			// ClearAllItem must run before InitMovieListUI, because the build only happens while
 			// go_movie_item0 is null.
@@ -225,10 +226,6 @@ public class Panel_MovieList : MonoBehaviour {
 			sr_movie1.gameObject.SetActive(true);
 			sr_movie2.gameObject.SetActive(false);
 
-			downFileList1 = new List<DownFile>();
-			downIndex1 = 0;
-			downMaxIndex1 = 0;
-
 			List<PlayerVideoItemData> tempPlayerVoideoItemDataGirl1 = new List<PlayerVideoItemData>();
 			for(int i = 0; i < vid.Count; i++){
 				if(vid[i].girlID == 1){
@@ -248,6 +245,9 @@ public class Panel_MovieList : MonoBehaviour {
 				return;
 			}
 			playerVoideoItemDataGirl1 = tempPlayerVoideoItemDataGirl1;
+			downFileList1 = new List<DownFile>();
+			downIndex1 = 0;
+			downMaxIndex1 = 0;
 			
 			ClearAllItem(girlId);
 			InitMovieListUI(girlId, tempPlayerVoideoItemDataGirl1);
@@ -265,10 +265,6 @@ public class Panel_MovieList : MonoBehaviour {
 			sr_movie0.gameObject.SetActive(false);
 			sr_movie1.gameObject.SetActive(false);
 			sr_movie2.gameObject.SetActive(true);
-
-			downFileList2 = new List<DownFile>();
-			downIndex2 = 0;
-			downMaxIndex2 = 0;
 
 			List<PlayerVideoItemData> tempPlayerVoideoItemDataGirl2 = new List<PlayerVideoItemData>();
 			for(int i = 0; i < vid.Count; i++){
@@ -289,6 +285,9 @@ public class Panel_MovieList : MonoBehaviour {
 				return;
 			}
 			playerVoideoItemDataGirl2 = tempPlayerVoideoItemDataGirl2;
+			downFileList2 = new List<DownFile>();
+			downIndex2 = 0;
+			downMaxIndex2 = 0;
 			
 			ClearAllItem(girlId);
 			InitMovieListUI(girlId, tempPlayerVoideoItemDataGirl2);

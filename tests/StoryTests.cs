@@ -125,4 +125,20 @@ public class StoryTests
         game.Run("wait 6");
         Assert.True(game.Shows(Item + "0/btn_play"));
     }
+
+    [Fact]
+    public void CoversLoadAfterAGirlTabIsLeftAndTakenAgainAndAReplayThatFailsToLoadCanBeClosed()
+    {
+        using GameSession game = new GameSession();
+        game.Boot().Login("u1").PlayTutorial().Run("send Main/panel_newMainMenu OnClick_MovieList",
+            "send Main/panel_movieList InitMovieList 1", "send Main/panel_movieList InitMovieList 0", "wait 2", "show " + Item + "1");
+        Assert.Contains("img_icon [image cover_4]", game.Output());
+
+        game.Run("send " + Item + "0 OnClick_Buy", Yes, "wait 2", "send " + Item + "0 OnClick_Play");
+        Loop.Resolve("Main/panel_movie/mp").GetComponent<MediaPlayerCtrl>().OnVideoError(MediaPlayerCtrl.MEDIAPLAYER_ERROR.MEDIA_ERROR_UNKNOWN,
+            MediaPlayerCtrl.MEDIAPLAYER_ERROR.MEDIA_ERROR_TIMED_OUT);
+        Assert.True(game.Shows("Main/panel_movie/btn_Close"));
+        game.Run("send Main/panel_movie OnClick_CloseMov", "wait 2");
+        Assert.True(game.Shows(Item + "0/btn_play"));
+    }
 }
