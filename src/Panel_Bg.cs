@@ -26,8 +26,7 @@ public class Panel_Bg : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
 
-        // If both flags are set in the same frame, the two steps cancel out and the value stays
-        // where it is until one flag clears.
+        // Starting one direction clears the other, so at most one flag is set.
         if(change0)
         {
             changeNum += 0.0002f;
@@ -62,10 +61,12 @@ public class Panel_Bg : MonoBehaviour {
     public void ChangeEffect0()
     {
         change0 = true;
+        change1 = false;
     }
 
     public void ChangeEffect1()
     {
         change1 = true;
+        change0 = false;
     }
 }

@@ -37,10 +37,14 @@ public class Panel_Introduce : MonoBehaviour {
         CloseAll();
         onClick = _onClick;
         // Without a callback the panel stops taking raycasts, so taps pass through and it is never
-        // closed by a tap.
+        // closed by a tap; with one it takes them again.
         if (_onClick==null)
         {
             this.gameObject.GetComponent<Image>().raycastTarget = false;
+        }
+        else
+        {
+            this.gameObject.GetComponent<Image>().raycastTarget = true;
         }
         // _index must be below the child count, or this throws.
         obj_intro[_index].SetActive(true);

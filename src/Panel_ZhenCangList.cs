@@ -121,10 +121,11 @@ public class Panel_ZhenCangList : MonoBehaviour
 
     /// <summary>
     /// Runs for the file at the current downIndex. The entry's own downIndex picks which prefab
-    /// slot receives the image.
+    /// slot receives the image. A late call after an empty category was chosen does nothing.
     /// </summary>
     public void OnDownOneComplete()
     {
+        if (downFileList.Count == 0) return;
         Debug.Log("OnDownOneComplete " + downIndex + " downIndex " + downFileList[downIndex].downIndex + " downMaxIndex " + downMaxIndex);
         string filename= String.Empty;
         // downFolder already starts with "/", so url "a", stage "b" and name "c.jpg" give
@@ -151,8 +152,9 @@ public class Panel_ZhenCangList : MonoBehaviour
     public void Init()
     {
         // The panel always slides in from StartPosition, whatever position a half-finished hide
-        // left it at.
+        // left it at; that hide is killed, so its completion does not close the reopened panel.
         isOpen = true;
+        Image_Bg.transform.DOKill();
         Image_Bg.transform.position = StartPosition.position;
         Tweener tw = Image_Bg.transform.DOMove(EndPosition.transform.position, Config.GameInitTime);
         // Independent update makes the slide ignore Time.timeScale, so it still plays while the

@@ -62,8 +62,9 @@ public class Pfb_Movie_Thumbnail : MonoBehaviour {
         WWW www = new WWW("file://" + iconSavePath);
         yield return www;
 
-        if (www.texture != null) {
-            Texture2D newTexture = www.texture;
+        Texture2D newTexture = www.texture;
+        www.Dispose();
+        if (newTexture != null) {
             img_icon.sprite = Sprite.Create(newTexture, new Rect(0, 0, newTexture.width, newTexture.height), Vector2.zero);
             if (playerVideo.State == 0) {
                 img_icon.material = myMaterial;

@@ -62,6 +62,7 @@ public class Pfb_Photo_Item : MonoBehaviour {
             yield return 0;
         }
         Texture2D newTexture = www.texture;
+        www.Dispose();
         spr_img = Sprite.Create(newTexture, new Rect(0, 0, newTexture.width, newTexture.height), Vector2.zero);
         img_icon.overrideSprite = spr_img;
         if (!playerVideo.isUnLock) {

@@ -248,11 +248,8 @@ public class SoundManager : MonoBehaviour
 
     public void StopNewAUD()
     {
-        // Does nothing while sound is off.
-        if (isSoundOn)
-        {
-            instance.audio.Stop(); 
-        }
+        // Stops also while sound is off, so a loop started before it was turned off ends.
+        instance.audio.Stop(); 
     }
 
     /// <summary>
@@ -275,8 +272,8 @@ public class SoundManager : MonoBehaviour
     public static void PlayWeakBallCollision()
     {
         instance.audio.clip = instance.sfx_ball_collision;
-        instance.audio.volume = 0.2f;
         instance.Play();
+        instance.audio.volume = 0.2f;
     }
 
     public static void PlayCushionCollision()
