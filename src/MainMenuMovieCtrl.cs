@@ -6,8 +6,8 @@ using System.IO;
 
 /// <summary>
 /// Drives main-menu video playback through a small state machine in Update: load once the file is
-/// available, fire the complete callback, then wait for END or, in test-move mode, loop segments of
-/// one long video.
+/// available, fire the complete callback if one is set, then wait for END or, in test-move mode,
+/// loop segments of one long video.
 /// </summary>
 public class MainMenuMovieCtrl : MonoBehaviour {
 	public delegate void OnMovieComplete();
@@ -207,13 +207,12 @@ public class MainMenuMovieCtrl : MonoBehaviour {
 			}
 			break;
 		case PM_STATE_2:
-			// The state only advances when a complete callback is set. Without one the machine
-			// stays in PM_STATE_2 and never reaches the END check.
+			// Without a complete callback the video still autoplays.
 			if (onMovieComplete != null) {
 				onMovieComplete ();
-				mmt.m_bAutoPlay = true;
-				playMovieState = PM_STATE_3;
 			}
+			mmt.m_bAutoPlay = true;
+			playMovieState = PM_STATE_3;
 			break;
 		case PM_STATE_3:
 			// Test-move mode plays one long video and jumps between segments instead of waiting
