@@ -501,7 +501,8 @@ public class Panel_Game : MonoBehaviour
 
         /// <summary>
         /// This overload handles the response to ChangePlayerInfo on the local path. Only header
-        /// code 0 with resp.data 0 enters the game. A nonzero data value shows nothing.
+        /// code 0 with resp.data 0 enters the game; otherwise the stamina taken is given back. A
+        /// nonzero data value shows no warning.
         /// </summary>
         public void OnCompleteChangeInfo_One(Header header, string s)
         {
@@ -518,6 +519,7 @@ public class Panel_Game : MonoBehaviour
                         text_fly.text = "-" + staminaJ;
                         StaminaUIUpdate();
                         ToolFunc.FlyTo(text_fly, EnterGameOne);
+                        return;
                     }
                 
             }
@@ -525,6 +527,8 @@ public class Panel_Game : MonoBehaviour
             {
                 WarningManager.instance.ShowWarning(WarningManager.WARNING_TYPE_0, header.desc);
             }
+            PlayerManager.Instance.playerData.stamina += staminaJ;
+            StaminaUIUpdate();
         }
 
         //猜拳的入口 
@@ -604,12 +608,15 @@ public class Panel_Game : MonoBehaviour
                     text_fly.text = "-" + staminaC;
                     StaminaUIUpdate();
                     ToolFunc.FlyTo(text_fly, EnterGameSecond);
+                    return;
                 }
             }
             else
             {
                 WarningManager.instance.ShowWarning(WarningManager.WARNING_TYPE_0, header.desc);
             }
+            PlayerManager.Instance.playerData.stamina += staminaC;
+            StaminaUIUpdate();
         }
 
         //猜硬币的入口 
@@ -686,6 +693,7 @@ public class Panel_Game : MonoBehaviour
                         text_fly.text = "-" + staminaD;
                         StaminaUIUpdate();
                         ToolFunc.FlyTo(text_fly, EnterGameThird);
+                        return;
                     }
                 
             }
@@ -693,6 +701,8 @@ public class Panel_Game : MonoBehaviour
             {
                 WarningManager.instance.ShowWarning(WarningManager.WARNING_TYPE_0, header.desc);
             }
+            PlayerManager.Instance.playerData.stamina += staminaD;
+            StaminaUIUpdate();
         }
 
         //猜骰子的入口 

@@ -147,6 +147,7 @@ public class Panel_GameVideoPlay : MonoBehaviour
         Debug.Log("开始游戏");
 
         isCheckAd = false;
+        isDouble = false;
 
         curMiniGameType = miniGameType;
         ToolFunc.RemoveAllChild(Parent.transform);
@@ -454,7 +455,7 @@ public class Panel_GameVideoPlay : MonoBehaviour
                 {
                     if (result == JDSTBuResultEnum.WIN)
                     {
-                        if (continueNum == 1)
+                        if (continueNum <= 1)
                             video = newGameData_JDSTBu[i].win;
                         else if (continueNum == 2)
                             video = newGameData_JDSTBu[i].win2;
@@ -463,7 +464,7 @@ public class Panel_GameVideoPlay : MonoBehaviour
                     }
                     if (result == JDSTBuResultEnum.DRAW)
                     {
-                        if (continueNum == 1)
+                        if (continueNum <= 1)
                             video = newGameData_JDSTBu[i].draw;
                         else if (continueNum == 2)
                             video = newGameData_JDSTBu[i].draw2;
@@ -472,7 +473,7 @@ public class Panel_GameVideoPlay : MonoBehaviour
                     }
                     if (result == JDSTBuResultEnum.LOSE)
                     {
-                        if (continueNum == 1)
+                        if (continueNum <= 1)
                             video = newGameData_JDSTBu[i].lose;
                         else if (continueNum == 2)
                             video = newGameData_JDSTBu[i].lose2;
@@ -944,9 +945,16 @@ public class Panel_GameVideoPlay : MonoBehaviour
                 }
                 break;
         }
-        // Local mode: the win's money is saved at once.
+        // Local mode: the win's money, twice over after the reward ad, is saved at once.
         if (RewardCoin != 0 && !CommnSdk.syncPlayerInfo)
+        {
+            if (isDouble)
+            {
+                PlayerManager.Instance.SelfInfo.money += RewardCoin;
+                result = "+" + RewardCoin * 2;
+            }
             Messager.Instance.ChangePlayerInfo(PlayerManager.Instance.SelfInfo, null);
+        }
         Debug.Log("看看显示不显示返回按钮");
         AdsManager.instance.showBanner();
         Panel_PopUp.SetActive(true);
@@ -962,7 +970,7 @@ public class Panel_GameVideoPlay : MonoBehaviour
         {
             double roundNum = Math.Floor(value);
             currentScoreText.text = "+" + roundNum;
-        }, mOldScore, newScore, 1f));
+        }, mOldScore, newScore, 1f).OnComplete(() => mScoreSequence.Kill()));
 
     }
 

@@ -152,6 +152,7 @@ public class Panel_TaskGame_CleanRoom : MonoBehaviour {
 	/// </summary>
 	public void Init(NewTaskInfo nti){
 		isShowFinishPackage = false;
+		isTimePause = true;
 		RemoveAllChild();
 		gameState = GAME_ST_Guide;
 		RewardCoin=0;
@@ -240,25 +241,24 @@ public class Panel_TaskGame_CleanRoom : MonoBehaviour {
 	}
 	
 	private void OnTouchGameComplete(){
+		// The sync path leaves these unset, so they are set before the effects show them.
+		RewardCoin = taskInfo.addgold;
+		RewardShuxing = taskInfo.charm;
 		OnClose();
 		Main.instance.obj_topBar.gameObject.SetActive(true);
 		Main.instance.ShowPanelNewTask();
 		Main.instance.obj_topBar.ShowMoneyEffect(RewardCoin);
 		Main.instance.obj_topBar.ShowCharmEffect(RewardShuxing);
-		// These are set only after the effects have used the current values, so an online claim
-		// shows 0 unless a previous claim set them.
-		RewardCoin = taskInfo.addgold;
-		RewardShuxing = taskInfo.charm;
 	}
 
 	private void OnTouchGameCompleteNo(){
+		RewardCoin = taskInfo.addgold/2;
+		RewardShuxing = taskInfo.charm/2;
 		OnClose();
 		Main.instance.obj_topBar.gameObject.SetActive(true);
 		Main.instance.ShowPanelNewTask();
 		Main.instance.obj_topBar.ShowMoneyEffect(RewardCoin);
 		Main.instance.obj_topBar.ShowCharmEffect(RewardShuxing);
-		RewardCoin = taskInfo.addgold/2;
-		RewardShuxing = taskInfo.charm/2;
 	}
 
 
@@ -277,8 +277,15 @@ public class Panel_TaskGame_CleanRoom : MonoBehaviour {
 				Main.instance.ShowPanelNewTask();
 				Main.instance.obj_topBar.ShowMoneyEffect(RewardCoin);
 				Main.instance.obj_topBar.ShowCharmEffect(RewardShuxing);
+				return;
 			}
 		}
+		// Not saved: the reward added for it is taken back and the result shown again, so a second
+		// claim adds it once.
+		PlayerManager.Instance.SelfInfo.money -= RewardCoin;
+		PlayerManager.Instance.playerData.charm -= RewardShuxing;
+		task.gameObject.SetActive(true);
+		WarningManager.instance.ShowWarning(WarningManager.WARNING_TYPE_0, header.desc);
 	}
 
 	public void OnClose(){
@@ -455,10 +462,14 @@ public class Panel_TaskGame_CleanRoom : MonoBehaviour {
 	}
 
 	public void FinishOnClick(){
-		// Instant finish works only when finish_Package is 1; otherwise the game pauses and the
-		// package popup opens.
+		// Instant finish works only when finish_Package is 1, and only during play; otherwise the
+		// game pauses and the package popup opens.
 		if(PlayerManager.Instance.playerData.finish_Package == 1){
+			if(gameState != GAME_ST_PLAY){
+				return;
+			}
 			Score = 10;
+			text_Score.text = Score+"/10";
 			slider_Score.value = 1;
 			gameState=GAME_ST_Win;
 			StartCoroutine(ShowWin());

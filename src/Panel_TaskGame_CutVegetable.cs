@@ -156,6 +156,7 @@ public class Panel_TaskGame_CutVegetable : MonoBehaviour
     public void Init(NewTaskInfo nti)
     {
         isShowFinishPackage = false;
+        isTimePause = true;
         // Guide state matches no case in Update, so nothing moves until ClickGuide.
         gameState = GAME_ST_Guide;
         RewardCoin = 0;
@@ -298,7 +299,7 @@ public class Panel_TaskGame_CutVegetable : MonoBehaviour
     void OnTouchGameComplete(Header header, string s)
     {
         // Effects and closing happen only when both the header code and response.data are 0; on
-        // any other result the panel stays open.
+        // any other result the panel stays open, the reward is taken back and the result shown again.
         if (header.code == 0)
         {
             ChangePlayerInfoResp response = JsonParser.ToObject<ChangePlayerInfoResp>(s);
@@ -309,9 +310,14 @@ public class Panel_TaskGame_CutVegetable : MonoBehaviour
                 OnClose();
                 Main.instance.obj_topBar.ShowMoneyEffect(RewardCoin);
                 Main.instance.obj_topBar.ShowCommerceEffect(RewardShuxing);
+                return;
             }
 
         }
+        PlayerManager.Instance.SelfInfo.money -= RewardCoin;
+        PlayerManager.Instance.playerData.commerce -= RewardShuxing;
+        task.gameObject.SetActive(true);
+        WarningManager.instance.ShowWarning(WarningManager.WARNING_TYPE_0, header.desc);
     }
 
     public void OnClose()
@@ -400,6 +406,8 @@ public class Panel_TaskGame_CutVegetable : MonoBehaviour
     public IEnumerator InitNewRound()
     {
         yield return new WaitForSeconds(waitSecond);
+        // A game whose time ran out during the wait is lost and goes no further.
+        if (gameState != GAME_ST_PLAY) yield break;
         Score++;
         // Ten correct drops win; slider_Count goes up 0.1 per round, e.g. Score 3 gives 0.3.
         if (Score != 10)
@@ -481,6 +489,7 @@ public class Panel_TaskGame_CutVegetable : MonoBehaviour
     {
         if (PlayerManager.Instance.playerData.finish_Package == 1)
         {
+            if (gameState != GAME_ST_PLAY) return;
             Score = 10;
             text_Score.text = "完成任务";
             gameState = GAME_ST_Win;

@@ -156,6 +156,7 @@ public class Panel_TaskGame_Flower: MonoBehaviour {
         isWin = false;
 
         isShowFinishPackage = false;
+        isTimePause = true;
 
         // The guide state has no case in Update, so nothing ticks until ClickGuide moves to
         // READY_GO.
@@ -294,7 +295,8 @@ public class Panel_TaskGame_Flower: MonoBehaviour {
 
     /// <summary>
     /// The panel closes and effects play only when the header is OK and resp.data is 0. In any
-    /// other case the panel stays open and nothing is shown.
+    /// other case the panel stays open, the reward added for the save is taken back, and the result
+    /// and a warning are shown.
     /// </summary>
     void OnTouchGameComplete(Header header, string s) {
         if (header.code == Code.OK) {
@@ -306,8 +308,13 @@ public class Panel_TaskGame_Flower: MonoBehaviour {
                 Main.instance.ShowPanelNewTask();
                 Main.instance.obj_topBar.ShowMoneyEffect(RewardCoin);
                 Main.instance.obj_topBar.ShowKnowledgeEffect(RewardShuxing);
+                return;
             }
         }
+        PlayerManager.Instance.SelfInfo.money -= RewardCoin;
+        PlayerManager.Instance.playerData.knowledge -= RewardShuxing;
+        task.gameObject.SetActive(true);
+        WarningManager.instance.ShowWarning(WarningManager.WARNING_TYPE_0, header.desc);
     }
 
     public void OnClose() {
@@ -579,10 +586,12 @@ public class Panel_TaskGame_Flower: MonoBehaviour {
 
     public void FinishOnClick() {
 
-        // With the finish package owned, the round is won immediately at full score. Otherwise the
-        // package popup opens and the game pauses through timeScale.
+        // With the finish package owned, the round is won immediately at full score (during play
+        // only). Otherwise the package popup opens and the game pauses through timeScale.
         if (PlayerManager.Instance.playerData.finish_Package == 1) {
+            if (gameState != GAME_ST_PLAY) return;
             Score = 10;
+            text_Score.text = Score + "/10";
             slider_Score.value = 1f;
             gameState = Panel_TaskGame_Flower.GAME_ST_Win;
             StartCoroutine(ShowWin());

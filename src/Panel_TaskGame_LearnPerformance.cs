@@ -151,6 +151,7 @@ public class Panel_TaskGame_LearnPerformance : MonoBehaviour
 	public void Init(NewTaskInfo nti)
 	{
 		isShowFinishPackage =false;
+		isTimePause = true;
 		gameState = GAME_ST_Guide;
 		//初始化结算信息
 		RewardCoin = 0;
@@ -233,7 +234,7 @@ public class Panel_TaskGame_LearnPerformance : MonoBehaviour
 	{
 		SoundManager.instance.PlayNewAUD(1);
 		// Local values are changed before the server call. Rewards are kept in fields so the top
-		// bar can show them after success.
+		// bar can show them after success, or they are taken back after a failure.
 		PlayerManager.Instance.SelfInfo.money += taskInfo.addgold;
 		PlayerManager.Instance.playerData.commerce += taskInfo.commerce;
 		RewardCoin = taskInfo.addgold;
@@ -258,7 +259,8 @@ public class Panel_TaskGame_LearnPerformance : MonoBehaviour
 	private void OnTouchGameComplete(Header header, string s)
 	{
 		// The panel is closed and the reward effects are shown only when both header.code and
-		// res.data are 0. Otherwise the panel stays open.
+		// res.data are 0. Otherwise the panel stays open, the reward is taken back and the result
+		// shown again.
 		if (header.code == 0)
 		{
 			ChangePlayerInfoResp res = JsonParser.ToObject<ChangePlayerInfoResp>(s);
@@ -271,8 +273,13 @@ public class Panel_TaskGame_LearnPerformance : MonoBehaviour
 				Main.instance.ShowPanelNewTask();
 				Main.instance.obj_topBar.ShowMoneyEffect(RewardCoin);
 				Main.instance.obj_topBar.ShowCommerceEffect((int)RewardShuxing);
+				return;
 			}
 		}
+		PlayerManager.Instance.SelfInfo.money -= RewardCoin;
+		PlayerManager.Instance.playerData.commerce -= RewardShuxing;
+		task.gameObject.SetActive(true);
+		WarningManager.instance.ShowWarning(WarningManager.WARNING_TYPE_0, header.desc);
 	}
 	
 	public void OnClose()
@@ -566,8 +573,13 @@ public class Panel_TaskGame_LearnPerformance : MonoBehaviour
 		//判断是否激活
 		if(PlayerManager.Instance.playerData.finish_Package==1)
 		{
+			if(gameState != GAME_ST_PLAY)
+			{
+				return;
+			}
 			// Score is set to the winning count so the state matches a normal win.
 			Score=10;
+			text_Score.text = Score + "/" + 10;
 			slider_Score.value = 1f;
 			gameState = GAME_ST_Win;
 			StartCoroutine(ShowWin());

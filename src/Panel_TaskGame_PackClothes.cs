@@ -216,6 +216,7 @@ public class Panel_TaskGame_PackClothes : MonoBehaviour
 	public void Init(NewTaskInfo nti)
 	{
 		isShowFinishPackage = false;
+		isTimePause = true;
 		// Starts in the guide state, in which Update does nothing until ClickGuide moves it to 0.
 		gameState = -1;
 		RewardCoin = 0;
@@ -337,7 +338,7 @@ public class Panel_TaskGame_PackClothes : MonoBehaviour
 
 	/// <summary>
 	/// Only closes and shows effects when both the header code and the response data are 0; any
-	/// other result leaves the panel open.
+	/// other result leaves the panel open, takes the reward back and shows the result and a warning.
 	/// </summary>
 	private void OnTouchGameComplete(Header header, string s)
 	{
@@ -350,8 +351,13 @@ public class Panel_TaskGame_PackClothes : MonoBehaviour
 				OnClose();
 				Main.instance.obj_topBar.ShowMoneyEffect(RewardCoin);
 				Main.instance.obj_topBar.ShowCharmEffect(RewardShuxing);
+				return;
 			}
 		}
+		PlayerManager.Instance.SelfInfo.money -= RewardCoin;
+		PlayerManager.Instance.playerData.charm -= RewardShuxing;
+		task.gameObject.SetActive(true);
+		WarningManager.instance.ShowWarning(WarningManager.WARNING_TYPE_0, header.desc);
 	}
 
 	public void OnClose()
@@ -422,8 +428,13 @@ public class Panel_TaskGame_PackClothes : MonoBehaviour
 
 	public IEnumerator InitNewRound()
 	{
-		// Waits 0.4s (waitSecond) so the drop resolves before the board is rebuilt.
+		// Waits 0.4s (waitSecond) so the drop resolves before the board is rebuilt; a game whose
+		// time ran out meanwhile is lost and goes no further.
 		yield return new WaitForSeconds(0.4f);
+		if (gameState != 1)
+		{
+			yield break;
+		}
 		Score++;
 		if (Score != 10)
 		{
@@ -493,8 +504,12 @@ public class Panel_TaskGame_PackClothes : MonoBehaviour
 	{
 		if (PlayerManager.Instance.playerData.finish_Package == 1)
 		{
-			// Forces a win without playing, but only when finish_Package is 1; otherwise the
-			// package popup is shown.
+			// Forces a win without playing, but only during play and when finish_Package is 1;
+			// otherwise the package popup is shown.
+			if (gameState != 1)
+			{
+				return;
+			}
 			Score = 10;
 			text_Score.text = "完成任务";
 			gameState = 2;

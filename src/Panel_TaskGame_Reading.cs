@@ -181,6 +181,7 @@ public class Panel_TaskGame_Reading : MonoBehaviour
 	public void Init(NewTaskInfo nti)
 	{
 		isShowFinishPackage = false;
+		isTimePause = true;
 		RemoveAllChild();
 		gameState = -1;
 		RewardCoin = 0;
@@ -311,8 +312,15 @@ public class Panel_TaskGame_Reading : MonoBehaviour
 				Main.instance.ShowPanelNewTask();
 				Main.instance.obj_topBar.ShowMoneyEffect(RewardCoin);
 				Main.instance.obj_topBar.ShowKnowledgeEffect(RewardShuxing);
+				return;
 			}
 		}
+		// Not saved: the reward added for it is taken back and the result shown again, so a second
+		// claim adds it once.
+		PlayerManager.Instance.SelfInfo.money -= RewardCoin;
+		PlayerManager.Instance.playerData.knowledge -= RewardShuxing;
+		task.gameObject.SetActive(true);
+		WarningManager.instance.ShowWarning(WarningManager.WARNING_TYPE_0, header.desc);
 	}
 
 	public void OnClose()
@@ -498,7 +506,12 @@ public class Panel_TaskGame_Reading : MonoBehaviour
 	{
 		if (PlayerManager.Instance.playerData.finish_Package == 1)
 		{
+			if (gameState != 1)
+			{
+				return;
+			}
 			Score = 10;
+			text_Score.text = Score + "/10";
 			slider_Score.value = 1f;
 			gameState = 2;
 			StartCoroutine(ShowWin());

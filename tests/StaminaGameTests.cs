@@ -49,6 +49,34 @@ public class StaminaGameTests
     }
 
     [Fact]
+    public void RockPaperScissorsStartsEachStreakAtItsFirstClipAndDoublesOnlyTheWinOfARoundWithTheAd()
+    {
+        using GameSession game = PlayerAtTheGameList();
+        game.Run("send Main/panel_Game StartGame_One", "wait 8");
+        string last = null;
+        bool adWon = false, plainWonAfterAd = false;
+        for (int round = 0; round < 40 && !(adWon && plainWonAfterAd); round++)
+        {
+            Data.stamina = 100;
+            if (round > 0) game.Run(Play + "PlayAgain", "wait 7");
+            bool ad = round % 2 == 0;
+            int money = PlayerManager.Instance.SelfInfo.money;
+            game.Output();
+            game.Run(Play + "ClickST");
+            if (ad) game.Run(Play + "OnAdsClick_yes", "send AdsManager showVideoAdSuccess");
+            game.Run(Play + "Confirm_JDSTBu", "wait 7");
+            Match video = Regex.Match(game.Output(), @"videoName:j\d_([a-z]+)(\d)");
+            string clip = video.Groups[1].Value;
+            if (clip != last) Assert.Equal("1", video.Groups[2].Value);
+            last = clip;
+            Assert.Equal(money + (clip == "win" ? (ad ? 40 : 20) : 0), PlayerManager.Instance.SelfInfo.money);
+            adWon |= ad && clip == "win";
+            plainWonAfterAd |= !ad && clip == "win" && round > 0;
+        }
+        Assert.True(adWon && plainWonAfterAd);
+    }
+
+    [Fact]
     public void TooLittleEnergyOffersItForDiamondsAtTheCountedPriceAndRefusesWhenTooFew()
     {
         using GameSession game = PlayerAtTheGameList();

@@ -1,5 +1,7 @@
 using System.Linq;
 using System.Text.RegularExpressions;
+using UnityEngine.Internal;
+using UnityEngine.UI;
 using Xunit;
 
 public class TaskGameTests
@@ -40,13 +42,13 @@ public class TaskGameTests
         return after;
     }
 
-    /// <summary>Makes the right moves on each board shown until the result pop-up, and confirms the win.</summary>
-    static void Win(GameSession game, string panel, string screen, System.Action<string> moves)
+    /// <summary>Makes the right moves on each board shown (the next one after that wait) until the result pop-up, and confirms the win.</summary>
+    static void Win(GameSession game, string panel, string screen, System.Action<string> moves, string wait = "wait 2")
     {
         for (int round = 0; round < 12 && !screen.Contains("任务完成"); round++)
         {
             moves(screen);
-            screen = Show(game.Run("wait 2"), "Main/" + panel);
+            screen = Show(game.Run(wait), "Main/" + panel);
         }
         Confirm(game, panel, "任务完成", 50);
     }
@@ -89,6 +91,66 @@ public class TaskGameTests
         Assert.Equal(3, PlayerManager.Instance.playerData.charm);
         Assert.Equal(3, PlayerManager.Instance.playerData.knowledge);
         Assert.Equal(60, PlayerManager.Instance.playerData.tili);
+    }
+
+    [Fact]
+    public void TheNextGamesClockRunsAfterAResultClosedWhileAnEffectStillPlays()
+    {
+        using GameSession game = AtTaskList();
+        foreach (var (slot, panel, rows) in new[] { (4, "panel_TaskGame_Reading", false), (5, "panel_TaskGame_Flower", true) })
+        {
+            Start(game, slot, panel);
+            Win(game, panel, Show(game, "Main/" + panel), board =>
+            {
+                if (rows) FillRows(game, panel, board, "A", "B", "C");
+                else game.Run("click " + Item(board, true));
+            }, "wait 0.6");
+            Start(game, slot, panel);
+            game.Run("wait 45");
+            Confirm(game, panel, "任务失败", 25);
+        }
+    }
+
+    [Fact]
+    public void ARewardTheServerDoesNotSaveIsTakenBackAndAClaimAgainPaysItOnce()
+    {
+        using GameSession game = AtTaskList();
+        PlayerData data = PlayerManager.Instance.playerData;
+        var held = (PlayerManager.Instance.SelfInfo.money, data.charm, data.commerce);
+        foreach (var (slot, panel) in new[] { (2, "panel_TaskGame_CleanRoom"), (1, "panel_TaskGame_LearnPerformance") })
+        {
+            Start(game, slot, panel);
+            game.Run("wait 45");
+            string token = PlayerManager.token;
+            PlayerManager.token = "expired";
+            game.Run("send Main/" + panel + "/task ClickOk", "wait 3");
+            PlayerManager.token = token;
+            Assert.True(game.Shows("Canvas/Add_Warning(Clone)/Panel_Pop_Warning(Clone)"));
+            Assert.Equal(held, (PlayerManager.Instance.SelfInfo.money, data.charm, data.commerce));
+            Confirm(game, panel, "任务失败", 25);
+            held = (PlayerManager.Instance.SelfInfo.money, data.charm, data.commerce);
+        }
+        game.Boot().Login("u1");
+        Assert.Equal(held, (PlayerManager.Instance.SelfInfo.money, PlayerManager.Instance.playerData.charm, PlayerManager.Instance.playerData.commerce));
+        Assert.Equal(150, held.money);
+    }
+
+    [Fact]
+    public void CleanRoomShowsTheRewardTheServerGivesInTheTopBar()
+    {
+        using GameSession game = AtTaskList();
+        const string panel = "panel_TaskGame_CleanRoom";
+        Start(game, 2, panel);
+        CommnSdk.syncPlayerInfo = true;
+        Win(game, panel, Show(game, "Main/" + panel), board => game.Run("click " + Item(board, true)));
+        Assert.Equal("+50", Loop.Resolve("Main/obj_topBar/text_moneyEffect").GetComponent<Text>().text);
+        CommnSdk.syncPlayerInfo = false;
+        Start(game, 2, panel);
+        game.Run("wait 45");
+        CommnSdk.syncPlayerInfo = true;
+        Confirm(game, panel, "任务失败", 25);
+        CommnSdk.syncPlayerInfo = false;
+        Assert.Equal("+25", Loop.Resolve("Main/obj_topBar/text_moneyEffect").GetComponent<Text>().text);
     }
 
     /// <summary>Taps each row of a Flower-like board as many times as it shows empty slots.</summary>
