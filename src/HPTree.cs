@@ -4,7 +4,15 @@ using System;
 
 public class HPTree<T>
 {
-    public int floor{set;get;}
+    private int depth;
+    /// <summary>
+    /// 层级；设置时子节点的层级随之更新
+    /// </summary>
+    public int floor
+    {
+        set { depth = value; if (nodes != null) foreach (HPTree<T> node in nodes) node.floor = value + 1; }
+        get { return depth; }
+    }
 
     /// <summary>
     /// 父节点

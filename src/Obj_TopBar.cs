@@ -550,8 +550,8 @@ public class Obj_TopBar : MonoBehaviour
         }
 
         obj_info[_index].gameObject.SetActive(true);
-        // Each press schedules its own HideInfo, so an earlier press can hide a newer info pop-up
-        // before its two seconds are up.
+        // An earlier press's HideInfo is cancelled, so each info pop-up stays its two seconds.
+        CancelInvoke("HideInfo");
         Invoke("HideInfo", 2.0f);
     }
 

@@ -138,22 +138,23 @@ public class Panel_NewSms : MonoBehaviour
             girl0RedPoint.gameObject.SetActive(isshow);
             girl0Text.text = isshow ? "您有一条新消息" : "暂时未有新消息";
             // The list entry at playerSmsIndex is written without checking bounds, so InitChatInfo
-            // must already have set the index to a valid entry for this girl. smsIsEnd is the
-            // inverse of the red point: an unread marker means the stage is not finished.
-            PlayerManager.Instance.playerData.playerSmsList0[playerSmsIndex].smsIsEnd = !isshow;
+            // must already have set the index to a valid entry for this girl. An unread marker means
+            // the stage is not finished; hiding it (a reply sent) leaves smsIsEnd as it is, since
+            // only the girl's last line ends the stage (OnSaveGirlSms).
+            PlayerManager.Instance.playerData.playerSmsList0[playerSmsIndex].smsIsEnd &= !isshow;
         }
         if (index == 1)
         {
             girl1RedPoint.gameObject.SetActive(isshow);
             girl1Text.text = isshow ? "您有一条新消息" : "暂时未有新消息";
-            PlayerManager.Instance.playerData.playerSmsList1[playerSmsIndex].smsIsEnd = !isshow;
+            PlayerManager.Instance.playerData.playerSmsList1[playerSmsIndex].smsIsEnd &= !isshow;
         }
 
         if (index == 2)
         {
             girl2RedPoint.gameObject.SetActive(isshow);
             girl2Text.text = isshow ? "您有一条新消息" : "暂时未有新消息";
-            PlayerManager.Instance.playerData.playerSmsList2[playerSmsIndex].smsIsEnd = !isshow;
+            PlayerManager.Instance.playerData.playerSmsList2[playerSmsIndex].smsIsEnd &= !isshow;
         }
     }
 
@@ -286,6 +287,9 @@ public class Panel_NewSms : MonoBehaviour
         // The content is cleared first, because AddSms only appends and sizes itself from
         // showSmsIndex, which is reset just below.
         ToolFunc.RemoveAllChild(content);
+        // A reply still pending for the chat shown before would land in this one: it is stopped, and
+        // the code below starts it again when that chat is opened, for the time that is left.
+        StopAllCoroutines();
         showSmsIndex = 0;
         int smsIndex = 0;
         // Passing null closes the choice panel and removes padding if it is open, before the
@@ -691,13 +695,13 @@ public class Panel_NewSms : MonoBehaviour
         if (isToast)
         {
             isToast = false;
-            if (showSmsIndex >= 4)
+            // Only padding that OnClick_InputBar added is removed, and the flag is cleared with it so
+            // that OnClick_SendSms does not look for it again.
+            if (isMoveed)
             {
+                isMoveed = false;
                 for (int i = 0; i < 5; i++)
                 {
-                    // Find returns null if the padding was never added, for example when the
-                    // message count reached 4 after the panel opened. In that case .gameObject
-                    // throws.
                     GameObject th = content.Find("empty_item" + i).gameObject;
                     Destroy(th);
                     th = null;
@@ -735,8 +739,8 @@ public class Panel_NewSms : MonoBehaviour
             // paths find and destroy them by those exact names.
             if (showSmsIndex >= 4)
             {
-                // isMoveed records that padding exists, so OnClick_SendSms only removes it when it
-                // was added. OnPointerDownDelegate removes it without checking this flag.
+                // isMoveed records that padding exists, so OnClick_SendSms and OnPointerDownDelegate
+                // only remove it when it was added.
                 isMoveed = true;
                 for (int i = 0; i < 5; i++)
                 {
@@ -803,15 +807,16 @@ public class Panel_NewSms : MonoBehaviour
                 PlayerManager.Instance.playerData.playerSmsList2[playerSmsIndex].smsSendTime = DateTimeUtils.instance.getCurrentDateTimeLong();
             }
             Messager.Instance.ChangePlayerInfo(PlayerManager.Instance.SelfInfo, OnSavePlayerSms);
-            // canSend is cleared right away so a second tap cannot append the same reply again
-            // before the save callback arrives.
+            // canSend and canInput are cleared right away so a second tap, or a choice made again,
+            // cannot append another reply before the save callback arrives.
             canSend = false;
+            canInput = false;
             // _nowTime stores the send moment for UpdateSmsReply, which compares it against the
             // saved send time. It is separate from the local variable of the same name in
             // SmsReply.
             _nowTime = DateTimeUtils.instance.getCurrentDateTimeLong();
-            // Sending clears this girl's unread marker and sets smsIsEnd to true locally until a
-            // reply sets it again.
+            // Sending clears this girl's unread marker; the stage stays unfinished until her last
+            // line.
             refreshRedUi(false, curGirlId);
             if (showSmsIndex >= 4)
             {
@@ -1085,7 +1090,8 @@ public class Panel_NewSms : MonoBehaviour
 
     /// <summary>
     /// Same as OnSaveGirlSms, but with no sound, because it runs after the panel has already been
-    /// closed.
+    /// closed. A girl's reply still pending then is given here and recorded as SmsReply records it;
+    /// on the player's turn nothing advances.
     /// </summary>
     void OnSaveGirlSms2(Header header, string s)
     {
@@ -1095,8 +1101,20 @@ public class Panel_NewSms : MonoBehaviour
             ChangePlayerInfoResp resp = JsonParser.ToObject<ChangePlayerInfoResp>(s);
             if (resp.data == 0)
             {
-                if (nowData.Nodes.Count != 0)
+                if (nowData.Nodes.Count != 0 && nowData.Nodes[0].Data.roleIndex == 0)
                 {
+                    if (curGirlId == 0)
+                    {
+                        PlayerManager.Instance.playerData.playerSmsList0[playerSmsIndex].smsData.Add(0);
+                    }
+                    if (curGirlId == 1)
+                    {
+                        PlayerManager.Instance.playerData.playerSmsList1[playerSmsIndex].smsData.Add(0);
+                    }
+                    if (curGirlId == 2)
+                    {
+                        PlayerManager.Instance.playerData.playerSmsList2[playerSmsIndex].smsData.Add(0);
+                    }
                     AddSms(nowData.Nodes[0], curGirlId);
                     nowData = nowData.Nodes[0];
                     Debug.Log("====================================" + nowData.Data.smsData);

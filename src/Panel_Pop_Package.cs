@@ -151,6 +151,7 @@ public class Panel_Pop_Package : MonoBehaviour
             yield return 0;
         }
         Texture2D newTexture = www.texture;
+        www.Dispose();
         img_pakcage.gameObject.SetActive(true);
         img_pakcage.overrideSprite = Sprite.Create(newTexture, new Rect(0, 0, newTexture.width, newTexture.height), Vector2.zero);
         Debug.Log("giftData.id : " + giftData.id);

@@ -181,7 +181,7 @@ public class Panel_Shop : MonoBehaviour
                 }
                 InitShopPakcageData(ToolFunc.getShowGiftPackageData());
                 scrollRect_panel[SHOP_TYPE_PACKAGE].gameObject.SetActive(true);
-                RectTransform rect_scrollarea2 = add_shopTehui.gameObject.GetComponent<RectTransform>();
+                RectTransform rect_scrollarea2 = add_shopPackage.gameObject.GetComponent<RectTransform>();
                 float x2 = rect_scrollarea2.anchoredPosition.x;
                 rect_scrollarea2.anchoredPosition = new Vector2(x2, 0);
                 break;
@@ -205,7 +205,7 @@ public class Panel_Shop : MonoBehaviour
                     InitShopCoinData(GameInfoManager.GiftCoinData);
                 }
                 scrollRect_panel[SHOP_TYPE_COIN].gameObject.SetActive(true);
-                RectTransform rect_scrollarea3 = add_shopTehui.gameObject.GetComponent<RectTransform>();
+                RectTransform rect_scrollarea3 = add_shopCoin.gameObject.GetComponent<RectTransform>();
                 float x3 = rect_scrollarea3.anchoredPosition.x;
                 rect_scrollarea3.anchoredPosition = new Vector2(x3, 0);
                 break;

@@ -65,9 +65,14 @@ public class Pfb_SmsVoice : MonoBehaviour {
 		while (!www.isDone) {
 			yield return 0;
 		}
+		if (www.error != null) {
+			www.Dispose ();
+			yield break;
+		}
 		SoundManager.instance.PlayDownSound (www.GetAudioClip());
 		//获取播放语音的长度
 		float voiceLength = www.GetAudioClip().length;
+		www.Dispose ();
 		image_ShengYin.gameObject.SetActive (false);
 		FX_ShengYin.gameObject.SetActive (true);
 		FX_ShengYin.Rebind (); 

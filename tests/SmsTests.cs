@@ -45,4 +45,43 @@ public class SmsTests
         Assert.Equal(new[] { 0, 1, 0 }, PlayerManager.Instance.playerData.playerSmsList0.Single().smsData);
         Assert.Equal(Panel_NewSms.SMS_SEND_ST_WHITE, Main.instance.panel_newSms.currentState);
     }
+
+    [Fact]
+    public void AReplyPendingWhenAnotherChatOpensStaysWithItsChatWhoseStageIsSavedUnfinished()
+    {
+        using GameSession game = new GameSession();
+        game.Boot().Login("u1").PlayTutorial();
+        game.Run("send Main/panel_newMainMenu OnClick_Sms", Sms + "ClickChooseGirl 2", "wait 0.2", Sms + "OnClick_InputBar",
+            Sms + "OnClick_ChooseSms 1", Sms + "OnClick_SendSms", Sms + "OnClick_BackToChooseGirl", Sms + "ClickChooseGirl 0", "wait 10");
+        Assert.Equal("邻居，今天真是谢谢你帮我搬家！", Chat(game));
+        Assert.Equal(new[] { 0 }, PlayerManager.Instance.playerData.playerSmsList0.Single().smsData);
+
+        // Girl 0's line saved the player while girl 2's answer was still to come; the game clock starts
+        // anew with the game, so the answer comes later.
+        game.Boot().Login("u1");
+        PlayerSmsData saved = PlayerManager.Instance.playerData.playerSmsList2.Single();
+        Assert.False(saved.smsIsEnd);
+        game.Run("send Main/panel_newMainMenu OnClick_Sms", "wait 1", Sms + "ClickChooseGirl 2", "wait 90");
+        Assert.Equal("伞我洗干净了，什么时候还给你？|不用还了，送给你。|那怎么好意思……谢谢你。", Chat(game));
+        Assert.Equal(new[] { 0, 1, 0 }, saved.smsData);
+        Assert.True(saved.smsIsEnd);
+    }
+
+    [Fact]
+    public void LeavingOnThePlayersTurnKeepsTheChatWhereItIsAndAPendingReplyIsGivenAndRecorded()
+    {
+        using GameSession game = new GameSession();
+        game.Boot().Login("u1").PlayTutorial();
+        string[] open = { "send Main/panel_newMainMenu OnClick_Sms", Sms + "ClickChooseGirl 1", "wait 0.5" };
+        string[] leave = { Sms + "OnClick_BackToChooseGirl", Sms + "OnClick_BackToMainMenu", "wait 2" };
+        game.Run(open).Run(leave).Run("send Main/panel_newMainMenu OnClick_Sms", Sms + "OnClick_BackToMainMenu", "wait 2");
+        PlayerSmsData saved = PlayerManager.Instance.playerData.playerSmsList1.Single();
+        Assert.Equal(new[] { 0 }, saved.smsData);
+        Assert.False(saved.smsIsEnd);
+
+        game.Run(open).Run(Sms + "OnClick_InputBar", Sms + "OnClick_ChooseSms 0", Sms + "OnClick_SendSms").Run(leave);
+        Assert.Equal(new[] { 0, 0, 0 }, saved.smsData);
+        Assert.True(saved.smsIsEnd);
+        Assert.Equal(3, PlayerManager.Instance.playerData.playerState1);
+    }
 }

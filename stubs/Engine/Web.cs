@@ -81,6 +81,7 @@ namespace UnityEngine
         }
 
         public AudioClip GetAudioClip() { return new AudioClip { name = Path.GetFileNameWithoutExtension(url) }; }
+        public void Dispose() { }
     }
 }
 
