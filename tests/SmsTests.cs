@@ -56,12 +56,10 @@ public class SmsTests
         Assert.Equal("邻居，今天真是谢谢你帮我搬家！", Chat(game));
         Assert.Equal(new[] { 0 }, PlayerManager.Instance.playerData.playerSmsList0.Single().smsData);
 
-        // Girl 0's line saved the player while girl 2's answer was still to come; the game clock starts
-        // anew with the game, so the answer comes later.
-        game.Boot().Login("u1");
+        // Girl 0's line saved the player while girl 2's answer was still to come; it comes when her chat opens.
         PlayerSmsData saved = PlayerManager.Instance.playerData.playerSmsList2.Single();
         Assert.False(saved.smsIsEnd);
-        game.Run("send Main/panel_newMainMenu OnClick_Sms", "wait 1", Sms + "ClickChooseGirl 2", "wait 90");
+        game.Run(Sms + "OnClick_BackToChooseGirl", Sms + "ClickChooseGirl 2", "wait 1");
         Assert.Equal("伞我洗干净了，什么时候还给你？|不用还了，送给你。|那怎么好意思……谢谢你。", Chat(game));
         Assert.Equal(new[] { 0, 1, 0 }, saved.smsData);
         Assert.True(saved.smsIsEnd);
