@@ -1,5 +1,5 @@
 // Stand-in for the scene and prefab content that is not here: blank placeholders that the Unity
-// player's stand-in grows as the game's code asks for them (DESIGN.md, placeholder rules 1-4).
+// player's stand-in grows as the game's code asks for them.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -30,7 +30,7 @@ namespace UnityEngine.Internal
         }
 
         /// <summary>
-        /// Rule 1: null fields of engine object types get placeholders (arrays 32 or Lengths). The owner wakes
+        /// Null fields of engine object types get placeholders (arrays 32 or Lengths). The owner wakes
         /// first, then what was made for it: Main's Awake loads the tables that its panels' Awake reads.
         /// </summary>
         internal static void Fill(Component c)
@@ -72,7 +72,7 @@ namespace UnityEngine.Internal
             return asset;
         }
 
-        /// <summary>Rule 4: a deep copy of the hierarchy, references inside it pointed at the copies.</summary>
+        /// <summary>Instantiate's deep copy of the hierarchy, references inside it pointed at the copies.</summary>
         internal static GameObject Copy(GameObject original)
         {
             Dictionary<Object, Object> map = new Dictionary<Object, Object>();
