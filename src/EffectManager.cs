@@ -30,7 +30,7 @@ public class EffectManager : MonoBehaviour {
             {
                 if (canvass[i].tag.Equals("_UICanvas"))
                 {
-                    GameObject obj = Instantiate(Resources.Load<GameObject>("Panel_Effect")) as GameObject;
+                    GameObject obj = Instantiate(Resources.Load<GameObject>("Panel_Effect"));
                     obj.transform.SetParent(canvass[i].transform, false);
                     effect = obj.transform.GetComponent<Panel_Effect>();
                     effect.gameObject.SetActive(false);

@@ -81,7 +81,7 @@ public class Panel_Effect : MonoBehaviour
 
 		for (int i = 0; i < coinNum; i++) 
 		{
-			GameObject coinMove = Instantiate (pfb_coinMove) as GameObject;
+			GameObject coinMove = Instantiate (pfb_coinMove);
 			ToolFunc.AddChild (coinMove.transform, add_coinEffect);
 			coinMove.name = "Pfb_CoinMoveEffect" + i;
 			coinMove.GetComponent<Pfb_CoinMoveEffect> ().Init (i, _rtBegin, _rtEnd);

@@ -30,7 +30,7 @@ public class PopUpManager : MonoBehaviour {
             {
                 if (canvass[i].tag.Equals("_UICanvas"))
                 {
-                    GameObject obj = Instantiate(Resources.Load<GameObject>("Panel_PopUp")) as GameObject;
+                    GameObject obj = Instantiate(Resources.Load<GameObject>("Panel_PopUp"));
                     obj.transform.SetParent(canvass[i].transform, false);
                     popUp = obj.transform.GetComponent<Panel_PopUp>();
                     popUp.gameObject.SetActive(false);

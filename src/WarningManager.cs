@@ -54,7 +54,7 @@ public class WarningManager : MonoBehaviour {
             {
                 if (canvass[i].tag.Equals("_UICanvas"))
                 {
-                    GameObject obj = Instantiate(Resources.Load<GameObject>("Add_Warning")) as GameObject;
+                    GameObject obj = Instantiate(Resources.Load<GameObject>("Add_Warning"));
                     Transform myInGridRectT = canvass[i].transform;
                     obj.transform.SetParent(myInGridRectT, false);
                     warning = obj.transform.GetComponent<Warning>();
