@@ -59,8 +59,7 @@ public class DateTimeUtils : MonoBehaviour
         // argument is earlier. Fractions of a second are truncated.
         TimeSpan ts = appTime - beforeDateTime.ToLocalTime(); //	相差获取	
 
-        int chaMin = (int)ts.TotalSeconds;  	//相差秒数 
-        return chaMin;
+        return (int)ts.TotalSeconds;  	//相差秒数 
     }
     public int compareDateTimeDifferSeconds(long _time)
     {
@@ -68,8 +67,7 @@ public class DateTimeUtils : MonoBehaviour
         // This overload has the opposite sign: the converted stamp minus appTime.
         TimeSpan ts = beforeDateTime.ToLocalTime() - appTime;  //	相差获取	
 
-        int chaMin = (int)ts.TotalSeconds;  	//相差秒数 
-        return chaMin;
+        return (int)ts.TotalSeconds;  	//相差秒数 
     }
     public string getDayString()
     {
@@ -91,8 +89,7 @@ public class DateTimeUtils : MonoBehaviour
     {
         // Unscaled delta keeps the clock running while timeScale is zero or slowed. Added as ticks,
         // since AddSeconds rounds each step to whole milliseconds on Unity's runtime.
-        float lastTime = Time.unscaledDeltaTime;
-        appTime = appTime.AddTicks((long)(lastTime * TimeSpan.TicksPerSecond));
+        appTime = appTime.AddTicks((long)(Time.unscaledDeltaTime * TimeSpan.TicksPerSecond));
     }
     /// <summary>
     /// 获取DateTime时间戳
@@ -117,8 +114,7 @@ public class DateTimeUtils : MonoBehaviour
         // is 1.5 s.
         long lTime = long.Parse(d + "0000");
         TimeSpan toNow = new TimeSpan(lTime);
-        DateTime targetDt = dtStart.Add(toNow);
-        return targetDt;
+        return dtStart.Add(toNow);
     }
     /// <summary>
     /// 判断是否是新的一天

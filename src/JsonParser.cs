@@ -30,7 +30,6 @@ class JsonParser
 
     private static T CheckResult<T>(string str)
     {
-        T t = JsonMapper.ToObject<T>(str);
-        return t;
+        return JsonMapper.ToObject<T>(str);
     }
 }

@@ -55,8 +55,7 @@ public class WarningManager : MonoBehaviour {
                 if (canvass[i].tag.Equals("_UICanvas"))
                 {
                     GameObject obj = Instantiate(Resources.Load<GameObject>("Add_Warning"));
-                    Transform myInGridRectT = canvass[i].transform;
-                    obj.transform.SetParent(myInGridRectT, false);
+                    obj.transform.SetParent(canvass[i].transform, false);
                     warning = obj.transform.GetComponent<Warning>();
                     warning.gameObject.SetActive(true);
                 }
