@@ -50,7 +50,7 @@ public class HPTree<T>
     /// </summary>
     public HPTree(T data)
     {
-        this.Data = data;
+        Data = data;
         floor = 0;
         nodes = new List<HPTree<T>>();
     }
@@ -60,11 +60,11 @@ public class HPTree<T>
     /// </summary>
     public void AddNode(HPTree<T> node)
     {
-        if (!this.nodes.Contains(node))
+        if (!nodes.Contains(node))
         {
             node.parent = this;
             node.floor = floor + 1;
-            this.nodes.Add(node);
+            nodes.Add(node);
         }
     }
 
@@ -90,9 +90,9 @@ public class HPTree<T>
     /// </summary>
     public void Remove(HPTree<T> node)
     {
-        if (this.nodes.Contains(node))
+        if (nodes.Contains(node))
         {
-            this.nodes.Remove(node);
+            nodes.Remove(node);
         }
     }
 
@@ -101,7 +101,7 @@ public class HPTree<T>
     /// </summary>
     public void RemoveAll()
     {
-        this.nodes.Clear();
+        nodes.Clear();
     }
 
 }

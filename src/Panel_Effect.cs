@@ -99,7 +99,7 @@ public class Panel_Effect : MonoBehaviour
 			Main.instance.obj_topBar.ShowMoneyEffect (_num);
 		}
 
-		this.gameObject.SetActive (false);
+		gameObject.SetActive (false);
 	}
 
 	public void ShowHeartMove (RectTransform _rtBegin, RectTransform _rtEnd, int _num)
@@ -117,7 +117,7 @@ public class Panel_Effect : MonoBehaviour
 				Debug.Log ("MoveEnd!!!");
 				Main.instance.obj_topBar.ShowDiamondEffect (_num);
 				rt_heartMove.transform.gameObject.SetActive (false);
-				this.gameObject.SetActive (false);
+				gameObject.SetActive (false);
 			}
 		);
 	}
