@@ -24,12 +24,12 @@ public class ByteTools
     /// </summary>
     public static byte[] int2Byte( int iSource, int len)
     {
-        byte[] bLoop = new byte[len];
+        byte[] b = new byte[len];
         for (int i = 0; i < 4 && i < len; i++)
         {
-            bLoop[i] = (byte)(iSource >> 8 * i & 0xFF);
+            b[i] = (byte)(iSource >> 8 * i & 0xFF);
         }
-        return bLoop;
+        return b;
     }
 
     /// <summary>

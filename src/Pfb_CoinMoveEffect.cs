@@ -39,12 +39,12 @@ public class Pfb_CoinMoveEffect : MonoBehaviour {
         float _tmpX = _pBegin.x + Random.Range(-f_random, f_random);
         float _tmpY = _pBegin.y + Random.Range(-f_random, f_random);
         Debug.Log("_tmpX " + _tmpX + " _tmpY " + _tmpY);
-        Vector3 _rtTmpEnd = new Vector3(_tmpX, _tmpY, 0);
+        Vector3 _tmpEnd = new Vector3(_tmpX, _tmpY, 0);
 
         transform.GetComponent<Animator>().Rebind();
         transform.GetComponent<RectTransform>().DOKill();
 
-        transform.GetComponent<RectTransform>().DOMove(_rtTmpEnd, 0.4f, false).OnStepComplete(delegate () {
+        transform.GetComponent<RectTransform>().DOMove(_tmpEnd, 0.4f, false).OnStepComplete(delegate () {
             transform.GetComponent<RectTransform>().DOMove(_pEnd, 1.1f, false).OnStepComplete(delegate () {
 
             });
