@@ -239,12 +239,12 @@ public class Panel_NewMainMenu : MonoBehaviour
 					btn_testGirlVideo[j].gameObject.SetActive(false);
 					obj_time[j].gameObject.SetActive(false);
 				}
-				int num = PlayerManager.Instance.playerData.testPlayerSotryVideoData.Length;
-				girlVideoData = new TestPlayerStoryVideoData[num];
-				girlVideoIndex = new int[num];
-				girlVideoCanPlay = new bool[num];
+				int girlCount = PlayerManager.Instance.playerData.testPlayerSotryVideoData.Length;
+				girlVideoData = new TestPlayerStoryVideoData[girlCount];
+				girlVideoIndex = new int[girlCount];
+				girlVideoCanPlay = new bool[girlCount];
 				Debug.Log("time : " + DateTimeUtils.ConvertLongDateTime(DateTimeUtils.instance.getCurrentDateTimeLong()));
-				for (int i = 0; i < num; i++)
+				for (int i = 0; i < girlCount; i++)
 				{
 					girlVideoData[i] = new TestPlayerStoryVideoData();
 					for (int k = 0; k < PlayerManager.Instance.playerData.testPlayerSotryVideoData[i].Count; k++)
@@ -452,21 +452,21 @@ public class Panel_NewMainMenu : MonoBehaviour
 	{
 		int curClothesId = PlayerManager.Instance.playerData.curClothesId;
 		int curGirlId = PlayerManager.Instance.playerData.curGirlId;
-		bool flag = false;
+		bool switchGirl = false;
 		if (isLeft)
 		{
 			if (curGirlId == 0)
 			{
 				for (int i = 0; i < girl0HaveCloths.Count; i++)
 				{
-					int num = girl0HaveCloths[i];
-					if (num == curClothesId)
+					int clothesId = girl0HaveCloths[i];
+					if (clothesId == curClothesId)
 					{
 						// With i - 1 <= 0, being on the second outfit (i = 1) also counts as the
 						// start, so going left from there switches girl.
 						if (i - 1 <= 0)
 						{
-							flag = true;
+							switchGirl = true;
 							break;
 						}
 						PlayerManager.Instance.playerData.curClothesId = girl0HaveCloths[i - 1];
@@ -478,12 +478,12 @@ public class Panel_NewMainMenu : MonoBehaviour
 			{
 				for (int j = 0; j < girl1HaveCloths.Count; j++)
 				{
-					int num2 = girl1HaveCloths[j];
-					if (num2 == curClothesId)
+					int clothesId = girl1HaveCloths[j];
+					if (clothesId == curClothesId)
 					{
 						if (j - 1 <= 0)
 						{
-							flag = true;
+							switchGirl = true;
 							break;
 						}
 						PlayerManager.Instance.playerData.curClothesId = girl1HaveCloths[j - 1];
@@ -495,15 +495,15 @@ public class Panel_NewMainMenu : MonoBehaviour
 			{
 				for (int k = 0; k < girl2HaveCloths.Count; k++)
 				{
-					int num3 = girl2HaveCloths[k];
-					Debug.Log("clt：" + num3);
+					int clothesId = girl2HaveCloths[k];
+					Debug.Log("clt：" + clothesId);
 					Debug.Log("currentCid：" + curClothesId);
-					if (num3 == curClothesId)
+					if (clothesId == curClothesId)
 					{
 						if (k - 1 <= 0)
 						{
 							Debug.Log("已经是第一件");
-							flag = true;
+							switchGirl = true;
 							break;
 						}
 						Debug.Log("继续：" + girl2HaveCloths[k - 1]);
@@ -512,7 +512,7 @@ public class Panel_NewMainMenu : MonoBehaviour
 					}
 				}
 			}
-			if (flag)
+			if (switchGirl)
 			{
 				PlayerManager.Instance.playerData.curGirlId--;
 				if (PlayerManager.Instance.playerData.curGirlId < 0)
@@ -540,12 +540,12 @@ public class Panel_NewMainMenu : MonoBehaviour
 			{
 				for (int l = 0; l < girl0HaveCloths.Count; l++)
 				{
-					int num4 = girl0HaveCloths[l];
-					if (num4 == curClothesId)
+					int clothesId = girl0HaveCloths[l];
+					if (clothesId == curClothesId)
 					{
 						if (l + 1 >= girl0HaveCloths.Count)
 						{
-							flag = true;
+							switchGirl = true;
 							break;
 						}
 						PlayerManager.Instance.playerData.curClothesId = girl0HaveCloths[l + 1];
@@ -557,12 +557,12 @@ public class Panel_NewMainMenu : MonoBehaviour
 			{
 				for (int m = 0; m < girl1HaveCloths.Count; m++)
 				{
-					int num5 = girl1HaveCloths[m];
-					if (num5 == curClothesId)
+					int clothesId = girl1HaveCloths[m];
+					if (clothesId == curClothesId)
 					{
 						if (m + 1 >= girl1HaveCloths.Count)
 						{
-							flag = true;
+							switchGirl = true;
 							break;
 						}
 						PlayerManager.Instance.playerData.curClothesId = girl1HaveCloths[m + 1];
@@ -574,15 +574,15 @@ public class Panel_NewMainMenu : MonoBehaviour
 			{
 				for (int n = 0; n < girl2HaveCloths.Count; n++)
 				{
-					int num6 = girl2HaveCloths[n];
-					Debug.Log("clt____---" + num6);
+					int clothesId = girl2HaveCloths[n];
+					Debug.Log("clt____---" + clothesId);
 					Debug.Log("currentCid---" + curClothesId);
-					if (num6 == curClothesId)
+					if (clothesId == curClothesId)
 					{
 						if (n + 1 >= girl2HaveCloths.Count)
 						{
 							Debug.Log("已经是第一件");
-							flag = true;
+							switchGirl = true;
 							break;
 						}
 						Debug.Log("继续：" + girl2HaveCloths[n + 1]);
@@ -591,7 +591,7 @@ public class Panel_NewMainMenu : MonoBehaviour
 					}
 				}
 			}
-			if (flag)
+			if (switchGirl)
 			{
 				PlayerManager.Instance.playerData.curGirlId++;
 				if (PlayerManager.Instance.playerData.curGirlId > 2)
@@ -867,9 +867,9 @@ public class Panel_NewMainMenu : MonoBehaviour
 		Debug.Log("打开商店界面");
 		Main.instance.ShowPanelShop(Panel_Shop.SHOP_TYPE_ITEMS);
 		// Counts shop opens per user, starting from 1 when no value has been stored yet.
-		int num = PlayerPrefs.GetInt(Panel_Login.userId + "_shopSigle", 1);
-		num++;
-		PlayerPrefs.SetInt(Panel_Login.userId + "_shopSigle", num);
+		int shopOpenCount = PlayerPrefs.GetInt(Panel_Login.userId + "_shopSigle", 1);
+		shopOpenCount++;
+		PlayerPrefs.SetInt(Panel_Login.userId + "_shopSigle", shopOpenCount);
 	}
 
 	/// <summary>
@@ -981,9 +981,9 @@ public class Panel_NewMainMenu : MonoBehaviour
 			isBottomBtnTime = true;
 			SoundManager.instance.PlayNewAUD(2, false);
 			Debug.Log("打开短信界面");
-			int num = PlayerPrefs.GetInt(Panel_Login.userId + "_smsSigle", 1);
-			num++;
-			PlayerPrefs.SetInt(Panel_Login.userId + "_smsSigle", num);
+			int smsOpenCount = PlayerPrefs.GetInt(Panel_Login.userId + "_smsSigle", 1);
+			smsOpenCount++;
+			PlayerPrefs.SetInt(Panel_Login.userId + "_smsSigle", smsOpenCount);
 			if (!Main.instance.panel_movieList.isOpen && !Main.instance.panel_Game.isOpen && !Main.instance.panel_newTask.isOpen && !Main.instance.panel_zhenCangList.isOpen)
 			{
 				ShowImageBg(4);
