@@ -140,8 +140,8 @@ public class Panel_Cos : MonoBehaviour
 	/// </summary>
 	private void InitData(ChooseType ct)
 	{
-		NewClothesData[] array = ToolFunc.InitClothesData();
-		NewClothesData[] newClothesDataByGirl = this.GetNewClothesDataByGirl(ct, array);
+		NewClothesData[] allClothesData = ToolFunc.InitClothesData();
+		NewClothesData[] newClothesDataByGirl = this.GetNewClothesDataByGirl(ct, allClothesData);
 		List<PlayerClothesData> playerClothesDataList = PlayerManager.Instance.playerData.playerClothesDataList;
 		if (playerClothesDataList != null && playerClothesDataList.Count > 0)
 		{
@@ -229,16 +229,16 @@ public class Panel_Cos : MonoBehaviour
 						PlayerManager.Instance.SelfInfo.money -= newClothesData.money;
 						this.UIState_DownLoad(0);
 						ToolFunc.RemoveAllChild(this.FX_Parent.transform);
-						float d = ToolFunc.ParticleSystemLength(this.FX_UnLock.transform);
-						GameObject gameObject = UnityEngine.Object.Instantiate<GameObject>(this.FX_UnLock);
-						gameObject.transform.parent = this.FX_Parent.transform;
-						gameObject.transform.localPosition = Vector3.zero;
-						gameObject.transform.localScale = Vector3.one;
+						float effectLength = ToolFunc.ParticleSystemLength(this.FX_UnLock.transform);
+						GameObject effect = UnityEngine.Object.Instantiate<GameObject>(this.FX_UnLock);
+						effect.transform.parent = this.FX_Parent.transform;
+						effect.transform.localPosition = Vector3.zero;
+						effect.transform.localScale = Vector3.one;
 						// The effect clone is destroyed after the length of the particle system,
 						// so it never outlives its animation. The children removed just before
 						// this keep repeated taps from stacking effects.
-						UnityEngine.Object.Destroy(gameObject, d);
-						PlayerClothesData item = new PlayerClothesData
+						UnityEngine.Object.Destroy(effect, effectLength);
+						PlayerClothesData clothesItem = new PlayerClothesData
 						{
 							indexId = newClothesData.id,
 							isBuy = true
@@ -250,7 +250,7 @@ public class Panel_Cos : MonoBehaviour
 						{
 							PlayerManager.Instance.playerData.playerClothesDataList = new List<PlayerClothesData>();
 						}
-						PlayerManager.Instance.playerData.playerClothesDataList.Add(item);
+						PlayerManager.Instance.playerData.playerClothesDataList.Add(clothesItem);
 						Messager.Instance.ChangePlayerInfo(PlayerManager.Instance.SelfInfo, new DelegateGameNetCallBack(this.OnUnLockClothes));
 					}
 					CommnSdk.instance.OnTDEvent(newClothesData.girl + ":" + newClothesData.name, null);
@@ -273,13 +273,13 @@ public class Panel_Cos : MonoBehaviour
 						PlayerManager.Instance.playerData.diamond -= newClothesData.diamond;
 						this.UIState_DownLoad(0);
 						ToolFunc.RemoveAllChild(this.FX_Parent.transform);
-						float d2 = ToolFunc.ParticleSystemLength(this.FX_UnLock.transform);
-						GameObject gameObject2 = UnityEngine.Object.Instantiate<GameObject>(this.FX_UnLock);
-						gameObject2.transform.parent = this.FX_Parent.transform;
-						gameObject2.transform.localPosition = Vector3.zero;
-						gameObject2.transform.localScale = Vector3.one;
-						UnityEngine.Object.Destroy(gameObject2, d2);
-						PlayerClothesData item2 = new PlayerClothesData
+						float effectLength = ToolFunc.ParticleSystemLength(this.FX_UnLock.transform);
+						GameObject effect = UnityEngine.Object.Instantiate<GameObject>(this.FX_UnLock);
+						effect.transform.parent = this.FX_Parent.transform;
+						effect.transform.localPosition = Vector3.zero;
+						effect.transform.localScale = Vector3.one;
+						UnityEngine.Object.Destroy(effect, effectLength);
+						PlayerClothesData clothesItem = new PlayerClothesData
 						{
 							indexId = newClothesData.id,
 							isBuy = true
@@ -289,7 +289,7 @@ public class Panel_Cos : MonoBehaviour
 						{
 							PlayerManager.Instance.playerData.playerClothesDataList = new List<PlayerClothesData>();
 						}
-						PlayerManager.Instance.playerData.playerClothesDataList.Add(item2);
+						PlayerManager.Instance.playerData.playerClothesDataList.Add(clothesItem);
 						Messager.Instance.ChangePlayerInfo(PlayerManager.Instance.SelfInfo, new DelegateGameNetCallBack(this.OnUnLockClothes));
 					}
 				}
@@ -320,35 +320,35 @@ public class Panel_Cos : MonoBehaviour
 		int id = newClothesData.id;
 		// Both lists are rebuilt for the current outfit, holding its idle videos and touch videos
 		// from the full tables.
-		this.newClothesDataList = new List<NewIdleVideoData>();
-		NewIdleVideoData[] array = ToolFunc.InitIdleVideoData();
-		if (array != null && array.Length > 0)
+		this.newIdleVideoDataList = new List<NewIdleVideoData>();
+		NewIdleVideoData[] idleVideoData = ToolFunc.InitIdleVideoData();
+		if (idleVideoData != null && idleVideoData.Length > 0)
 		{
-			for (int i = 0; i < array.Length; i++)
+			for (int i = 0; i < idleVideoData.Length; i++)
 			{
-				if (array[i].cloth == id)
+				if (idleVideoData[i].cloth == id)
 				{
-					this.newClothesDataList.Add(array[i]);
-					Debug.Log("newClothesData[" + i + "]:" + array[i].id);
+					this.newIdleVideoDataList.Add(idleVideoData[i]);
+					Debug.Log("newClothesData[" + i + "]:" + idleVideoData[i].id);
 				}
 			}
 		}
 		this.newTouchVideoDataList = new List<NewTouchVideoData>();
-		NewTouchVideoData[] array2 = ToolFunc.InitTouchVideoData();
-		if (array2 != null && array2.Length > 0)
+		NewTouchVideoData[] touchVideoData = ToolFunc.InitTouchVideoData();
+		if (touchVideoData != null && touchVideoData.Length > 0)
 		{
-			for (int j = 0; j < array2.Length; j++)
+			for (int j = 0; j < touchVideoData.Length; j++)
 			{
-				if (array2[j].cloth == id)
+				if (touchVideoData[j].cloth == id)
 				{
-					this.newTouchVideoDataList.Add(array2[j]);
-					Debug.Log("newTouchVideoData[" + j + "]:" + array2[j].id);
+					this.newTouchVideoDataList.Add(touchVideoData[j]);
+					Debug.Log("newTouchVideoData[" + j + "]:" + touchVideoData[j].id);
 				}
 			}
 		}
 		// The download popup opens only when the outfit has at least one video entry, and the
 		// download starts at once. Files that already exist are filtered out later.
-		if ((this.newClothesDataList != null && this.newClothesDataList.Count > 0) || (this.newTouchVideoDataList != null && this.newTouchVideoDataList.Count > 0))
+		if ((this.newIdleVideoDataList != null && this.newIdleVideoDataList.Count > 0) || (this.newTouchVideoDataList != null && this.newTouchVideoDataList.Count > 0))
 		{
 			this.obj_downPanel.SetActive(true);
 			this.btn_downClose.gameObject.SetActive(true);
@@ -375,12 +375,12 @@ public class Panel_Cos : MonoBehaviour
 		// infinity rather than an exception. The fill is reset again by OnDown once downloading
 		// starts.
 		this.img_downBar.fillAmount = (float)this.downIndex * 1f / ((float)(this.downMaxIndex - 1));
-		this.newClothesDataList = this.UnExistIdleVideoList(this.newClothesDataList);
+		this.newIdleVideoDataList = this.UnExistIdleVideoList(this.newIdleVideoDataList);
 		this.newTouchVideoDataList = this.UnExistTouchVideoList(this.newTouchVideoDataList);
 		// This counts only the files not yet on disk. It has to match downFileList, because Update
 		// and OnDownOneComplete compare downIndex with downMaxIndex - 1 to find the last file.
-		this.downMaxIndex = this.newClothesDataList.Count + this.newTouchVideoDataList.Count;
-		this.downFileList = this.InitDownFileList(this.newClothesDataList, this.newTouchVideoDataList);
+		this.downMaxIndex = this.newIdleVideoDataList.Count + this.newTouchVideoDataList.Count;
+		this.downFileList = this.InitDownFileList(this.newIdleVideoDataList, this.newTouchVideoDataList);
 		// When every video already exists, no download starts and the outfit becomes wearable at
 		// once.
 		if (this.downFileList.Count > 0)
@@ -429,12 +429,12 @@ public class Panel_Cos : MonoBehaviour
 	{
 		this.UIState_DownLoad(0);
 		ToolFunc.RemoveAllChild(this.FX_Parent.transform);
-		float d = ToolFunc.ParticleSystemLength(this.FX_UnLock.transform);
-		GameObject gameObject = UnityEngine.Object.Instantiate<GameObject>(this.FX_UnLock);
-		gameObject.transform.parent = this.FX_Parent.transform;
-		gameObject.transform.localPosition = Vector3.zero;
-		gameObject.transform.localScale = Vector3.one;
-		UnityEngine.Object.Destroy(gameObject, d);
+		float effectLength = ToolFunc.ParticleSystemLength(this.FX_UnLock.transform);
+		GameObject effect = UnityEngine.Object.Instantiate<GameObject>(this.FX_UnLock);
+		effect.transform.parent = this.FX_Parent.transform;
+		effect.transform.localPosition = Vector3.zero;
+		effect.transform.localScale = Vector3.one;
+		UnityEngine.Object.Destroy(effect, effectLength);
 		this.needChooseClothesList[this.CurChooseID].isBuy = true;
 	}
 
@@ -598,13 +598,13 @@ public class Panel_Cos : MonoBehaviour
 
 	private bool IsExistVideo(string fileName, string _folder)
 	{
-		string text = string.Empty;
+		string savePath = string.Empty;
 		// The folder starts with "/", so the path becomes persistentDataPath/url/stage/name.mp4.
 		// This is the same layout that UnExist*VideoList builds and that InitDownFileList
 		// downloads to.
-		text = Application.persistentDataPath + _folder + "/" + fileName + ".mp4";
-		Debug.LogWarning("savePath:" + text);
-		this.textTiShi.text = "Android:" + text;
+		savePath = Application.persistentDataPath + _folder + "/" + fileName + ".mp4";
+		Debug.LogWarning("savePath:" + savePath);
+		this.textTiShi.text = "Android:" + savePath;
 		Debug.Log(string.Concat(new string[]
 		{
 			"Panel_Cos IsExistVideo ",
@@ -612,9 +612,9 @@ public class Panel_Cos : MonoBehaviour
 			" ",
 			_folder,
 			" ",
-			text
+			savePath
 		}));
-		return File.Exists(text);
+		return File.Exists(savePath);
 	}
 
 	/// <summary>
@@ -628,48 +628,48 @@ public class Panel_Cos : MonoBehaviour
 		{
 			return true;
 		}
-		List<NewIdleVideoData> list = new List<NewIdleVideoData>();
-		NewIdleVideoData[] array = ToolFunc.InitIdleVideoData();
-		if (array != null && array.Length > 0)
+		List<NewIdleVideoData> idleVideos = new List<NewIdleVideoData>();
+		NewIdleVideoData[] idleVideoData = ToolFunc.InitIdleVideoData();
+		if (idleVideoData != null && idleVideoData.Length > 0)
 		{
-			for (int i = 0; i < array.Length; i++)
+			for (int i = 0; i < idleVideoData.Length; i++)
 			{
-				if (array[i].cloth == ncd.id)
+				if (idleVideoData[i].cloth == ncd.id)
 				{
-					list.Add(array[i]);
+					idleVideos.Add(idleVideoData[i]);
 				}
 			}
 		}
-		List<NewTouchVideoData> list2 = new List<NewTouchVideoData>();
-		NewTouchVideoData[] array2 = ToolFunc.InitTouchVideoData();
-		if (array2 != null && array2.Length > 0)
+		List<NewTouchVideoData> touchVideos = new List<NewTouchVideoData>();
+		NewTouchVideoData[] touchVideoData = ToolFunc.InitTouchVideoData();
+		if (touchVideoData != null && touchVideoData.Length > 0)
 		{
-			for (int j = 0; j < array2.Length; j++)
+			for (int j = 0; j < touchVideoData.Length; j++)
 			{
-				if (array2[j].cloth == ncd.id)
+				if (touchVideoData[j].cloth == ncd.id)
 				{
-					list2.Add(array2[j]);
+					touchVideos.Add(touchVideoData[j]);
 				}
 			}
 		}
-		bool flag = false;
-		if (list != null && list.Count > 0)
+		bool exists = false;
+		if (idleVideos != null && idleVideos.Count > 0)
 		{
-			for (int k = 0; k < list.Count; k++)
+			for (int k = 0; k < idleVideos.Count; k++)
 			{
-				flag = this.IsExistVideo(list[k].videoName, "/" + list[k].url + "/" + list[k].stage);
-				if (!flag)
+				exists = this.IsExistVideo(idleVideos[k].videoName, "/" + idleVideos[k].url + "/" + idleVideos[k].stage);
+				if (!exists)
 				{
 					return false;
 				}
 			}
 		}
-		if (list2 != null && list2.Count > 0)
+		if (touchVideos != null && touchVideos.Count > 0)
 		{
-			for (int l = 0; l < list2.Count; l++)
+			for (int l = 0; l < touchVideos.Count; l++)
 			{
-				flag = this.IsExistVideo(list2[l].videoName, "/" + list2[l].url + "/" + list2[l].stage);
-				if (!flag)
+				exists = this.IsExistVideo(touchVideos[l].videoName, "/" + touchVideos[l].url + "/" + touchVideos[l].stage);
+				if (!exists)
 				{
 					return false;
 				}
@@ -711,12 +711,12 @@ public class Panel_Cos : MonoBehaviour
 	public List<NewIdleVideoData> UnExistIdleVideoList(List<NewIdleVideoData> nivd)
 	{
 		List<NewIdleVideoData> list = new List<NewIdleVideoData>();
-		string text = string.Empty;
+		string path = string.Empty;
 		if (nivd != null && nivd.Count > 0)
 		{
 			for (int i = 0; i < nivd.Count; i++)
 			{
-				text = string.Concat(new string[]
+				path = string.Concat(new string[]
 				{
 					Application.persistentDataPath,
 					"/",
@@ -727,8 +727,8 @@ public class Panel_Cos : MonoBehaviour
 					nivd[i].videoName,
 					".mp4"
 				});
-				Debug.Log("UnExistIdleVideoList " + text);
-				if (!File.Exists(text))
+				Debug.Log("UnExistIdleVideoList " + path);
+				if (!File.Exists(path))
 				{
 					list.Add(nivd[i]);
 				}
@@ -740,12 +740,12 @@ public class Panel_Cos : MonoBehaviour
 	public List<NewTouchVideoData> UnExistTouchVideoList(List<NewTouchVideoData> ntvd)
 	{
 		List<NewTouchVideoData> list = new List<NewTouchVideoData>();
-		string text = string.Empty;
+		string path = string.Empty;
 		if (ntvd != null && ntvd.Count > 0)
 		{
 			for (int i = 0; i < ntvd.Count; i++)
 			{
-				text = string.Concat(new string[]
+				path = string.Concat(new string[]
 				{
 					Application.persistentDataPath,
 					"/",
@@ -756,9 +756,9 @@ public class Panel_Cos : MonoBehaviour
 					ntvd[i].videoName,
 					".mp4"
 				});
-				if (!File.Exists(text))
+				if (!File.Exists(path))
 				{
-					Debug.Log("UnExistTouchVideoList " + text);
+					Debug.Log("UnExistTouchVideoList " + path);
 					list.Add(ntvd[i]);
 				}
 			}
@@ -967,7 +967,7 @@ public class Panel_Cos : MonoBehaviour
 
 	private bool canDown;
 
-	private List<NewIdleVideoData> newClothesDataList = new List<NewIdleVideoData>();
+	private List<NewIdleVideoData> newIdleVideoDataList = new List<NewIdleVideoData>();
 
 	private List<NewTouchVideoData> newTouchVideoDataList = new List<NewTouchVideoData>();
 
