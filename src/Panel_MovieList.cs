@@ -360,18 +360,18 @@ public class Panel_MovieList : MonoBehaviour {
 	public void InitMovieListUI(int girlId, List<PlayerVideoItemData> _data)
 	{
 		if (girlId == 0) {
-			int num = _data.Count;
+			int itemCount = _data.Count;
 			downMaxIndex0 = 0;
 			if (go_movie_item0 == null) {
-				go_movie_item0 = new Pfb_Movie_Thumbnail[num];
+				go_movie_item0 = new Pfb_Movie_Thumbnail[itemCount];
 
 				RectTransform rt = tr_addMovie0.transform.GetComponent<RectTransform>();
 				float width = rt.sizeDelta.x;
 				
 				// Row count rounds up: with 2 per row, 5 videos give 3 rows.
-				int h = ((num % ITEM_COL_NUM) == 0 ? (num / ITEM_COL_NUM) : (num / ITEM_COL_NUM + 1));
+				int rowCount = ((itemCount % ITEM_COL_NUM) == 0 ? (itemCount / ITEM_COL_NUM) : (itemCount / ITEM_COL_NUM + 1));
 				// One gap above each row and one more at the top: 3 rows give 85 + 340 × 3 = 1105.
-				float height = ITEM_Y + (ITEM_H + ITEM_Y) * h;
+				float height = ITEM_Y + (ITEM_H + ITEM_Y) * rowCount;
 				rt.sizeDelta = new Vector2(width, height);
 
 				for (int i = 0; i < go_movie_item0.Length; i++) {
@@ -406,16 +406,16 @@ public class Panel_MovieList : MonoBehaviour {
 		}
 		
 		if (girlId == 1) {
-			int num = _data.Count;
+			int itemCount = _data.Count;
 			downMaxIndex1 = 0;
 			if (go_movie_item1 == null) {
-				go_movie_item1 = new Pfb_Movie_Thumbnail[num];
+				go_movie_item1 = new Pfb_Movie_Thumbnail[itemCount];
 
 				RectTransform rt = tr_addMovie1.transform.GetComponent<RectTransform>();
 				float width = rt.sizeDelta.x;
 				
-				int h = ((num % ITEM_COL_NUM) == 0 ? (num / ITEM_COL_NUM) : (num / ITEM_COL_NUM + 1));
-				float height = ITEM_Y + (ITEM_H + ITEM_Y) * h;
+				int rowCount = ((itemCount % ITEM_COL_NUM) == 0 ? (itemCount / ITEM_COL_NUM) : (itemCount / ITEM_COL_NUM + 1));
+				float height = ITEM_Y + (ITEM_H + ITEM_Y) * rowCount;
 				rt.sizeDelta = new Vector2(width, height);
 
 				for (int i = 0; i < go_movie_item1.Length; i++) {
@@ -442,16 +442,16 @@ public class Panel_MovieList : MonoBehaviour {
 		}
 		
 		if (girlId == 2) {
-			int num = _data.Count;
+			int itemCount = _data.Count;
 			downMaxIndex2 = 0;
 			if (go_movie_item2 == null) {
-				go_movie_item2 = new Pfb_Movie_Thumbnail[num];
+				go_movie_item2 = new Pfb_Movie_Thumbnail[itemCount];
 
 				RectTransform rt = tr_addMovie2.transform.GetComponent<RectTransform>();
 				float width = rt.sizeDelta.x;
 				
-				int h = ((num % ITEM_COL_NUM) == 0 ? (num / ITEM_COL_NUM) : (num / ITEM_COL_NUM + 1));
-				float height = ITEM_Y + (ITEM_H + ITEM_Y) * h;
+				int rowCount = ((itemCount % ITEM_COL_NUM) == 0 ? (itemCount / ITEM_COL_NUM) : (itemCount / ITEM_COL_NUM + 1));
+				float height = ITEM_Y + (ITEM_H + ITEM_Y) * rowCount;
 				rt.sizeDelta = new Vector2(width, height);
 
 				for (int i = 0; i < go_movie_item2.Length; i++) {

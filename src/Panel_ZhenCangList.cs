@@ -503,8 +503,8 @@ public class Panel_ZhenCangList : MonoBehaviour
             float sizeX = rt.sizeDelta.x;
             // Two cells per row, 293 high. For example, 5 entries give 3 rows and a content height
             // of 879.
-            int num = pzcud.Count % 2 == 0 ? pzcud.Count / 2 : pzcud.Count / 2 + 1;
-            float sizeY = 293 * num;
+            int rowCount = pzcud.Count % 2 == 0 ? pzcud.Count / 2 : pzcud.Count / 2 + 1;
+            float sizeY = 293 * rowCount;
             rt.sizeDelta = new Vector2(sizeX, sizeY);
             for (int i = 0; i < pzcud.Count; i++)
             {
@@ -540,8 +540,8 @@ public class Panel_ZhenCangList : MonoBehaviour
             RectTransform rt = ScrollView_Photo_Content.transform.GetComponent<RectTransform>();
             float sizeX = rt.sizeDelta.x;
             // Four cells per row, 217 high. For example, 9 entries give 3 rows, 651.
-            int num = pzcud.Count % 4 == 0 ? pzcud.Count / 4 : pzcud.Count / 4 + 1;
-            float sizeY = 217 * num;
+            int rowCount = pzcud.Count % 4 == 0 ? pzcud.Count / 4 : pzcud.Count / 4 + 1;
+            float sizeY = 217 * rowCount;
             rt.sizeDelta = new Vector2(sizeX, sizeY);
             for (int i = 0; i < pzcud.Count; i++)
             {
@@ -574,9 +574,9 @@ public class Panel_ZhenCangList : MonoBehaviour
             prefab_VoiceScript = new Prefab_VoiceScript[pzcud.Count];
             RectTransform rt = ScrollView_Voice_Content.transform.GetComponent<RectTransform>();
             float sizeX = rt.sizeDelta.x;
-            int num = pzcud.Count % 2 == 0 ? pzcud.Count / 2 : pzcud.Count / 2 + 1;
+            int rowCount = pzcud.Count % 2 == 0 ? pzcud.Count / 2 : pzcud.Count / 2 + 1;
             // Two cells per row, 355 high. For example, 3 entries give 2 rows, 710.
-            float sizeY = (355) * num;
+            float sizeY = 355 * rowCount;
             rt.sizeDelta = new Vector2(sizeX, sizeY);
             for (int i = 0; i < pzcud.Count; i++)
             {
