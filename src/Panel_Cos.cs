@@ -374,7 +374,7 @@ public class Panel_Cos : MonoBehaviour
 		// recomputed below. When that value is 1, the divisor is 0 and the float result is NaN or
 		// infinity rather than an exception. The fill is reset again by OnDown once downloading
 		// starts.
-		this.img_downBar.fillAmount = (float)this.downIndex * 1f / ((float)(this.downMaxIndex - 1));
+		this.img_downBar.fillAmount = this.downIndex * 1f / (this.downMaxIndex - 1);
 		this.newIdleVideoDataList = this.UnExistIdleVideoList(this.newIdleVideoDataList);
 		this.newTouchVideoDataList = this.UnExistTouchVideoList(this.newTouchVideoDataList);
 		// This counts only the files not yet on disk. It has to match downFileList, because Update
@@ -785,13 +785,13 @@ public class Panel_Cos : MonoBehaviour
 		// The bar shows finished files as a fraction, downIndex / (downMaxIndex - 1). With 5
 		// files, index 2 fills to 0.5. With a single file the divisor is 0, so the result is NaN
 		// or infinity.
-		this.img_downBar.fillAmount = (float)this.downIndex * 1f / ((float)(this.downMaxIndex - 1));
-		this.img_downBar.fillAmount = (float)this.downIndex * 1f / ((float)(this.downMaxIndex - 1));
+		this.img_downBar.fillAmount = this.downIndex * 1f / (this.downMaxIndex - 1);
+		this.img_downBar.fillAmount = this.downIndex * 1f / (this.downMaxIndex - 1);
 	}
 
 	private void OnDownOneComplete()
 	{
-		this.img_downBar.fillAmount = (float)this.downIndex * 1f / ((float)(this.downMaxIndex - 1));
+		this.img_downBar.fillAmount = this.downIndex * 1f / (this.downMaxIndex - 1);
 		// This flag is what Update polls to start the next file, so setting it is what advances
 		// the queue.
 		this.downFileList[this.downIndex].isDown = true;

@@ -375,7 +375,7 @@ public class Panel_MovieList : MonoBehaviour {
 				rt.sizeDelta = new Vector2(width, height);
 
 				for (int i = 0; i < go_movie_item0.Length; i++) {
-					GameObject go = (GameObject)UnityEngine.Object.Instantiate(pfb_movie_thumbnail);
+					GameObject go = UnityEngine.Object.Instantiate(pfb_movie_thumbnail);
 					go_movie_item0[i] = go.GetComponent<Pfb_Movie_Thumbnail>();
 					ToolFunc.AddChild(go.transform, tr_addMovie0);
 					
@@ -419,7 +419,7 @@ public class Panel_MovieList : MonoBehaviour {
 				rt.sizeDelta = new Vector2(width, height);
 
 				for (int i = 0; i < go_movie_item1.Length; i++) {
-					GameObject go = (GameObject)UnityEngine.Object.Instantiate(pfb_movie_thumbnail);
+					GameObject go = UnityEngine.Object.Instantiate(pfb_movie_thumbnail);
 					go_movie_item1[i] = go.GetComponent<Pfb_Movie_Thumbnail>();
 					ToolFunc.AddChild(go.transform, tr_addMovie1);
 					
@@ -455,7 +455,7 @@ public class Panel_MovieList : MonoBehaviour {
 				rt.sizeDelta = new Vector2(width, height);
 
 				for (int i = 0; i < go_movie_item2.Length; i++) {
-					GameObject go = (GameObject)UnityEngine.Object.Instantiate(pfb_movie_thumbnail);
+					GameObject go = UnityEngine.Object.Instantiate(pfb_movie_thumbnail);
 					go_movie_item2[i] = go.GetComponent<Pfb_Movie_Thumbnail>();
 					ToolFunc.AddChild(go.transform, tr_addMovie2);
 					

@@ -91,7 +91,7 @@ public class SoundManager : MonoBehaviour
         {
             // Awake runs during Instantiate and already sets instance, so the assignment below
             // sets it to the same component.
-            GameObject go = (GameObject)Instantiate(Resources.Load<GameObject>("SoundManager")); 
+            GameObject go = Instantiate(Resources.Load<GameObject>("SoundManager")); 
             DontDestroyOnLoad(go);
             instance = go.GetComponent<SoundManager>();
         }
