@@ -13,7 +13,7 @@ public class Pfb_Photo_Item : MonoBehaviour {
     int playerPhotoIndex;
     private string iconSavePath;
 
-    private PlayerPhotoData playerVideo;
+    private PlayerPhotoData playerPhoto;
     private NewPhotoInfo photoData;
 
     private Sprite spr_img;
@@ -31,12 +31,12 @@ public class Pfb_Photo_Item : MonoBehaviour {
     }
 
     public void InitData(PlayerPhotoData _playerData, NewPhotoInfo _photoData, int _photoListIndex, int _photoIndex) {
-        playerVideo = _playerData;
+        playerPhoto = _playerData;
         photoData = _photoData;
         playerPhotoListIndex = _photoListIndex;
         playerPhotoIndex = _photoIndex;
         text_moviePrice.text = "" + photoData.price;
-        if (playerVideo.isUnLock) {
+        if (playerPhoto.isUnLock) {
             img_icon.material = null;
             img_lock.gameObject.SetActive(false);
         } else {
@@ -65,7 +65,7 @@ public class Pfb_Photo_Item : MonoBehaviour {
         www.Dispose();
         spr_img = Sprite.Create(newTexture, new Rect(0, 0, newTexture.width, newTexture.height), Vector2.zero);
         img_icon.overrideSprite = spr_img;
-        if (!playerVideo.isUnLock) {
+        if (!playerPhoto.isUnLock) {
             img_icon.material = myMaterial;
         }
         loadImageOK = true;
