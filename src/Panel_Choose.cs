@@ -95,21 +95,21 @@ public class Panel_Choose : MonoBehaviour
     public void ClickLuoLi()
     {
         Debug.Log("点击萝莉");
-        SoundManager.instance.PlayNewAUD(2, false);
+        SoundManager.instance.PlayNewAUD(SoundManager.AUD_CONFIRM, false);
         Main.instance.ShowPanelCos(ChooseType.LuoLi);
     }
 
     public void ClickYuJie()
     {
         Debug.Log("点击御姐");
-        SoundManager.instance.PlayNewAUD(2, false);
+        SoundManager.instance.PlayNewAUD(SoundManager.AUD_CONFIRM, false);
         Main.instance.ShowPanelCos(ChooseType.YuJie);
     }
 
     public void ClickNvShen()
     {
         Debug.Log("点击女神");
-        SoundManager.instance.PlayNewAUD(2, false);
+        SoundManager.instance.PlayNewAUD(SoundManager.AUD_CONFIRM, false);
         Main.instance.ShowPanelCos(ChooseType.NvShen);
     }
 }

@@ -165,7 +165,7 @@ public class Panel_Cos : MonoBehaviour
 
 	public void PutOnClothes()
 	{
-		SoundManager.instance.PlayNewAUD(3, false);
+		SoundManager.instance.PlayNewAUD(SoundManager.AUD_EQUIP, false);
 		NewClothesData newClothesData = this.needChooseClothesList[this.CurChooseID];
 		if (newClothesData.isBuy)
 		{
@@ -472,7 +472,7 @@ public class Panel_Cos : MonoBehaviour
 		this.image_ArrLeft.transform.GetChild(0).GetComponent<Image>().color = this.color_bai;
 		this.image_ArrRight.GetComponent<Button>().interactable = true;
 		this.image_ArrRight.transform.GetChild(0).GetComponent<Image>().color = this.color_bai;
-		SoundManager.instance.PlayNewAUD(5, false);
+		SoundManager.instance.PlayNewAUD(SoundManager.AUD_SWITCHCLOTH, false);
 		this.CurChooseID--;
 		if (this.needChooseClothesList != null && this.needChooseClothesList.Count > 0)
 		{
@@ -505,7 +505,7 @@ public class Panel_Cos : MonoBehaviour
 		this.image_ArrLeft.transform.GetChild(0).GetComponent<Image>().color = this.color_bai;
 		this.image_ArrRight.GetComponent<Button>().interactable = true;
 		this.image_ArrRight.transform.GetChild(0).GetComponent<Image>().color = this.color_bai;
-		SoundManager.instance.PlayNewAUD(5, false);
+		SoundManager.instance.PlayNewAUD(SoundManager.AUD_SWITCHCLOTH, false);
 		this.CurChooseID++;
 		if (this.needChooseClothesList != null && this.needChooseClothesList.Count > 0)
 		{

@@ -147,7 +147,7 @@ public class Panel_MovieList : MonoBehaviour {
 	/// Same slide-out as Hide, plus a sound, but with no callback.
 	/// </summary>
 	public void HideAndClose(){
-		SoundManager.instance.PlayNewAUD (1, false);
+		SoundManager.instance.PlayNewAUD (SoundManager.AUD_CLOSE, false);
 		Image_Bg.transform.position = EndPosition.position;
 		Tweener tw1 = Image_Bg.transform.DOMove (StartPosition.transform.position, Config.GameHideTime);
 		tw1.SetUpdate (true);

@@ -277,7 +277,7 @@ public class Panel_NewMainMenu : MonoBehaviour
 	public void ClickLuoLi()
 	{
 		Debug.Log("点击萝莉");
-		SoundManager.instance.PlayNewAUD(2, false);
+		SoundManager.instance.PlayNewAUD(SoundManager.AUD_CONFIRM, false);
 		Debug.Log(string.Empty + girlVideoData[0].videoIndex);
 		// Playable only after Update has found the unlock time passed. The menu hides itself while
 		// the movie panel takes over.
@@ -296,7 +296,7 @@ public class Panel_NewMainMenu : MonoBehaviour
 	public void ClickYuJie()
 	{
 		Debug.Log("点击御姐");
-		SoundManager.instance.PlayNewAUD(2, false);
+		SoundManager.instance.PlayNewAUD(SoundManager.AUD_CONFIRM, false);
 		Debug.Log(string.Empty + girlVideoData[1].videoIndex);
 		if (girlVideoCanPlay[1])
 		{
@@ -313,7 +313,7 @@ public class Panel_NewMainMenu : MonoBehaviour
 	public void ClickNvShen()
 	{
 		Debug.Log("点击女神");
-		SoundManager.instance.PlayNewAUD(2, false);
+		SoundManager.instance.PlayNewAUD(SoundManager.AUD_CONFIRM, false);
 		if (girlVideoCanPlay[2])
 		{
 			video = ToolFunc.searchStoryVideoName(girlVideoData[2].videoIndex);
@@ -642,7 +642,7 @@ public class Panel_NewMainMenu : MonoBehaviour
 				return;
 			}
 			isBottomBtnTime = true;
-			SoundManager.instance.PlayNewAUD(2, false);
+			SoundManager.instance.PlayNewAUD(SoundManager.AUD_CONFIRM, false);
 			// With no panel open, the movie list opens at once. Otherwise each open panel is
 			// hidden, and its hide callback opens the movie list, so the new panel appears only
 			// after the old one's hide has finished.
@@ -702,7 +702,7 @@ public class Panel_NewMainMenu : MonoBehaviour
 				return;
 			}
 			isBottomBtnTime = true;
-			SoundManager.instance.PlayNewAUD(2, false);
+			SoundManager.instance.PlayNewAUD(SoundManager.AUD_CONFIRM, false);
 			if (!Main.instance.panel_movieList.isOpen && !Main.instance.panel_Game.isOpen && !Main.instance.panel_zhenCangList.isOpen && !Main.instance.panel_newTask.isOpen)
 			{
 				Main.instance.obj_topBar.showQuan(false);
@@ -758,7 +758,7 @@ public class Panel_NewMainMenu : MonoBehaviour
 				return;
 			}
 			isBottomBtnTime = true;
-			SoundManager.instance.PlayNewAUD(2, false);
+			SoundManager.instance.PlayNewAUD(SoundManager.AUD_CONFIRM, false);
 			Debug.Log("打开游戏列表");
 			if (!Main.instance.panel_movieList.isOpen && !Main.instance.panel_newTask.isOpen && !Main.instance.panel_zhenCangList.isOpen && !Main.instance.panel_Game.isOpen)
 			{
@@ -813,7 +813,7 @@ public class Panel_NewMainMenu : MonoBehaviour
 				return;
 			}
 			isBottomBtnTime = true;
-			SoundManager.instance.PlayNewAUD(2, false);
+			SoundManager.instance.PlayNewAUD(SoundManager.AUD_CONFIRM, false);
 			Debug.Log("打开珍藏界面");
 			if (!Main.instance.panel_movieList.isOpen && !Main.instance.panel_Game.isOpen && !Main.instance.panel_newTask.isOpen && !Main.instance.panel_zhenCangList.isOpen)
 			{
@@ -863,7 +863,7 @@ public class Panel_NewMainMenu : MonoBehaviour
 			WarningManager.instance.ShowWarning(WarningManager.WARNING_TYPE_0, "此功能暂未开放！");
 			return;
 		}
-		SoundManager.instance.PlayNewAUD(2, false);
+		SoundManager.instance.PlayNewAUD(SoundManager.AUD_CONFIRM, false);
 		Debug.Log("打开商店界面");
 		Main.instance.ShowPanelShop(Panel_Shop.SHOP_TYPE_ITEMS);
 		// Counts shop opens per user, starting from 1 when no value has been stored yet.
@@ -957,7 +957,7 @@ public class Panel_NewMainMenu : MonoBehaviour
 			WarningManager.instance.ShowWarning(WarningManager.WARNING_TYPE_0, "此功能暂未开放！");
 			return;
 		}
-		SoundManager.instance.PlayNewAUD(2, false);
+		SoundManager.instance.PlayNewAUD(SoundManager.AUD_CONFIRM, false);
 		Debug.Log("打开背包界面");
 		Main.instance.ShowPanelBag();
 	}
@@ -979,7 +979,7 @@ public class Panel_NewMainMenu : MonoBehaviour
 				return;
 			}
 			isBottomBtnTime = true;
-			SoundManager.instance.PlayNewAUD(2, false);
+			SoundManager.instance.PlayNewAUD(SoundManager.AUD_CONFIRM, false);
 			Debug.Log("打开短信界面");
 			int smsOpenCount = PlayerPrefs.GetInt(Panel_Login.userId + "_smsSigle", 1);
 			smsOpenCount++;
@@ -1035,7 +1035,7 @@ public class Panel_NewMainMenu : MonoBehaviour
 			WarningManager.instance.ShowWarning(WarningManager.WARNING_TYPE_0, "此功能暂未开放！");
 			return;
 		}
-		SoundManager.instance.PlayNewAUD(2, false);
+		SoundManager.instance.PlayNewAUD(SoundManager.AUD_CONFIRM, false);
 		Debug.Log("换装");
 		Main.instance.ShowPanelChoose();
 		AdsManager.instance.showInsertAds_clothes();

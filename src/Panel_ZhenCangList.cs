@@ -235,7 +235,7 @@ public class Panel_ZhenCangList : MonoBehaviour
     {
         // Same slide-out as Hide, but it stops the download sound and never runs onHideComplete.
         SoundManager.instance.StopDownSound();
-        SoundManager.instance.PlayNewAUD(1, false);
+        SoundManager.instance.PlayNewAUD(SoundManager.AUD_CLOSE, false);
         Image_Bg.transform.position = EndPosition.position;
         Tweener tw = Image_Bg.transform.DOMove(StartPosition.transform.position, Config.GameHideTime);
         tw.SetUpdate(true);
@@ -267,7 +267,7 @@ public class Panel_ZhenCangList : MonoBehaviour
                     Collections_package.gameObject.SetActive(false);
                 }
 
-                SoundManager.instance.PlayNewAUD(2, false);
+                SoundManager.instance.PlayNewAUD(SoundManager.AUD_CONFIRM, false);
 
 
                 // Highlights only the selected tab.
@@ -287,7 +287,7 @@ public class Panel_ZhenCangList : MonoBehaviour
                 {
                     Collections_package.gameObject.SetActive(false);
                 }
-                SoundManager.instance.PlayNewAUD(2, false);
+                SoundManager.instance.PlayNewAUD(SoundManager.AUD_CONFIRM, false);
 
 
                 image_Down[0].SetActive(false);
@@ -306,7 +306,7 @@ public class Panel_ZhenCangList : MonoBehaviour
                 {
                     Collections_package.gameObject.SetActive(false);
                 }
-                SoundManager.instance.PlayNewAUD(2, false);
+                SoundManager.instance.PlayNewAUD(SoundManager.AUD_CONFIRM, false);
 
 
                 image_Down[0].SetActive(false);
@@ -327,7 +327,7 @@ public class Panel_ZhenCangList : MonoBehaviour
         // Order matters here. TabReturn clears the download state, the chosen Init fills
         // downFileList and downMaxIndex, and only then is the first file requested. Update
         // continues from there.
-        SoundManager.instance.PlayNewAUD(2, false);
+        SoundManager.instance.PlayNewAUD(SoundManager.AUD_CONFIRM, false);
         ChooseList.SetActive(false);
         TabReturn(curGirlID);
         curChooseID = id;
