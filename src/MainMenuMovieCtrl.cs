@@ -153,8 +153,8 @@ public class MainMenuMovieCtrl : MonoBehaviour {
 	/// </summary>
 	public void StartDownload1(string uri, string _folder, string saveFile)
 	{
-		string _url = System.DateTime.Now.ToString("yyyyMMddHHmmss");
-		uri = uri + "?v="+_url;
+		string timestamp = System.DateTime.Now.ToString("yyyyMMddHHmmss");
+		uri = uri + "?v="+timestamp;
 		if (!Directory.Exists(_folder))
 		{
 			Directory.CreateDirectory(_folder);
@@ -425,7 +425,7 @@ public class MainMenuMovieCtrl : MonoBehaviour {
 				}
 			}
 		}
-		int temp = 0;
+		int bestStat = 0;
 		if (curNewTouchVideoDataList != null && curNewTouchVideoDataList.Count > 0)
 		{
 			for (int i = 0; i < curNewTouchVideoDataList.Count; i++)
@@ -434,25 +434,25 @@ public class MainMenuMovieCtrl : MonoBehaviour {
 				// values wins. If no clip qualifies, a default NewTouchVideoData is used.
 				if (curNewTouchVideoDataList[i].girl == 0)
 				{
-					if (curNewTouchVideoDataList[i].charm >= temp)
+					if (curNewTouchVideoDataList[i].charm >= bestStat)
 					{
-						temp = curNewTouchVideoDataList[i].charm;
+						bestStat = curNewTouchVideoDataList[i].charm;
 						curNewTouchVideoData = curNewTouchVideoDataList[i];
 					}
 				}
 				if (curNewTouchVideoDataList[i].girl == 1)
 				{
-					if (curNewTouchVideoDataList[i].knowledge >= temp)
+					if (curNewTouchVideoDataList[i].knowledge >= bestStat)
 					{
-						temp = curNewTouchVideoDataList[i].knowledge;
+						bestStat = curNewTouchVideoDataList[i].knowledge;
 						curNewTouchVideoData = curNewTouchVideoDataList[i];
 					}
 				}
 				if (curNewTouchVideoDataList[i].girl == 2)
 				{
-					if (curNewTouchVideoDataList[i].commerce >= temp)
+					if (curNewTouchVideoDataList[i].commerce >= bestStat)
 					{
-						temp = curNewTouchVideoDataList[i].commerce;
+						bestStat = curNewTouchVideoDataList[i].commerce;
 						curNewTouchVideoData = curNewTouchVideoDataList[i];
 					}
 				}

@@ -298,14 +298,14 @@ public class Pfb_PlayMovie : MonoBehaviour
             isDownMovie = true;
             yield break;
         }
-        var temp = DownlaodFile._Instance.StartDownload(uri, saveFile);
-        if (temp == null)
+        var downloadHandler = DownlaodFile._Instance.StartDownload(uri, saveFile);
+        if (downloadHandler == null)
         {
             yield break;
         }
-        temp.RegisteProgressBack(Progress1);
-        temp.RegisteReceiveTotalLengthBack(Total);
-        temp.RegisteCompleteBack(Complete);
+        downloadHandler.RegisteProgressBack(Progress1);
+        downloadHandler.RegisteReceiveTotalLengthBack(Total);
+        downloadHandler.RegisteCompleteBack(Complete);
     }
 
     // 同时开启多个下载 而且下载速度不受影响
