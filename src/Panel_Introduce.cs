@@ -40,11 +40,11 @@ public class Panel_Introduce : MonoBehaviour {
         // closed by a tap; with one it takes them again.
         if (_onClick==null)
         {
-            this.gameObject.GetComponent<Image>().raycastTarget = false;
+            gameObject.GetComponent<Image>().raycastTarget = false;
         }
         else
         {
-            this.gameObject.GetComponent<Image>().raycastTarget = true;
+            gameObject.GetComponent<Image>().raycastTarget = true;
         }
         // _index must be below the child count, or this throws.
         obj_intro[_index].SetActive(true);
@@ -61,7 +61,7 @@ public class Panel_Introduce : MonoBehaviour {
     public void Event_PointerClick()
     {
         // Hidden before the callback runs, so the callback may show it again via Init.
-        this.gameObject.SetActive(false);
+        gameObject.SetActive(false);
         if (onClick != null)
         {
             onClick();

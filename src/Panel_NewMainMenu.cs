@@ -285,7 +285,7 @@ public class Panel_NewMainMenu : MonoBehaviour
 		{
 			video = ToolFunc.searchStoryVideoName(girlVideoData[0].videoIndex);
 			Main.instance.ShowPanelMovie(video, 1);
-			base.gameObject.SetActive(false);
+			gameObject.SetActive(false);
 		}
 		else
 		{
@@ -302,7 +302,7 @@ public class Panel_NewMainMenu : MonoBehaviour
 		{
 			video = ToolFunc.searchStoryVideoName(girlVideoData[1].videoIndex);
 			Main.instance.ShowPanelMovie(video, 1);
-			base.gameObject.SetActive(false);
+			gameObject.SetActive(false);
 		}
 		else
 		{
@@ -318,7 +318,7 @@ public class Panel_NewMainMenu : MonoBehaviour
 		{
 			video = ToolFunc.searchStoryVideoName(girlVideoData[2].videoIndex);
 			Main.instance.ShowPanelMovie(video, 1);
-			base.gameObject.SetActive(false);
+			gameObject.SetActive(false);
 		}
 		else
 		{
