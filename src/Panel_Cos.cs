@@ -307,11 +307,10 @@ public class Panel_Cos : MonoBehaviour
 
 	private void synceServer()
 	{
-		PlayerManager instance = PlayerManager.Instance;
-		instance.netCallback = new PlayerManager.DelegateNetSuccessCallBack(this.OnUnLockClothes);
+		PlayerManager.Instance.netCallback = new PlayerManager.DelegateNetSuccessCallBack(this.OnUnLockClothes);
 		// The server command takes the outfit id as a plain string, for example "5101". The
 		// success callback is registered on PlayerManager before the request is sent.
-		Messager.Instance.SyncPlayerInfo(SyncPlayerCmd.UnLockClothes, this.needChooseClothesList[this.CurChooseID].id + string.Empty, new DelegateGameNetCallBack(instance.updatePlayerInfo));
+		Messager.Instance.SyncPlayerInfo(SyncPlayerCmd.UnLockClothes, this.needChooseClothesList[this.CurChooseID].id + string.Empty, new DelegateGameNetCallBack(PlayerManager.Instance.updatePlayerInfo));
 	}
 
 	public void ByClothesIdTODownLoadIdelAndTouchVideos()
