@@ -284,7 +284,7 @@ public class Panel_NewMainMenu : MonoBehaviour
 		if (girlVideoCanPlay[0])
 		{
 			video = ToolFunc.searchStoryVideoName(girlVideoData[0].videoIndex);
-			Main.instance.ShowPanelMovie(video, 1);
+			Main.instance.ShowPanelMovie(video, Panel_Movie.MOVIE_TYPE_1);
 			gameObject.SetActive(false);
 		}
 		else
@@ -301,7 +301,7 @@ public class Panel_NewMainMenu : MonoBehaviour
 		if (girlVideoCanPlay[1])
 		{
 			video = ToolFunc.searchStoryVideoName(girlVideoData[1].videoIndex);
-			Main.instance.ShowPanelMovie(video, 1);
+			Main.instance.ShowPanelMovie(video, Panel_Movie.MOVIE_TYPE_1);
 			gameObject.SetActive(false);
 		}
 		else
@@ -317,7 +317,7 @@ public class Panel_NewMainMenu : MonoBehaviour
 		if (girlVideoCanPlay[2])
 		{
 			video = ToolFunc.searchStoryVideoName(girlVideoData[2].videoIndex);
-			Main.instance.ShowPanelMovie(video, 1);
+			Main.instance.ShowPanelMovie(video, Panel_Movie.MOVIE_TYPE_1);
 			gameObject.SetActive(false);
 		}
 		else

@@ -83,7 +83,7 @@ public class Pfb_Movie_Thumbnail : MonoBehaviour {
         }
         Debug.Log("OnClick_Play " + VideoData.name);
         Main.instance.panel_movieList.gameObject.SetActive(false);
-        Main.instance.ShowPanelMovie(VideoData, 3);
+        Main.instance.ShowPanelMovie(VideoData, Panel_Movie.MOVIE_TYPE_3);
     }
 
     public void OnClick_Buy() {

@@ -99,7 +99,7 @@ public class Prefab_VideoScript : MonoBehaviour
         phVideoInfo.item = 0;
         phVideoInfo.time = 0;
         phVideoInfo.canPlay = false;
-        Main.instance.ShowPanelMovie(phVideoInfo, 2);
+        Main.instance.ShowPanelMovie(phVideoInfo, Panel_Movie.MOVIE_TYPE_2);
 
         Main.instance.panel_zhenCangList.gameObject.SetActive(false);
         Main.instance.panel_newMainMenu.gameObject.SetActive(false);
