@@ -39,7 +39,6 @@ public class GameVideoPlayCtrl : MonoBehaviour
     {
         isDownMovie = false;
         packagePath = _packagePath;
-        string videoNameZ = videoName;
         string localFolder = "/" + videoURL + "/" + videoStage;
         if (_onMovieComplete != null)
         {
@@ -56,7 +55,7 @@ public class GameVideoPlayCtrl : MonoBehaviour
         if (Application.platform == RuntimePlatform.WindowsEditor || Application.platform == RuntimePlatform.OSXEditor)
         {
             saveFolder = Application.streamingAssetsPath + localFolder;
-            savePath_Movie = Application.streamingAssetsPath + localFolder + "/" + videoNameZ + ".mp4";
+            savePath_Movie = Application.streamingAssetsPath + localFolder + "/" + videoName + ".mp4";
             loadPath_Movie = videoURL + "/" + videoStage + "/" + videoName + "/" + videoName + ".m3u8";
             isDownMovie = true;
         }
@@ -65,16 +64,16 @@ public class GameVideoPlayCtrl : MonoBehaviour
             if (_packagePath)
             {
                 isDownMovie = true;
-                loadPath_Movie = Config.localhost + videoURL + "/" + videoStage + "/" + videoNameZ + "/" + videoNameZ + ".m3u8";
+                loadPath_Movie = Config.localhost + videoURL + "/" + videoStage + "/" + videoName + "/" + videoName + ".m3u8";
 
             }
             else
             {
                 isDownMovie = false;
                 saveFolder = Application.persistentDataPath + localFolder;
-                savePath_Movie = Application.persistentDataPath + localFolder + "/" + videoNameZ + ".mp4";
+                savePath_Movie = Application.persistentDataPath + localFolder + "/" + videoName + ".mp4";
                 loadPath_Movie = "file://" + savePath_Movie;
-                StartDownload2(Config.downLoadURL + localFolder + "/" + videoNameZ + ".mp4", saveFolder, savePath_Movie);
+                StartDownload2(Config.downLoadURL + localFolder + "/" + videoName + ".mp4", saveFolder, savePath_Movie);
             }
         }
 

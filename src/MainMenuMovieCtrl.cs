@@ -75,11 +75,11 @@ public class MainMenuMovieCtrl : MonoBehaviour {
 				isDownMovie = true;
 				saveFolder = Application.streamingAssetsPath+ tempPath;
 				savePath_Movie = videoURL+ "/" + videoStage + "/" + fileName + ".mp4";
-				string path2 = Application.streamingAssetsPath +"/"+ videoURL + "/" + videoStage + "/" + fileName + "/" + fileName + ".m3u8";
-				Debug.Log("path2 " + path2);
+				string m3u8Path = Application.streamingAssetsPath +"/"+ videoURL + "/" + videoStage + "/" + fileName + "/" + fileName + ".m3u8";
+				Debug.Log("path2 " + m3u8Path);
 				// The File.Exists check uses the full streamingAssets path, but loadPath_Movie
 				// keeps only the relative path for the player.
-				if (File.Exists (path2))
+				if (File.Exists (m3u8Path))
 				{
 					loadPath_Movie = videoURL + "/" + videoStage + "/" + fileName + "/" + fileName + ".m3u8";
 				} else {
@@ -94,13 +94,13 @@ public class MainMenuMovieCtrl : MonoBehaviour {
 				string path = Application.persistentDataPath+ tempPath+ "/" + fileName + ".mp4";
 				loadPath_Movie = "file://" + path;
 
-				string path2 = Application.streamingAssetsPath+ tempPath+ "/" + fileName + "/" + fileName + ".m3u8";
+				string m3u8Path = Application.streamingAssetsPath+ tempPath+ "/" + fileName + "/" + fileName + ".m3u8";
 				// The m3u8 is preferred over the mp4. When only the mp4 exists, or once it is
 				// downloaded, the player reads the downloaded file.
-				if (File.Exists (path2))
+				if (File.Exists (m3u8Path))
 				{
 					isDownMovie = true;
-					loadPath_Movie = path2;
+					loadPath_Movie = m3u8Path;
 				}
 				else if (File.Exists (path))
 				{
