@@ -23,7 +23,7 @@ public class Prefab_VoiceScript : MonoBehaviour
 
     private PlayerZhenCangUIData curPzcud;
     private int curGirlId;
-    private string Path;
+    private string voicePath;
     private DownFile downSoundFile;
 
     private void Update()
@@ -90,7 +90,7 @@ public class Prefab_VoiceScript : MonoBehaviour
         if (IsHaveVoice())
         {
             Debug.Log("存在音频文件");
-            StartCoroutine(LoadSound(Path));
+            StartCoroutine(LoadSound(voicePath));
         }
         else
         {
@@ -105,7 +105,7 @@ public class Prefab_VoiceScript : MonoBehaviour
         string _loadPath2 = "/" + curPzcud.url + "/" + curPzcud.stage + "/";
         string _loadPath3 = curPzcud.name + ".mp3";
         _loadPath = Application.persistentDataPath + _loadPath2 + "/" + _loadPath3;
-        Path = _loadPath;
+        voicePath = _loadPath;
         if (!File.Exists(_loadPath))
         {
             return false;
