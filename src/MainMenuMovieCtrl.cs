@@ -75,11 +75,11 @@ public class MainMenuMovieCtrl : MonoBehaviour {
 				isDownMovie = true;
 				saveFolder = Application.streamingAssetsPath+ tempPath;
 				savePath_Movie = videoURL+ "/" + videoStage + "/" + fileName + ".mp4";
-				string path2 = Application.streamingAssetsPath +"/"+ videoURL + "/" + videoStage + "/" + fileName + "/" + fileName + ".m3u8";
-				Debug.Log("path2 " + path2);
+				string m3u8Path = Application.streamingAssetsPath +"/"+ videoURL + "/" + videoStage + "/" + fileName + "/" + fileName + ".m3u8";
+				Debug.Log("path2 " + m3u8Path);
 				// The File.Exists check uses the full streamingAssets path, but loadPath_Movie
 				// keeps only the relative path for the player.
-				if (File.Exists (path2))
+				if (File.Exists (m3u8Path))
 				{
 					loadPath_Movie = videoURL + "/" + videoStage + "/" + fileName + "/" + fileName + ".m3u8";
 				} else {
@@ -94,13 +94,13 @@ public class MainMenuMovieCtrl : MonoBehaviour {
 				string path = Application.persistentDataPath+ tempPath+ "/" + fileName + ".mp4";
 				loadPath_Movie = "file://" + path;
 
-				string path2 = Application.streamingAssetsPath+ tempPath+ "/" + fileName + "/" + fileName + ".m3u8";
+				string m3u8Path = Application.streamingAssetsPath+ tempPath+ "/" + fileName + "/" + fileName + ".m3u8";
 				// The m3u8 is preferred over the mp4. When only the mp4 exists, or once it is
 				// downloaded, the player reads the downloaded file.
-				if (File.Exists (path2))
+				if (File.Exists (m3u8Path))
 				{
 					isDownMovie = true;
-					loadPath_Movie = path2;
+					loadPath_Movie = m3u8Path;
 				}
 				else if (File.Exists (path))
 				{
@@ -153,8 +153,8 @@ public class MainMenuMovieCtrl : MonoBehaviour {
 	/// </summary>
 	public void StartDownload1(string uri, string _folder, string saveFile)
 	{
-		string _url = System.DateTime.Now.ToString("yyyyMMddHHmmss");
-		uri = uri + "?v="+_url;
+		string timestamp = System.DateTime.Now.ToString("yyyyMMddHHmmss");
+		uri = uri + "?v="+timestamp;
 		if (!Directory.Exists(_folder))
 		{
 			Directory.CreateDirectory(_folder);
@@ -425,7 +425,7 @@ public class MainMenuMovieCtrl : MonoBehaviour {
 				}
 			}
 		}
-		int temp = 0;
+		int bestStat = 0;
 		if (curNewTouchVideoDataList != null && curNewTouchVideoDataList.Count > 0)
 		{
 			for (int i = 0; i < curNewTouchVideoDataList.Count; i++)
@@ -434,25 +434,25 @@ public class MainMenuMovieCtrl : MonoBehaviour {
 				// values wins. If no clip qualifies, a default NewTouchVideoData is used.
 				if (curNewTouchVideoDataList[i].girl == 0)
 				{
-					if (curNewTouchVideoDataList[i].charm >= temp)
+					if (curNewTouchVideoDataList[i].charm >= bestStat)
 					{
-						temp = curNewTouchVideoDataList[i].charm;
+						bestStat = curNewTouchVideoDataList[i].charm;
 						curNewTouchVideoData = curNewTouchVideoDataList[i];
 					}
 				}
 				if (curNewTouchVideoDataList[i].girl == 1)
 				{
-					if (curNewTouchVideoDataList[i].knowledge >= temp)
+					if (curNewTouchVideoDataList[i].knowledge >= bestStat)
 					{
-						temp = curNewTouchVideoDataList[i].knowledge;
+						bestStat = curNewTouchVideoDataList[i].knowledge;
 						curNewTouchVideoData = curNewTouchVideoDataList[i];
 					}
 				}
 				if (curNewTouchVideoDataList[i].girl == 2)
 				{
-					if (curNewTouchVideoDataList[i].commerce >= temp)
+					if (curNewTouchVideoDataList[i].commerce >= bestStat)
 					{
-						temp = curNewTouchVideoDataList[i].commerce;
+						bestStat = curNewTouchVideoDataList[i].commerce;
 						curNewTouchVideoData = curNewTouchVideoDataList[i];
 					}
 				}
