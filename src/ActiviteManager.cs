@@ -73,12 +73,12 @@ public class ActiviteManager : MonoBehaviour
     /// </summary>
     public ActiviteType getActiviteType()
     {
-        bool isExites = getAppIsExistes();
-        if (resp.downed == 0 && isExites)
+        bool isInstalled = getAppIsExistes();
+        if (resp.downed == 0 && isInstalled)
         {
             currentType = ActiviteType.DOWNNOREWARD;
         }
-        else if (resp.downed == 0 && !isExites)
+        else if (resp.downed == 0 && !isInstalled)
         {
             currentType = ActiviteType.NODOWN;
         }
@@ -249,11 +249,11 @@ public class ActiviteManager : MonoBehaviour
         }
     }
 
-    public void refreshPanelActivite(string statu)
+    public void refreshPanelActivite(string status)
     {
         Main.instance.panel_activite.UnlockedButton();
         // The status string "1" additionally triggers a refresh of the panel's state.
-        if (statu == "1")
+        if (status == "1")
         {
             Main.instance.panel_activite.refreshState();
         }        

@@ -21,7 +21,7 @@ public class DownManager : MonoBehaviour
     private FileStream fs;
     private Stream ns;
 
-    public delegate void OnDown(string _s, float _f);
+    public delegate void OnDown(string info, float progress);
 
     public delegate void OnDownComplete();
 
@@ -43,7 +43,7 @@ public class DownManager : MonoBehaviour
     /// <param name="_url"></param>
     /// <param name="_folder"></param>
     /// <param name="_fileName"></param>
-    public void InitDown(string _url, string _folder, string _fileName, OnDown _onDown = null, OnDownComplete _onDownComplete = null, bool isBackgroud = false)
+    public void InitDown(string _url, string _folder, string _fileName, OnDown _onDown = null, OnDownComplete _onDownComplete = null, bool isBackground = false)
     {
         onDown = _onDown;
         onDownComplete = _onDownComplete;
@@ -57,7 +57,7 @@ public class DownManager : MonoBehaviour
         if (!File.Exists(saveFile))
         {
 
-            if (isBackgroud)
+            if (isBackground)
             {
                 StartCoroutine(
                      StartDownload1(_url + _folder + "/" + _fileName, saveFolder, saveFile));

@@ -47,22 +47,22 @@ public class DownlaodFile : MonoBehaviour
             return listRequest[savePath].downloadHandler as _DownloadHandler;
         }
         // 新建下载处理类
-        _DownloadHandler _downloadHandler = new _DownloadHandler(savePath);
+        _DownloadHandler downloadHandler = new _DownloadHandler(savePath);
         isDowning = false;
         // 新建文件下载请求
         UnityWebRequest request = UnityWebRequest.Get(url);
         request.chunkedTransfer = true;
 
         // 设置请求断点下载
-        request.SetRequestHeader("Range", "bytes=" + _downloadHandler.DownedLength + "-");
-        request.downloadHandler = _downloadHandler;
+        request.SetRequestHeader("Range", "bytes=" + downloadHandler.DownedLength + "-");
+        request.downloadHandler = downloadHandler;
         // Disposing the request also disposes the handler, so the handler must not be used after
         // Update removes the request.
         request.disposeDownloadHandlerOnDispose = true;
         request.Send();
         // 存储下载请求
         listRequest.Add(savePath, request);
-        return _downloadHandler;
+        return downloadHandler;
     }
 
     /// <summary>
@@ -72,16 +72,16 @@ public class DownlaodFile : MonoBehaviour
     public void StopDownload(string url)
     {
         // 若文件已下载完毕或不存在对应下载请求则返回
-        UnityWebRequest _Request =null;
+        UnityWebRequest request =null;
         // The key is the save path used in StartDownload, whatever the parameter name says.
-        if (!listRequest.TryGetValue(url, out _Request))
+        if (!listRequest.TryGetValue(url, out request))
         {
             return;
         }
         listRequest.Remove(url);
-        (_Request.downloadHandler as _DownloadHandler).OnDispose();
-        _Request.Abort();
-        _Request.Dispose();
+        (request.downloadHandler as _DownloadHandler).OnDispose();
+        request.Abort();
+        request.Dispose();
     }
 
 

@@ -5,8 +5,8 @@ using System.Collections.Generic;
 
 public class Http : Net
 {
-    private DateTime time1;
-    private DateTime time2;
+    private DateTime startTime;
+    private DateTime endTime;
     private WWW req;
     public Http()
     {
@@ -20,7 +20,7 @@ public class Http : Net
     public IEnumerator DoPost(string url, byte[] postData)
     {
         isDone = false;
-        time1 = DateTime.Now;
+        startTime = DateTime.Now;
         Dictionary<string, string> headers = new Dictionary<string, string>();
         headers.Add("Content-Type", "application/octet-stream");
         headers.Add("Accept", "*/*");
@@ -31,8 +31,8 @@ public class Http : Net
         }
         req = new WWW(url, postData, headers);
         yield return req;
-        time2 = DateTime.Now;
-        TimeSpan ts = (time2 - time1);
+        endTime = DateTime.Now;
+        TimeSpan elapsed = (endTime - startTime);
         if (!string.IsNullOrEmpty(req.error))
         {
             isError = true;

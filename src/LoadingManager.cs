@@ -30,14 +30,14 @@ public class LoadingManager : MonoBehaviour {
     {
         if (loading == null)
         {
-            Canvas[] canvass = GameObject.FindObjectsOfType<Canvas>();
-            for (int i = 0; i < canvass.Length; i++)
+            Canvas[] canvases = GameObject.FindObjectsOfType<Canvas>();
+            for (int i = 0; i < canvases.Length; i++)
             {
-                if (canvass[i].tag.Equals("_UICanvas"))
+                if (canvases[i].tag.Equals("_UICanvas"))
                 {
-                    GameObject obj = Instantiate(Resources.Load<GameObject>("Obj_Loading")) as GameObject;
-                    obj.transform.SetParent(canvass[i].transform, false);
-                    loading = obj.transform.GetComponent<Obj_Loading>();
+                    GameObject loadingObject = Instantiate(Resources.Load<GameObject>("Obj_Loading")) as GameObject;
+                    loadingObject.transform.SetParent(canvases[i].transform, false);
+                    loading = loadingObject.transform.GetComponent<Obj_Loading>();
                     loading.initData();
                 }
             }

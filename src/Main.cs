@@ -342,7 +342,7 @@ public class Main : MonoBehaviour
         }
     }
 
-    void OnDown(string _s, float _f)
+    void OnDown(string info, float progress)
     {
 
     }
@@ -388,8 +388,8 @@ public class Main : MonoBehaviour
             float nTime = time / baseTime;
             // Rounding through a one-decimal string keeps the result on whole points. For example,
             // 0.57 h becomes 0.6, which gives 6 points.
-            float num = float.Parse(nTime.ToString("f1"));
-            int addCount = (int)(num * baseCount);
+            float roundedHours = float.Parse(nTime.ToString("f1"));
+            int addCount = (int)(roundedHours * baseCount);
             if (addCount > 0)
             {
                 // The same amount is passed for both tili and stamina.
@@ -1385,9 +1385,9 @@ public class Main : MonoBehaviour
 
         PlayerPrefs.SetInt(Panel_Login.userId + "_showSigleGift", giftCount);
 
-        int xxx = PlayerPrefs.GetInt(Panel_Login.userId + "_showSigleGift", 1);
+        int storedCount = PlayerPrefs.GetInt(Panel_Login.userId + "_showSigleGift", 1);
 
-        Debug.Log("giftCount:=" + xxx);
+        Debug.Log("giftCount:=" + storedCount);
     }
 
     /// <summary>
@@ -1663,8 +1663,8 @@ public class Main : MonoBehaviour
     /// </summary>
     public void ShowPanelNewTask()
     {
-        int userId = PlayerPrefs.GetInt(Panel_Login.userId + "showTaskTips", -1);
-        if (userId == -1)
+        int tipsShown = PlayerPrefs.GetInt(Panel_Login.userId + "showTaskTips", -1);
+        if (tipsShown == -1)
         {
             obj_topBar.showTaskTips(true);
         }

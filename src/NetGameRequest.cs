@@ -34,18 +34,18 @@ public class NetGameRequest
             }
             yield break;
         }
-        string str = NetworkFunc.GetDataFromNet(net);
+        string reply = NetworkFunc.GetDataFromNet(net);
 
         net = null;
         LoadingManager.instance.HideLoading();
         if (onCompleteGameDelegate != null)
         {
             // The reply must have header and body keys. The body is passed on as raw JSON text.
-            JsonData ret = JsonMapper.ToObject(str);
-            Header Headerd = JsonMapper.ToObject<Header>(ret["header"].ToJson());
-            string body = ret["body"].ToJson();
-            Debug.Log("EndGameNet:" + str);
-            onCompleteGameDelegate(Headerd, body);
+            JsonData replyJson = JsonMapper.ToObject(reply);
+            Header header = JsonMapper.ToObject<Header>(replyJson["header"].ToJson());
+            string body = replyJson["body"].ToJson();
+            Debug.Log("EndGameNet:" + reply);
+            onCompleteGameDelegate(header, body);
         }
     }
     /// <summary>
@@ -69,12 +69,12 @@ public class NetGameRequest
             }
             yield break;
         }
-        string str = NetworkFunc.GetDataFromNet(net);
+        string reply = NetworkFunc.GetDataFromNet(net);
         net = null;
         LoadingManager.instance.HideLoading();
         if (onCompleteLoginDelegate != null)
         {
-            onCompleteLoginDelegate(str);
+            onCompleteLoginDelegate(reply);
 
         }
     }

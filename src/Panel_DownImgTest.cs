@@ -11,7 +11,7 @@ public class Panel_DownImgTest : MonoBehaviour
 	public delegate void OnDownComplete();
 	public OnDownComplete onDownComplete;
 	//下载进度条
-	public delegate void OnDown(string _s,float _f);
+	public delegate void OnDown(string info,float progress);
 	public OnDown onDown;
 
 	//待下载的文件列表
@@ -65,9 +65,9 @@ public class Panel_DownImgTest : MonoBehaviour
 	{
 		onDownComplete = new OnDownComplete(HPonDownComplete);
 
-		string _index = string.Empty;
+		string folderIndex = string.Empty;
 		string url = "http://images.example/pirate/resource/image/planets";
-		string f = "/planet";
+		string folderPrefix = "/planet";
 
 		downFileList = new List<DownFile> ();
 		downIndex = 0;
@@ -77,24 +77,24 @@ public class Panel_DownImgTest : MonoBehaviour
 		// 3_1_1_0.png to 3_5_5_1.png.
 		for (int i = 1; i < 100; i++) 
 		{
-			_index = string.Empty + i;
+			folderIndex = string.Empty + i;
 			for (int j = 1; j < 6; j++) 
 			{
 				for (int n = 1; n < 6; n++) 
 				{
 					for (int m = 0; m < 2; m++) 
 					{
-						DownFile _downFile = new DownFile ();
-						_downFile.downUrl = url;
-						_downFile.downFolder = f+_index;
-						_downFile.downFileName = string.Empty+_index +"_"+j+"_"+n+"_"+m+".png";
+						DownFile downFile = new DownFile ();
+						downFile.downUrl = url;
+						downFile.downFolder = folderPrefix+folderIndex;
+						downFile.downFileName = string.Empty+folderIndex +"_"+j+"_"+n+"_"+m+".png";
 
-						Debug.Log (string.Empty +_downFile.downFileName);
-						_downFile.isDown = false;
+						Debug.Log (string.Empty +downFile.downFileName);
+						downFile.isDown = false;
 
 						downMaxIndex++;
 
-						downFileList.Add (_downFile);
+						downFileList.Add (downFile);
 					}
 				}
 			}
@@ -174,10 +174,10 @@ public class Panel_DownImgTest : MonoBehaviour
 			request.AddRange((int)lStartPos);
 		}
 
-		HttpWebResponse hwr;
+		HttpWebResponse response;
 		try
 		{
-			hwr = request.GetResponse() as HttpWebResponse;
+			response = request.GetResponse() as HttpWebResponse;
 		}
 		catch(WebException ex)
 		{
@@ -189,7 +189,7 @@ public class Panel_DownImgTest : MonoBehaviour
 			}
 			yield break;
 		}
-		ns = hwr.GetResponseStream();
+		ns = response.GetResponseStream();
 
 		int len = 8192;
 		byte[] nbytes = new byte[len];

@@ -267,17 +267,17 @@ public class Panel_Login : MonoBehaviour
         // An empty name is refused before the character check runs.
         if (input_name.text != null && input_name.text.Length > 0)
         {
-            bool flag = false;
+            bool hasInvalidChar = false;
             for (int i = 0; i < InvalidCustomChars.Length; i++)
             {
                 if (input_name.text.Contains(InvalidCustomChars[i]))
                 {
-                    flag = true;
+                    hasInvalidChar = true;
                     break;
                 }
             }
             // 自定义角色名非法
-            if (flag)
+            if (hasInvalidChar)
             {
                 WarningManager.instance.ShowWarning(WarningManager.WARNING_TYPE_0, "名字有非法字符");
                 return;

@@ -51,8 +51,8 @@ public class PreConfig : MonoBehaviour
 
     public void downPreVideo(int[] indexInt, bool isTouch)
     {
-        System.TimeSpan cur_span = System.DateTime.UtcNow - new DateTime(1970, 1, 1,0,0,0,0);
-        downBeginTime = Convert.ToInt64(cur_span.TotalSeconds);
+        System.TimeSpan timeSpan = System.DateTime.UtcNow - new DateTime(1970, 1, 1,0,0,0,0);
+        downBeginTime = Convert.ToInt64(timeSpan.TotalSeconds);
 
         downFileList = new System.Collections.Generic.List<DownFile>();
         canDown = true;
@@ -61,24 +61,24 @@ public class PreConfig : MonoBehaviour
 
         for (int i = 0; i < indexInt.Length; i++)
         {
-            DownFile _tmpDownFile = new DownFile();
-            _tmpDownFile.downIndex = i;
-            _tmpDownFile.downUrl = Config.downLoadURL;
+            DownFile downFile = new DownFile();
+            downFile.downIndex = i;
+            downFile.downUrl = Config.downLoadURL;
 
             if (isTouch)
             {
-                NewTouchVideoData _ntvd = ToolFunc.searchTouchVideoIndex(indexInt[i]);
-                _tmpDownFile.downFolder = "/" + _ntvd.url + "/" + _ntvd.stage;
-                _tmpDownFile.downFileName = _ntvd.videoName + ".mp4";
+                NewTouchVideoData touchVideoData = ToolFunc.searchTouchVideoIndex(indexInt[i]);
+                downFile.downFolder = "/" + touchVideoData.url + "/" + touchVideoData.stage;
+                downFile.downFileName = touchVideoData.videoName + ".mp4";
             }
             else {
-                NewStoryVideoInfo _nsvi = ToolFunc.searchStoryVideoIndex(indexInt[i]);
-                _tmpDownFile.downFolder = "/" + _nsvi.url + "/" + _nsvi.stage;
-                _tmpDownFile.downFileName = _nsvi.name + ".mp4";
+                NewStoryVideoInfo storyVideoInfo = ToolFunc.searchStoryVideoIndex(indexInt[i]);
+                downFile.downFolder = "/" + storyVideoInfo.url + "/" + storyVideoInfo.stage;
+                downFile.downFileName = storyVideoInfo.name + ".mp4";
             }
 
-            _tmpDownFile.isDown = false;
-            downFileList.Add(_tmpDownFile);
+            downFile.isDown = false;
+            downFileList.Add(downFile);
         }
 
         if (downFileList.Count > 0)
@@ -89,7 +89,7 @@ public class PreConfig : MonoBehaviour
 
     }
 
-    void OnDown(string _s, float _f)
+    void OnDown(string info, float progress)
     {
     }
 
@@ -101,9 +101,9 @@ public class PreConfig : MonoBehaviour
         if (downIndex == downMaxIndex - 1)
         {
             canDown = false;
-            System.TimeSpan cur_span = System.DateTime.UtcNow - new DateTime(1970, 1, 1, 0, 0, 0, 0);
-            long _s = Convert.ToInt64(cur_span.TotalSeconds) - downBeginTime;
-            Debug.Log("下载完成需要：" + _s + "秒");
+            System.TimeSpan timeSpan = System.DateTime.UtcNow - new DateTime(1970, 1, 1, 0, 0, 0, 0);
+            long elapsedSeconds = Convert.ToInt64(timeSpan.TotalSeconds) - downBeginTime;
+            Debug.Log("下载完成需要：" + elapsedSeconds + "秒");
 
             Main.instance.downFirst = true;
             firstFinish = true;
