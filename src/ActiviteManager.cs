@@ -61,10 +61,8 @@ public class ActiviteManager : MonoBehaviour
     /// </summary>
     public bool getAppIsExistes()
     {
-        bool isExites = false;
         AndroidJavaClass jc = new AndroidJavaClass("com.raldabex.love.AndroidAPI");
-        isExites = jc.CallStatic<bool>("getAppIsExistes", appPackageName);
-        return isExites;
+        return jc.CallStatic<bool>("getAppIsExistes", appPackageName);
     }
 
     /// <summary>

@@ -35,7 +35,7 @@ public class LoadingManager : MonoBehaviour {
             {
                 if (canvases[i].tag.Equals("_UICanvas"))
                 {
-                    GameObject loadingObject = Instantiate(Resources.Load<GameObject>("Obj_Loading")) as GameObject;
+                    GameObject loadingObject = Instantiate(Resources.Load<GameObject>("Obj_Loading"));
                     loadingObject.transform.SetParent(canvases[i].transform, false);
                     loading = loadingObject.transform.GetComponent<Obj_Loading>();
                     loading.initData();

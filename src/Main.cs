@@ -381,11 +381,9 @@ public class Main : MonoBehaviour
     {
         Debug.Log("查看是否需要加体力");
 
-        float time = second;
-
-        if (time > 0)
+        if (second > 0)
         {
-            float nTime = time / baseTime;
+            float nTime = second / baseTime;
             // Rounding through a one-decimal string keeps the result on whole points. For example,
             // 0.57 h becomes 0.6, which gives 6 points.
             float roundedHours = float.Parse(nTime.ToString("f1"));

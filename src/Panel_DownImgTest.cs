@@ -236,7 +236,7 @@ public class Panel_DownImgTest : MonoBehaviour
 		httpRequest.Method = "HEAD";
 		using (HttpWebResponse resp = (HttpWebResponse)httpRequest.GetResponse())
 		{
-			return (long)resp.ContentLength;
+			return resp.ContentLength;
 		}
 
 	}
