@@ -64,12 +64,12 @@ public class CommnSdk : MonoBehaviour
     public void StartLogin()
     {
         AndroidJavaClass jc = new AndroidJavaClass("com.raldabex.love.AndroidAPI");
-        jc.CallStatic("startLogin", this.gameObject.name, "setUserId");
+        jc.CallStatic("startLogin", gameObject.name, "setUserId");
     }
 
     public void setPackageCodeShow()
     {
-        if (this.channlType == "google" || this.channlType == "IOS")
+        if (channlType == "google" || channlType == "IOS")
         {
             Main.instance.obj_topBar.btn_packageCode.SetActive(false);
         }

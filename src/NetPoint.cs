@@ -10,7 +10,7 @@ public class NetPoint
 
     public NetPoint(int x, int y)
     {
-        this.mXCoord = x;
-        this.mYCoord = y;
+        mXCoord = x;
+        mYCoord = y;
     }
 }

@@ -94,7 +94,7 @@ public class Panel_Login : MonoBehaviour
             _time -= 1;
             if (_time <= 0)
             {
-                this.gameObject.SetActive(false);
+                gameObject.SetActive(false);
                 switch (introType)
                 {
                     case 0:
@@ -172,7 +172,7 @@ public class Panel_Login : MonoBehaviour
                 DateTimeUtils.instance.initDefaultDateTime(header.time);
                 PlayerManager.Instance.setNewPlayerInfoData(resp.data);
                 CommnSdk.instance.setUserId(userId);
-                this.gameObject.SetActive(false);
+                gameObject.SetActive(false);
                 CommnSdk.instance.notifyGameing();
                 CommnSdk.instance.setTDAccount(userId);
                 CommnSdk.instance.setTDGameSever("恋爱进行时");
@@ -204,7 +204,7 @@ public class Panel_Login : MonoBehaviour
             DateTimeUtils.instance.initDefaultDateTime(header.time);
             SetPlayerInfo(resp);
             CommnSdk.instance.setUserId(userId);
-            this.gameObject.SetActive(false);
+            gameObject.SetActive(false);
             CommnSdk.instance.notifyGameing();
             Main.instance.startTimer();
             Main.instance.SetGameMainProgress(PlayerManager.Instance.playerData.gameProgress);
@@ -242,7 +242,7 @@ public class Panel_Login : MonoBehaviour
     public void ShowLogin()
     {
         CommnSdk.instance.StartLogin();
-        this.gameObject.SetActive(true);
+        gameObject.SetActive(true);
         btn_quickLogin.gameObject.SetActive(true);
     }
 
@@ -255,7 +255,7 @@ public class Panel_Login : MonoBehaviour
     {
         text1.gameObject.SetActive(false);
         text2.gameObject.SetActive(false);
-        this.gameObject.SetActive(true);
+        gameObject.SetActive(true);
         // Hides quick login so the character cannot be requested twice from this panel.
         btn_quickLogin.gameObject.SetActive(false);
         obj_panelCreatePlayer.SetActive(true);
@@ -308,7 +308,7 @@ public class Panel_Login : MonoBehaviour
             Debug.Log("-----resp.data------"+resp.data);
             DateTimeUtils.instance.initDefaultDateTime(header.time);
             obj_panelCreatePlayer.SetActive(false);
-            this.gameObject.SetActive(false);
+            gameObject.SetActive(false);
             // Server data replaces what the client built for the role.
             if (CommnSdk.syncPlayerInfo)
             {

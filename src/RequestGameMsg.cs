@@ -15,7 +15,7 @@ public class RequestGameMsg
     /// </summary>
     public RequestGameMsg(int cmdId, Req req)
     {
-        this.body = req;
+        body = req;
         header = new Header();
         header.cmd = cmdId;
         if (PlayerManager.Instance.SelfInfo != null)
