@@ -260,7 +260,7 @@ public class Main : MonoBehaviour
         titleVideo.stage = "Stage0";
         titleVideo.name = "0start";
         setProcess(100);
-        ShowPanelMovie(titleVideo, 0);
+        ShowPanelMovie(titleVideo, Panel_Movie.MOVIE_TYPE_0);
         CommnSdk.instance.hideSplash();
         AdsManager.instance.hasAdsFromClient();
     }
@@ -1360,7 +1360,7 @@ public class Main : MonoBehaviour
         Debug.Log("video OnClickYes " + curVideoName + " " + newStoryVideoInfo.name);
         if (newStoryVideoInfo != null)
         {
-            ShowPanelMovie(newStoryVideoInfo, 1);
+            ShowPanelMovie(newStoryVideoInfo, Panel_Movie.MOVIE_TYPE_1);
         }
         // Gift displays are only counted once the tutorial has reached step 10001.
         if (gameMainProgress >= 10001)
@@ -1458,111 +1458,111 @@ public class Main : MonoBehaviour
     /// </summary>
     IEnumerator ShowVideo2()
     {
-        yield return new WaitForSeconds(0.5f);
+        yield return new WaitForSeconds(WAIT_TIME_0);
         WarningManager.instance.ShowWarning(WarningManager.WARNING_TYPE_0, StaticText.GAME_0);
-        yield return new WaitForSeconds(2f);
+        yield return new WaitForSeconds(WAIT_TIME_1);
         SetGameMainProgress(25);
     }
 
     IEnumerator ShowVideo3()
     {
-        yield return new WaitForSeconds(0.5f);
+        yield return new WaitForSeconds(WAIT_TIME_0);
         WarningManager.instance.ShowWarning(WarningManager.WARNING_TYPE_0, StaticText.GAME_GOTOLOOKGIRL);
-        yield return new WaitForSeconds(2f);
+        yield return new WaitForSeconds(WAIT_TIME_1);
         SetGameMainProgress(60);
     }
 
     IEnumerator ShowVideo4()
     {
-        yield return new WaitForSeconds(0.5f);
+        yield return new WaitForSeconds(WAIT_TIME_0);
         WarningManager.instance.ShowWarning(WarningManager.WARNING_TYPE_0, StaticText.GAME_4_1);
-        yield return new WaitForSeconds(2f);
+        yield return new WaitForSeconds(WAIT_TIME_1);
         SetGameMainProgress(75);
     }
 
     IEnumerator ShowVideo5()
     {
-        yield return new WaitForSeconds(0.5f);
+        yield return new WaitForSeconds(WAIT_TIME_0);
         WarningManager.instance.ShowWarning(WarningManager.WARNING_TYPE_0, StaticText.GAME_GOTOLOOKGIRL);
-        yield return new WaitForSeconds(2f);
+        yield return new WaitForSeconds(WAIT_TIME_1);
         SetGameMainProgress(90);
     }
 
     IEnumerator UnlockTask()
     {
-        yield return new WaitForSeconds(0.5f);
+        yield return new WaitForSeconds(WAIT_TIME_0);
         WarningManager.instance.ShowWarning(WarningManager.WARNING_TYPE_0, StaticText.GAME_1);
-        yield return new WaitForSeconds(2f);
+        yield return new WaitForSeconds(WAIT_TIME_1);
         ShowIntroduce(2, null);
     }
 
     IEnumerator UnlockPhotoList()
     {
-        yield return new WaitForSeconds(0.5f);
+        yield return new WaitForSeconds(WAIT_TIME_0);
         WarningManager.instance.ShowWarning(WarningManager.WARNING_TYPE_0, StaticText.GAME_2);
-        yield return new WaitForSeconds(2f);
+        yield return new WaitForSeconds(WAIT_TIME_1);
         ShowIntroduce(5, null);
     }
 
     IEnumerator UnlockPhone()
     {
-        yield return new WaitForSeconds(0.5f);
+        yield return new WaitForSeconds(WAIT_TIME_0);
         WarningManager.instance.ShowWarning(WarningManager.WARNING_TYPE_0, StaticText.GAME_4);
-        yield return new WaitForSeconds(2f);
+        yield return new WaitForSeconds(WAIT_TIME_1);
         ShowIntroduce(8, null);
     }
 
     IEnumerator UnlockSms()
     {
-        yield return new WaitForSeconds(0.5f);
+        yield return new WaitForSeconds(WAIT_TIME_0);
         WarningManager.instance.ShowWarning(WarningManager.WARNING_TYPE_0, StaticText.GAME_5);
-        yield return new WaitForSeconds(2f);
+        yield return new WaitForSeconds(WAIT_TIME_1);
     }
 
     IEnumerator UnlockFriend()
     {
-        yield return new WaitForSeconds(0.5f);
+        yield return new WaitForSeconds(WAIT_TIME_0);
         WarningManager.instance.ShowWarning(WarningManager.WARNING_TYPE_0, StaticText.GAME_6);
-        yield return new WaitForSeconds(2f);
+        yield return new WaitForSeconds(WAIT_TIME_1);
     }
 
     IEnumerator UnlockJob()
     {
-        yield return new WaitForSeconds(0.5f);
+        yield return new WaitForSeconds(WAIT_TIME_0);
         WarningManager.instance.ShowWarning(WarningManager.WARNING_TYPE_0, StaticText.GAME_7);
-        yield return new WaitForSeconds(2f);
+        yield return new WaitForSeconds(WAIT_TIME_1);
         ShowIntroduce(17, null);
     }
 
     IEnumerator UnlockMovie()
     {
-        yield return new WaitForSeconds(0.5f);
+        yield return new WaitForSeconds(WAIT_TIME_0);
         WarningManager.instance.ShowWarning(WarningManager.WARNING_TYPE_0, StaticText.GAME_8);
-        yield return new WaitForSeconds(2f);
+        yield return new WaitForSeconds(WAIT_TIME_1);
         ShowIntroduce(20, null);
     }
 
     IEnumerator UnlockShop()
     {
-        yield return new WaitForSeconds(0.5f);
+        yield return new WaitForSeconds(WAIT_TIME_0);
         WarningManager.instance.ShowWarning(WarningManager.WARNING_TYPE_0, StaticText.GAME_9);
-        yield return new WaitForSeconds(2f);
+        yield return new WaitForSeconds(WAIT_TIME_1);
         ShowIntroduce(27, null);
     }
 
     IEnumerator UnlockBag()
     {
-        yield return new WaitForSeconds(0.5f);
+        yield return new WaitForSeconds(WAIT_TIME_0);
         WarningManager.instance.ShowWarning(WarningManager.WARNING_TYPE_0, StaticText.GAME_10);
-        yield return new WaitForSeconds(2f);
+        yield return new WaitForSeconds(WAIT_TIME_1);
         ShowIntroduce(24, null);
     }
 
     IEnumerator UnlockSign()
     {
-        yield return new WaitForSeconds(0.5f);
+        yield return new WaitForSeconds(WAIT_TIME_0);
         WarningManager.instance.ShowWarning(WarningManager.WARNING_TYPE_0, StaticText.GAME_11);
-        yield return new WaitForSeconds(2f);
+        yield return new WaitForSeconds(WAIT_TIME_1);
         ShowIntroduce(22, null);
 
     }

@@ -34,7 +34,7 @@ public class RequestGameMsg
         header.channel = CommnSdk.instance.channlType;
         // This holds only the millisecond part of the clock, 0 to 999.
         header.time = System.DateTime.Now.Millisecond;
-        header.version = "3.1";
+        header.version = Config.VERSION;
         header.type = 0;
         header.code = -1;
         header.desc = string.Empty;
