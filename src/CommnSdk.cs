@@ -355,8 +355,8 @@ public class CommnSdk : MonoBehaviour
 
     private bool isExites(String key)
     {
-        int num = PlayerPrefs.GetInt(userIds + key, -1);
-        if (num > 0)
+        int playedMark = PlayerPrefs.GetInt(userIds + key, -1);
+        if (playedMark > 0)
         {
             return true;
         }
