@@ -68,17 +68,17 @@ public class DownlaodFile : MonoBehaviour
     /// <summary>
     /// 停止文件下载
     /// </summary>
-    /// <param name="url">文件下载地址</param>
-    public void StopDownload(string url)
+    /// <param name="savePath">文件储存到本地路径</param>
+    public void StopDownload(string savePath)
     {
         // 若文件已下载完毕或不存在对应下载请求则返回
         UnityWebRequest request =null;
-        // The key is the save path used in StartDownload, whatever the parameter name says.
-        if (!listRequest.TryGetValue(url, out request))
+        // The key is the save path used in StartDownload.
+        if (!listRequest.TryGetValue(savePath, out request))
         {
             return;
         }
-        listRequest.Remove(url);
+        listRequest.Remove(savePath);
         (request.downloadHandler as _DownloadHandler).OnDispose();
         request.Abort();
         request.Dispose();
@@ -93,13 +93,13 @@ public class DownlaodFile : MonoBehaviour
         List<string> listDone = new List<string>();
         // Finished keys are gathered first because the dictionary cannot change while it is being
         // enumerated.
-        foreach (string url in listRequest.Keys)
+        foreach (string savePath in listRequest.Keys)
         {
-            UnityWebRequest request = listRequest[url];
+            UnityWebRequest request = listRequest[savePath];
             if (request.isDone)
             {
                 request.Dispose();
-                listDone.Add(url);
+                listDone.Add(savePath);
             }
         }
         for (int i = 0; i < listDone.Count; i++)

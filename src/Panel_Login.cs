@@ -108,9 +108,9 @@ public class Panel_Login : MonoBehaviour
         }
     }
 
-    public void setUserId(string Id)
+    public void setUserId(string id)
     {
-        userId = Id;
+        userId = id;
     }
 
     public void OnClick_QuickLogin()
