@@ -303,7 +303,7 @@ public class Main : MonoBehaviour
     /// "/&lt;url&gt;/&lt;stage&gt;/&lt;name&gt;.mp4" on the current download URL. An empty array
     /// starts nothing. Update then never advances, because downMaxIndex - 1 is -1.
     /// </summary>
-    public void downPreVideo(int[] indexInt,bool isTouch)
+    public void downPreVideo(int[] videoIndexes,bool isTouch)
     {
         // Seconds since the Unix epoch in UTC, used as the start mark for the whole batch.
         TimeSpan timeSpan = DateTime.Now.ToUniversalTime() - new DateTime(1970, 1, 1, 0, 0, 0, 0);
@@ -312,21 +312,21 @@ public class Main : MonoBehaviour
         downFileList = new List<DownFile>();
         canDown = true;
         downIndex = 0;
-        downMaxIndex = indexInt.Length;
-        for (int i = 0; i < indexInt.Length; i++)
+        downMaxIndex = videoIndexes.Length;
+        for (int i = 0; i < videoIndexes.Length; i++)
         {
             DownFile downFile = new DownFile();
             downFile.downIndex = i;
             downFile.downUrl = Config.downLoadURL;
             if (isTouch)
             {
-                NewTouchVideoData touchVideoData = ToolFunc.searchTouchVideoIndex(indexInt[i]);
+                NewTouchVideoData touchVideoData = ToolFunc.searchTouchVideoIndex(videoIndexes[i]);
                 downFile.downFolder = "/" + touchVideoData.url + "/" + touchVideoData.stage;
                 downFile.downFileName = touchVideoData.videoName + ".mp4";
             }
             else
             {
-                NewStoryVideoInfo newStoryVideoInfo = ToolFunc.searchStoryVideoIndex(indexInt[i]);
+                NewStoryVideoInfo newStoryVideoInfo = ToolFunc.searchStoryVideoIndex(videoIndexes[i]);
                 downFile.downFolder = "/" + newStoryVideoInfo.url + "/" + newStoryVideoInfo.stage;
                 downFile.downFileName = newStoryVideoInfo.name + ".mp4";
             }
@@ -360,7 +360,7 @@ public class Main : MonoBehaviour
             TimeSpan timeSpan = DateTime.Now.ToUniversalTime() - new DateTime(1970, 1, 1, 0, 0, 0, 0);
             long now = Convert.ToInt64(timeSpan.TotalSeconds);
             // Elapsed seconds for the whole batch. It is computed but only kept in a local.
-            long time = now - downBeginTime;
+            long elapsedSeconds = now - downBeginTime;
             downFirst = true;
         }
     }

@@ -49,7 +49,7 @@ public class PreConfig : MonoBehaviour
         }
     }
 
-    public void downPreVideo(int[] indexInt, bool isTouch)
+    public void downPreVideo(int[] videoIndexes, bool isTouch)
     {
         System.TimeSpan timeSpan = System.DateTime.UtcNow - new DateTime(1970, 1, 1,0,0,0,0);
         downBeginTime = Convert.ToInt64(timeSpan.TotalSeconds);
@@ -57,9 +57,9 @@ public class PreConfig : MonoBehaviour
         downFileList = new System.Collections.Generic.List<DownFile>();
         canDown = true;
         downIndex = 0;
-        downMaxIndex = indexInt.Length;
+        downMaxIndex = videoIndexes.Length;
 
-        for (int i = 0; i < indexInt.Length; i++)
+        for (int i = 0; i < videoIndexes.Length; i++)
         {
             DownFile downFile = new DownFile();
             downFile.downIndex = i;
@@ -67,12 +67,12 @@ public class PreConfig : MonoBehaviour
 
             if (isTouch)
             {
-                NewTouchVideoData touchVideoData = ToolFunc.searchTouchVideoIndex(indexInt[i]);
+                NewTouchVideoData touchVideoData = ToolFunc.searchTouchVideoIndex(videoIndexes[i]);
                 downFile.downFolder = "/" + touchVideoData.url + "/" + touchVideoData.stage;
                 downFile.downFileName = touchVideoData.videoName + ".mp4";
             }
             else {
-                NewStoryVideoInfo storyVideoInfo = ToolFunc.searchStoryVideoIndex(indexInt[i]);
+                NewStoryVideoInfo storyVideoInfo = ToolFunc.searchStoryVideoIndex(videoIndexes[i]);
                 downFile.downFolder = "/" + storyVideoInfo.url + "/" + storyVideoInfo.stage;
                 downFile.downFileName = storyVideoInfo.name + ".mp4";
             }
