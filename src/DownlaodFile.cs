@@ -47,41 +47,41 @@ public class DownlaodFile : MonoBehaviour
             return listRequest[savePath].downloadHandler as _DownloadHandler;
         }
         // 新建下载处理类
-        _DownloadHandler _downloadHandler = new _DownloadHandler(savePath);
+        _DownloadHandler downloadHandler = new _DownloadHandler(savePath);
         isDowning = false;
         // 新建文件下载请求
         UnityWebRequest request = UnityWebRequest.Get(url);
         request.chunkedTransfer = true;
 
         // 设置请求断点下载
-        request.SetRequestHeader("Range", "bytes=" + _downloadHandler.DownedLength + "-");
-        request.downloadHandler = _downloadHandler;
+        request.SetRequestHeader("Range", "bytes=" + downloadHandler.DownedLength + "-");
+        request.downloadHandler = downloadHandler;
         // Disposing the request also disposes the handler, so the handler must not be used after
         // Update removes the request.
         request.disposeDownloadHandlerOnDispose = true;
         request.Send();
         // 存储下载请求
         listRequest.Add(savePath, request);
-        return _downloadHandler;
+        return downloadHandler;
     }
 
     /// <summary>
     /// 停止文件下载
     /// </summary>
-    /// <param name="url">文件下载地址</param>
-    public void StopDownload(string url)
+    /// <param name="savePath">文件储存到本地路径</param>
+    public void StopDownload(string savePath)
     {
         // 若文件已下载完毕或不存在对应下载请求则返回
-        UnityWebRequest _Request =null;
-        // The key is the save path used in StartDownload, whatever the parameter name says.
-        if (!listRequest.TryGetValue(url, out _Request))
+        UnityWebRequest request =null;
+        // The key is the save path used in StartDownload.
+        if (!listRequest.TryGetValue(savePath, out request))
         {
             return;
         }
-        listRequest.Remove(url);
-        (_Request.downloadHandler as _DownloadHandler).OnDispose();
-        _Request.Abort();
-        _Request.Dispose();
+        listRequest.Remove(savePath);
+        (request.downloadHandler as _DownloadHandler).OnDispose();
+        request.Abort();
+        request.Dispose();
     }
 
 
@@ -93,13 +93,13 @@ public class DownlaodFile : MonoBehaviour
         List<string> listDone = new List<string>();
         // Finished keys are gathered first because the dictionary cannot change while it is being
         // enumerated.
-        foreach (string url in listRequest.Keys)
+        foreach (string savePath in listRequest.Keys)
         {
-            UnityWebRequest request = listRequest[url];
+            UnityWebRequest request = listRequest[savePath];
             if (request.isDone)
             {
                 request.Dispose();
-                listDone.Add(url);
+                listDone.Add(savePath);
             }
         }
         for (int i = 0; i < listDone.Count; i++)

@@ -260,7 +260,7 @@ public class Main : MonoBehaviour
         titleVideo.stage = "Stage0";
         titleVideo.name = "0start";
         setProcess(100);
-        ShowPanelMovie(titleVideo, 0);
+        ShowPanelMovie(titleVideo, Panel_Movie.MOVIE_TYPE_0);
         CommnSdk.instance.hideSplash();
         AdsManager.instance.hasAdsFromClient();
     }
@@ -303,7 +303,7 @@ public class Main : MonoBehaviour
     /// "/&lt;url&gt;/&lt;stage&gt;/&lt;name&gt;.mp4" on the current download URL. An empty array
     /// starts nothing. Update then never advances, because downMaxIndex - 1 is -1.
     /// </summary>
-    public void downPreVideo(int[] indexInt,bool isTouch)
+    public void downPreVideo(int[] videoIndexes,bool isTouch)
     {
         // Seconds since the Unix epoch in UTC, used as the start mark for the whole batch.
         TimeSpan timeSpan = DateTime.Now.ToUniversalTime() - new DateTime(1970, 1, 1, 0, 0, 0, 0);
@@ -312,21 +312,21 @@ public class Main : MonoBehaviour
         downFileList = new List<DownFile>();
         canDown = true;
         downIndex = 0;
-        downMaxIndex = indexInt.Length;
-        for (int i = 0; i < indexInt.Length; i++)
+        downMaxIndex = videoIndexes.Length;
+        for (int i = 0; i < videoIndexes.Length; i++)
         {
             DownFile downFile = new DownFile();
             downFile.downIndex = i;
             downFile.downUrl = Config.downLoadURL;
             if (isTouch)
             {
-                NewTouchVideoData touchVideoData = ToolFunc.searchTouchVideoIndex(indexInt[i]);
+                NewTouchVideoData touchVideoData = ToolFunc.searchTouchVideoIndex(videoIndexes[i]);
                 downFile.downFolder = "/" + touchVideoData.url + "/" + touchVideoData.stage;
                 downFile.downFileName = touchVideoData.videoName + ".mp4";
             }
             else
             {
-                NewStoryVideoInfo newStoryVideoInfo = ToolFunc.searchStoryVideoIndex(indexInt[i]);
+                NewStoryVideoInfo newStoryVideoInfo = ToolFunc.searchStoryVideoIndex(videoIndexes[i]);
                 downFile.downFolder = "/" + newStoryVideoInfo.url + "/" + newStoryVideoInfo.stage;
                 downFile.downFileName = newStoryVideoInfo.name + ".mp4";
             }
@@ -342,7 +342,7 @@ public class Main : MonoBehaviour
         }
     }
 
-    void OnDown(string _s, float _f)
+    void OnDown(string info, float progress)
     {
 
     }
@@ -360,7 +360,7 @@ public class Main : MonoBehaviour
             TimeSpan timeSpan = DateTime.Now.ToUniversalTime() - new DateTime(1970, 1, 1, 0, 0, 0, 0);
             long now = Convert.ToInt64(timeSpan.TotalSeconds);
             // Elapsed seconds for the whole batch. It is computed but only kept in a local.
-            long time = now - downBeginTime;
+            long elapsedSeconds = now - downBeginTime;
             downFirst = true;
         }
     }
@@ -381,15 +381,13 @@ public class Main : MonoBehaviour
     {
         Debug.Log("查看是否需要加体力");
 
-        float time = second;
-
-        if (time > 0)
+        if (second > 0)
         {
-            float nTime = time / baseTime;
+            float nTime = second / baseTime;
             // Rounding through a one-decimal string keeps the result on whole points. For example,
             // 0.57 h becomes 0.6, which gives 6 points.
-            float num = float.Parse(nTime.ToString("f1"));
-            int addCount = (int)(num * baseCount);
+            float roundedHours = float.Parse(nTime.ToString("f1"));
+            int addCount = (int)(roundedHours * baseCount);
             if (addCount > 0)
             {
                 // The same amount is passed for both tili and stamina.
@@ -1362,7 +1360,7 @@ public class Main : MonoBehaviour
         Debug.Log("video OnClickYes " + curVideoName + " " + newStoryVideoInfo.name);
         if (newStoryVideoInfo != null)
         {
-            ShowPanelMovie(newStoryVideoInfo, 1);
+            ShowPanelMovie(newStoryVideoInfo, Panel_Movie.MOVIE_TYPE_1);
         }
         // Gift displays are only counted once the tutorial has reached step 10001.
         if (gameMainProgress >= 10001)
@@ -1385,9 +1383,9 @@ public class Main : MonoBehaviour
 
         PlayerPrefs.SetInt(Panel_Login.userId + "_showSigleGift", giftCount);
 
-        int xxx = PlayerPrefs.GetInt(Panel_Login.userId + "_showSigleGift", 1);
+        int storedCount = PlayerPrefs.GetInt(Panel_Login.userId + "_showSigleGift", 1);
 
-        Debug.Log("giftCount:=" + xxx);
+        Debug.Log("giftCount:=" + storedCount);
     }
 
     /// <summary>
@@ -1460,111 +1458,111 @@ public class Main : MonoBehaviour
     /// </summary>
     IEnumerator ShowVideo2()
     {
-        yield return new WaitForSeconds(0.5f);
+        yield return new WaitForSeconds(WAIT_TIME_0);
         WarningManager.instance.ShowWarning(WarningManager.WARNING_TYPE_0, StaticText.GAME_0);
-        yield return new WaitForSeconds(2f);
+        yield return new WaitForSeconds(WAIT_TIME_1);
         SetGameMainProgress(25);
     }
 
     IEnumerator ShowVideo3()
     {
-        yield return new WaitForSeconds(0.5f);
+        yield return new WaitForSeconds(WAIT_TIME_0);
         WarningManager.instance.ShowWarning(WarningManager.WARNING_TYPE_0, StaticText.GAME_GOTOLOOKGIRL);
-        yield return new WaitForSeconds(2f);
+        yield return new WaitForSeconds(WAIT_TIME_1);
         SetGameMainProgress(60);
     }
 
     IEnumerator ShowVideo4()
     {
-        yield return new WaitForSeconds(0.5f);
+        yield return new WaitForSeconds(WAIT_TIME_0);
         WarningManager.instance.ShowWarning(WarningManager.WARNING_TYPE_0, StaticText.GAME_4_1);
-        yield return new WaitForSeconds(2f);
+        yield return new WaitForSeconds(WAIT_TIME_1);
         SetGameMainProgress(75);
     }
 
     IEnumerator ShowVideo5()
     {
-        yield return new WaitForSeconds(0.5f);
+        yield return new WaitForSeconds(WAIT_TIME_0);
         WarningManager.instance.ShowWarning(WarningManager.WARNING_TYPE_0, StaticText.GAME_GOTOLOOKGIRL);
-        yield return new WaitForSeconds(2f);
+        yield return new WaitForSeconds(WAIT_TIME_1);
         SetGameMainProgress(90);
     }
 
     IEnumerator UnlockTask()
     {
-        yield return new WaitForSeconds(0.5f);
+        yield return new WaitForSeconds(WAIT_TIME_0);
         WarningManager.instance.ShowWarning(WarningManager.WARNING_TYPE_0, StaticText.GAME_1);
-        yield return new WaitForSeconds(2f);
+        yield return new WaitForSeconds(WAIT_TIME_1);
         ShowIntroduce(2, null);
     }
 
     IEnumerator UnlockPhotoList()
     {
-        yield return new WaitForSeconds(0.5f);
+        yield return new WaitForSeconds(WAIT_TIME_0);
         WarningManager.instance.ShowWarning(WarningManager.WARNING_TYPE_0, StaticText.GAME_2);
-        yield return new WaitForSeconds(2f);
+        yield return new WaitForSeconds(WAIT_TIME_1);
         ShowIntroduce(5, null);
     }
 
     IEnumerator UnlockPhone()
     {
-        yield return new WaitForSeconds(0.5f);
+        yield return new WaitForSeconds(WAIT_TIME_0);
         WarningManager.instance.ShowWarning(WarningManager.WARNING_TYPE_0, StaticText.GAME_4);
-        yield return new WaitForSeconds(2f);
+        yield return new WaitForSeconds(WAIT_TIME_1);
         ShowIntroduce(8, null);
     }
 
     IEnumerator UnlockSms()
     {
-        yield return new WaitForSeconds(0.5f);
+        yield return new WaitForSeconds(WAIT_TIME_0);
         WarningManager.instance.ShowWarning(WarningManager.WARNING_TYPE_0, StaticText.GAME_5);
-        yield return new WaitForSeconds(2f);
+        yield return new WaitForSeconds(WAIT_TIME_1);
     }
 
     IEnumerator UnlockFriend()
     {
-        yield return new WaitForSeconds(0.5f);
+        yield return new WaitForSeconds(WAIT_TIME_0);
         WarningManager.instance.ShowWarning(WarningManager.WARNING_TYPE_0, StaticText.GAME_6);
-        yield return new WaitForSeconds(2f);
+        yield return new WaitForSeconds(WAIT_TIME_1);
     }
 
     IEnumerator UnlockJob()
     {
-        yield return new WaitForSeconds(0.5f);
+        yield return new WaitForSeconds(WAIT_TIME_0);
         WarningManager.instance.ShowWarning(WarningManager.WARNING_TYPE_0, StaticText.GAME_7);
-        yield return new WaitForSeconds(2f);
+        yield return new WaitForSeconds(WAIT_TIME_1);
         ShowIntroduce(17, null);
     }
 
     IEnumerator UnlockMovie()
     {
-        yield return new WaitForSeconds(0.5f);
+        yield return new WaitForSeconds(WAIT_TIME_0);
         WarningManager.instance.ShowWarning(WarningManager.WARNING_TYPE_0, StaticText.GAME_8);
-        yield return new WaitForSeconds(2f);
+        yield return new WaitForSeconds(WAIT_TIME_1);
         ShowIntroduce(20, null);
     }
 
     IEnumerator UnlockShop()
     {
-        yield return new WaitForSeconds(0.5f);
+        yield return new WaitForSeconds(WAIT_TIME_0);
         WarningManager.instance.ShowWarning(WarningManager.WARNING_TYPE_0, StaticText.GAME_9);
-        yield return new WaitForSeconds(2f);
+        yield return new WaitForSeconds(WAIT_TIME_1);
         ShowIntroduce(27, null);
     }
 
     IEnumerator UnlockBag()
     {
-        yield return new WaitForSeconds(0.5f);
+        yield return new WaitForSeconds(WAIT_TIME_0);
         WarningManager.instance.ShowWarning(WarningManager.WARNING_TYPE_0, StaticText.GAME_10);
-        yield return new WaitForSeconds(2f);
+        yield return new WaitForSeconds(WAIT_TIME_1);
         ShowIntroduce(24, null);
     }
 
     IEnumerator UnlockSign()
     {
-        yield return new WaitForSeconds(0.5f);
+        yield return new WaitForSeconds(WAIT_TIME_0);
         WarningManager.instance.ShowWarning(WarningManager.WARNING_TYPE_0, StaticText.GAME_11);
-        yield return new WaitForSeconds(2f);
+        yield return new WaitForSeconds(WAIT_TIME_1);
         ShowIntroduce(22, null);
 
     }
@@ -1663,8 +1661,8 @@ public class Main : MonoBehaviour
     /// </summary>
     public void ShowPanelNewTask()
     {
-        int userId = PlayerPrefs.GetInt(Panel_Login.userId + "showTaskTips", -1);
-        if (userId == -1)
+        int tipsShown = PlayerPrefs.GetInt(Panel_Login.userId + "showTaskTips", -1);
+        if (tipsShown == -1)
         {
             obj_topBar.showTaskTips(true);
         }

@@ -94,7 +94,7 @@ public class Panel_Login : MonoBehaviour
             _time -= 1;
             if (_time <= 0)
             {
-                this.gameObject.SetActive(false);
+                gameObject.SetActive(false);
                 switch (introType)
                 {
                     case 0:
@@ -108,9 +108,9 @@ public class Panel_Login : MonoBehaviour
         }
     }
 
-    public void setUserId(string Id)
+    public void setUserId(string id)
     {
-        userId = Id;
+        userId = id;
     }
 
     public void OnClick_QuickLogin()
@@ -172,7 +172,7 @@ public class Panel_Login : MonoBehaviour
                 DateTimeUtils.instance.initDefaultDateTime(header.time);
                 PlayerManager.Instance.setNewPlayerInfoData(resp.data);
                 CommnSdk.instance.setUserId(userId);
-                this.gameObject.SetActive(false);
+                gameObject.SetActive(false);
                 CommnSdk.instance.notifyGameing();
                 CommnSdk.instance.setTDAccount(userId);
                 CommnSdk.instance.setTDGameSever("恋爱进行时");
@@ -204,7 +204,7 @@ public class Panel_Login : MonoBehaviour
             DateTimeUtils.instance.initDefaultDateTime(header.time);
             SetPlayerInfo(resp);
             CommnSdk.instance.setUserId(userId);
-            this.gameObject.SetActive(false);
+            gameObject.SetActive(false);
             CommnSdk.instance.notifyGameing();
             Main.instance.startTimer();
             Main.instance.SetGameMainProgress(PlayerManager.Instance.playerData.gameProgress);
@@ -242,7 +242,7 @@ public class Panel_Login : MonoBehaviour
     public void ShowLogin()
     {
         CommnSdk.instance.StartLogin();
-        this.gameObject.SetActive(true);
+        gameObject.SetActive(true);
         btn_quickLogin.gameObject.SetActive(true);
     }
 
@@ -255,7 +255,7 @@ public class Panel_Login : MonoBehaviour
     {
         text1.gameObject.SetActive(false);
         text2.gameObject.SetActive(false);
-        this.gameObject.SetActive(true);
+        gameObject.SetActive(true);
         // Hides quick login so the character cannot be requested twice from this panel.
         btn_quickLogin.gameObject.SetActive(false);
         obj_panelCreatePlayer.SetActive(true);
@@ -267,17 +267,17 @@ public class Panel_Login : MonoBehaviour
         // An empty name is refused before the character check runs.
         if (input_name.text != null && input_name.text.Length > 0)
         {
-            bool flag = false;
+            bool hasInvalidChar = false;
             for (int i = 0; i < InvalidCustomChars.Length; i++)
             {
                 if (input_name.text.Contains(InvalidCustomChars[i]))
                 {
-                    flag = true;
+                    hasInvalidChar = true;
                     break;
                 }
             }
             // 自定义角色名非法
-            if (flag)
+            if (hasInvalidChar)
             {
                 WarningManager.instance.ShowWarning(WarningManager.WARNING_TYPE_0, "名字有非法字符");
                 return;
@@ -308,7 +308,7 @@ public class Panel_Login : MonoBehaviour
             Debug.Log("-----resp.data------"+resp.data);
             DateTimeUtils.instance.initDefaultDateTime(header.time);
             obj_panelCreatePlayer.SetActive(false);
-            this.gameObject.SetActive(false);
+            gameObject.SetActive(false);
             // Server data replaces what the client built for the role.
             if (CommnSdk.syncPlayerInfo)
             {
