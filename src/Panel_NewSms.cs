@@ -779,8 +779,7 @@ public class Panel_NewSms : MonoBehaviour
     public void OnClick_ChooseSms(int _index)
     {
         selectSmsIndex = _index;
-        // 1 is SMS_SEND_ST_CANSEND.
-        SetSendState(1);
+        SetSendState(SMS_SEND_ST_CANSEND);
     }
 
     public void OnClick_SendSms()
