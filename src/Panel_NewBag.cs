@@ -43,7 +43,7 @@ public class Panel_NewBag : MonoBehaviour {
 			float height = ITEM_HIGHT * h;
 			rt.sizeDelta = new Vector2(width, height);
 			for (int i = 0; i < go_bagItem.Length; i++) {
-				GameObject go = (GameObject)UnityEngine.Object.Instantiate (pfb_newBagItem);
+				GameObject go = UnityEngine.Object.Instantiate (pfb_newBagItem);
 				go_bagItem [i] = go.GetComponent<Pfb_NewBagItem> ();
 				ToolFunc.AddChild (go.transform, Content);
 				go.name = "Pfb_BagItem" + i;

@@ -613,14 +613,14 @@ public class Panel_NewSms : MonoBehaviour
         {
             if (!ToolFunc.StringHaveLetter(_smsDataItem.Data.smsData, "s"))
             {
-                item = Instantiate(pfb_smsText_left) as GameObject;
+                item = Instantiate(pfb_smsText_left);
                 ToolFunc.AddChild(item.transform, content);
                 Pfb_SmsText smsText = item.GetComponent<Pfb_SmsText>();
                 smsText.SetSmsText(_smsDataItem.Data.smsData, girlId);
             }
             else
             {
-                item = Instantiate(pfb_smsVoice_Left) as GameObject;
+                item = Instantiate(pfb_smsVoice_Left);
                 ToolFunc.AddChild(item.transform, content);
                 Pfb_SmsVoice smsVoice = item.GetComponent<Pfb_SmsVoice>();
                 smsVoice.InitHeadIcon(girlId);
@@ -629,7 +629,7 @@ public class Panel_NewSms : MonoBehaviour
         }
         else // player
         {
-            item = Instantiate(pfb_smsText_right) as GameObject;
+            item = Instantiate(pfb_smsText_right);
             ToolFunc.AddChild(item.transform, content);
             Pfb_SmsText smsText = item.GetComponent<Pfb_SmsText>();
             smsText.SetSmsText(_smsDataItem.Data.smsData, girlId);
@@ -744,7 +744,7 @@ public class Panel_NewSms : MonoBehaviour
                 isMoveed = true;
                 for (int i = 0; i < 5; i++)
                 {
-                    GameObject go = Instantiate(empty_item) as GameObject;
+                    GameObject go = Instantiate(empty_item);
                     go.name = "empty_item" + i;
                     go.SetActive(true);
                     ToolFunc.AddChild(go.transform, content);

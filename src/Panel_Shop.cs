@@ -274,7 +274,7 @@ public class Panel_Shop : MonoBehaviour
             group_shopItem.sizeDelta = new Vector2(x, y);
             for (int i = 0; i < go_shopItem.Length; i++)
             {
-                GameObject go_child = GameObject.Instantiate(pfb_shopItem) as GameObject;
+                GameObject go_child = GameObject.Instantiate(pfb_shopItem);
 
                 go_shopItem[i] = go_child.GetComponent<Pop_ShopItem>();
                 ToolFunc.AddChild(go_child.transform, add_shopItem);
@@ -300,7 +300,7 @@ public class Panel_Shop : MonoBehaviour
             group_shopItem.sizeDelta = new Vector2(x, y);
             for (int i = 0; i < go_shopItem.Length; i++)
             {
-                GameObject go_child = GameObject.Instantiate(pfb_shopItem) as GameObject;
+                GameObject go_child = GameObject.Instantiate(pfb_shopItem);
 
                 go_shopItem[i] = go_child.GetComponent<Pop_ShopItem>();
                 ToolFunc.AddChild(go_child.transform, add_shopItem);
@@ -336,7 +336,7 @@ public class Panel_Shop : MonoBehaviour
             group_shopTehui.sizeDelta = new Vector2(x, y);
             for (int i = 0; i < go_shopTehui.Length; i++)
             {
-                GameObject go_child = GameObject.Instantiate(pfb_shopTehui) as GameObject;
+                GameObject go_child = GameObject.Instantiate(pfb_shopTehui);
 
                 go_shopTehui[i] = go_child.GetComponent<Pfb_ShopTehui>();
                 ToolFunc.AddChild(go_child.transform, add_shopTehui);
@@ -371,7 +371,7 @@ public class Panel_Shop : MonoBehaviour
             group_shopTehui.sizeDelta = new Vector2(SHOP_ITEM_X + 180 * number, x);
             for (int i = 0; i < go_shopPackage.Length; i++)
             {
-                GameObject go_child = GameObject.Instantiate(pfb_shopPackage) as GameObject;
+                GameObject go_child = GameObject.Instantiate(pfb_shopPackage);
 
                 go_shopPackage[i] = go_child.GetComponent<Pfb_ShopPackage>();
                 ToolFunc.AddChild(go_child.transform, add_shopPackage);
@@ -420,7 +420,7 @@ public class Panel_Shop : MonoBehaviour
             group_shopTehui.sizeDelta = new Vector2(x, y);
             for (int j = 0; j < go_shopCoin.Length; j++)
             {
-                GameObject go_child = GameObject.Instantiate(pfb_shopCoin) as GameObject;
+                GameObject go_child = GameObject.Instantiate(pfb_shopCoin);
 
                 go_shopCoin[j] = go_child.GetComponent<Pfb_ShopCoin>();
                 ToolFunc.AddChild(go_child.transform, add_shopCoin);
@@ -448,7 +448,7 @@ public class Panel_Shop : MonoBehaviour
             group_shopTehui.sizeDelta = new Vector2(x, y);
             for (int j = 0; j < go_shopCoin.Length; j++)
             {
-                GameObject go_child = GameObject.Instantiate(pfb_shopCoin) as GameObject;
+                GameObject go_child = GameObject.Instantiate(pfb_shopCoin);
 
                 go_shopCoin[j] = go_child.GetComponent<Pfb_ShopCoin>();
                 ToolFunc.AddChild(go_child.transform, add_shopCoin);

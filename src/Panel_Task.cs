@@ -80,7 +80,7 @@ public class Panel_Task : MonoBehaviour {
 			_rt.sizeDelta = new Vector2(ITEM_X + (ITEM_WIDTH + 10) * _itemNum, _sizeY);
 			for(int i = 0; i< go_Item.Length ;i++)
 			{
-				GameObject go = Instantiate(pfb_Item) as GameObject;
+				GameObject go = Instantiate(pfb_Item);
 				go_Item[i] = go.GetComponent<Pfb_TaskItem>();
 				ToolFunc.AddChild(go.transform, add_Item);
 				
