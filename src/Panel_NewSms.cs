@@ -637,20 +637,20 @@ public class Panel_NewSms : MonoBehaviour
         // showSmsIndex counts every bubble added since the last InitChatInfo, including replayed
         // ones. Layout and the empty-padding logic depend on it.
         showSmsIndex++;
-        RectTransform tempRectTransform = content.gameObject.GetComponent<RectTransform>();
-        float d = tempRectTransform.anchoredPosition.x;
-        float e = tempRectTransform.anchoredPosition.y;
-        float f = tempRectTransform.sizeDelta.x;
+        RectTransform contentRect = content.gameObject.GetComponent<RectTransform>();
+        float posX = contentRect.anchoredPosition.x;
+        float posY = contentRect.anchoredPosition.y;
+        float width = contentRect.sizeDelta.x;
         // Content height grows by 100 per message, plus SMS_ITEM_Y. For example, 5 messages gives
         // 5 + 500 = 505. After the third message the content is scrolled by the overflow: with 5
         // messages, y = 5 + 100 * 2 = 205. SMS_ITEM_H is not used here.
-        float g = SMS_ITEM_Y + 100 * showSmsIndex;
+        float height = SMS_ITEM_Y + 100 * showSmsIndex;
         if (showSmsIndex > 3)
         {
-            e = SMS_ITEM_Y + 100 * (showSmsIndex-3);
+            posY = SMS_ITEM_Y + 100 * (showSmsIndex-3);
         }
-        tempRectTransform.anchoredPosition = new Vector2(d, e);
-        tempRectTransform.sizeDelta = new Vector2(f, g);
+        contentRect.anchoredPosition = new Vector2(posX, posY);
+        contentRect.sizeDelta = new Vector2(width, height);
     }
 
     private void SetSendState(int _state)
@@ -690,7 +690,7 @@ public class Panel_NewSms : MonoBehaviour
         }
     }
 
-    void OnPointerDownDelegate(BaseEventData arg0)
+    void OnPointerDownDelegate(BaseEventData eventData)
     {
         if (isToast)
         {
@@ -702,20 +702,20 @@ public class Panel_NewSms : MonoBehaviour
                 isMoveed = false;
                 for (int i = 0; i < 5; i++)
                 {
-                    GameObject th = content.Find("empty_item" + i).gameObject;
-                    Destroy(th);
-                    th = null;
+                    GameObject emptyItem = content.Find("empty_item" + i).gameObject;
+                    Destroy(emptyItem);
+                    emptyItem = null;
                 }
-                RectTransform tempRectTransform = content.gameObject.GetComponent<RectTransform>();
-                float d = tempRectTransform.anchoredPosition.x;
-                float e = tempRectTransform.anchoredPosition.y;
-                float f = tempRectTransform.sizeDelta.x;
-                float g = SMS_ITEM_Y + 100 * showSmsIndex;
+                RectTransform contentRect = content.gameObject.GetComponent<RectTransform>();
+                float posX = contentRect.anchoredPosition.x;
+                float posY = contentRect.anchoredPosition.y;
+                float width = contentRect.sizeDelta.x;
+                float height = SMS_ITEM_Y + 100 * showSmsIndex;
                 // The getter assigns 0 to bar.value as a side effect, so the scrollbar snaps to 0
                 // before the 0.1 s tween (which also targets 0).
                 DOTween.To(() => bar.value = 0, v => bar.value = v, 0, 0.1f).SetEase(Ease.InElastic);
-                tempRectTransform.anchoredPosition = new Vector2(d, e);
-                tempRectTransform.sizeDelta = new Vector2(f, g);
+                contentRect.anchoredPosition = new Vector2(posX, posY);
+                contentRect.sizeDelta = new Vector2(width, height);
             }
             image_InputBg.transform.position = endPosition.position;
             image_InputBg.transform.DOMove(startPosition.transform.position, 0.2f)
@@ -749,14 +749,14 @@ public class Panel_NewSms : MonoBehaviour
                     go.SetActive(true);
                     ToolFunc.AddChild(go.transform, content);
                 }
-                RectTransform tempRectTransform = content.gameObject.GetComponent<RectTransform>();
-                float d = tempRectTransform.anchoredPosition.x;
-                float e = tempRectTransform.anchoredPosition.y;
-                float f = tempRectTransform.sizeDelta.x;
-                float g = SMS_ITEM_Y + 100 * (showSmsIndex + 5);
+                RectTransform contentRect = content.gameObject.GetComponent<RectTransform>();
+                float posX = contentRect.anchoredPosition.x;
+                float posY = contentRect.anchoredPosition.y;
+                float width = contentRect.sizeDelta.x;
+                float height = SMS_ITEM_Y + 100 * (showSmsIndex + 5);
                 DOTween.To(() => bar.value = 0, v => bar.value = v, 0, 0.1f).SetEase(Ease.InElastic);
-                tempRectTransform.anchoredPosition = new Vector2(d, e);
-                tempRectTransform.sizeDelta = new Vector2(f, g);
+                contentRect.anchoredPosition = new Vector2(posX, posY);
+                contentRect.sizeDelta = new Vector2(width, height);
             }
             image_InputBg.transform.DOMove(endPosition.transform.position, 0.2f)
             .OnStepComplete(delegate ()
@@ -823,18 +823,18 @@ public class Panel_NewSms : MonoBehaviour
                 {
                     for (int i = 0; i < 5; i++)
                     {
-                        GameObject th = content.Find("empty_item"+i).gameObject;
-                        Destroy(th);
-                        th = null;
+                        GameObject emptyItem = content.Find("empty_item"+i).gameObject;
+                        Destroy(emptyItem);
+                        emptyItem = null;
                     }
-                    RectTransform tempRectTransform = content.gameObject.GetComponent<RectTransform>();
-                    float d = tempRectTransform.anchoredPosition.x;
-                    float e = tempRectTransform.anchoredPosition.y;
-                    float f = tempRectTransform.sizeDelta.x;
-                    float g = SMS_ITEM_Y + 100 * showSmsIndex;
+                    RectTransform contentRect = content.gameObject.GetComponent<RectTransform>();
+                    float posX = contentRect.anchoredPosition.x;
+                    float posY = contentRect.anchoredPosition.y;
+                    float width = contentRect.sizeDelta.x;
+                    float height = SMS_ITEM_Y + 100 * showSmsIndex;
                     DOTween.To(() => bar.value = 0, v => bar.value = v, 0, 0.1f).SetEase(Ease.InElastic);
-                    tempRectTransform.anchoredPosition = new Vector2(d, e);
-                    tempRectTransform.sizeDelta = new Vector2(f, g);
+                    contentRect.anchoredPosition = new Vector2(posX, posY);
+                    contentRect.sizeDelta = new Vector2(width, height);
                     isMoveed = false;
                 }
             }
