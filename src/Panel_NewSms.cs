@@ -398,16 +398,16 @@ public class Panel_NewSms : MonoBehaviour
                 // stage order that GetSmsData expects.
                 for (int i = 0; i < PlayerManager.Instance.playerData.playerSmsList0.Count - 1; i++)
                 {
-                    HPTree<SmsDataItem> temp0 = ToolFunc.GetSmsData(girlId, i)[0];
+                    HPTree<SmsDataItem> stageNode = ToolFunc.GetSmsData(girlId, i)[0];
                     PlayerSmsData tempPlayerSmsData = PlayerManager.Instance.playerData.playerSmsList0[i];
                     for (int j = 0; j < tempPlayerSmsData.smsData.Count; j++)
                     {
                         // Once a replayed path reaches a leaf, the remaining saved indices are
                         // ignored instead of indexing into an empty list.
-                        if (temp0.Nodes.Count != 0)
+                        if (stageNode.Nodes.Count != 0)
                         {
-                            AddSms(temp0.Nodes[tempPlayerSmsData.smsData[j]], girlId);
-                            temp0 = temp0.Nodes[tempPlayerSmsData.smsData[j]];
+                            AddSms(stageNode.Nodes[tempPlayerSmsData.smsData[j]], girlId);
+                            stageNode = stageNode.Nodes[tempPlayerSmsData.smsData[j]];
                         }
                     }
                 }
@@ -476,14 +476,14 @@ public class Panel_NewSms : MonoBehaviour
                 }
                 for (int i = 0; i < PlayerManager.Instance.playerData.playerSmsList1.Count - 1; i++)
                 {
-                    HPTree<SmsDataItem> temp0 = ToolFunc.GetSmsData(girlId, i)[0];
+                    HPTree<SmsDataItem> stageNode = ToolFunc.GetSmsData(girlId, i)[0];
                     PlayerSmsData tempPlayerSmsData = PlayerManager.Instance.playerData.playerSmsList1[i];
                     for (int j = 0; j < tempPlayerSmsData.smsData.Count; j++)
                     {
-                        if (temp0.Nodes.Count != 0)
+                        if (stageNode.Nodes.Count != 0)
                         {
-                            AddSms(temp0.Nodes[tempPlayerSmsData.smsData[j]], girlId);
-                            temp0 = temp0.Nodes[tempPlayerSmsData.smsData[j]];
+                            AddSms(stageNode.Nodes[tempPlayerSmsData.smsData[j]], girlId);
+                            stageNode = stageNode.Nodes[tempPlayerSmsData.smsData[j]];
                         }
                     }
                 }
@@ -553,14 +553,14 @@ public class Panel_NewSms : MonoBehaviour
                 }
                 for (int i = 0; i < PlayerManager.Instance.playerData.playerSmsList2.Count - 1; i++)
                 {
-                    HPTree<SmsDataItem> temp0 = ToolFunc.GetSmsData(girlId, i)[0];
+                    HPTree<SmsDataItem> stageNode = ToolFunc.GetSmsData(girlId, i)[0];
                     PlayerSmsData tempPlayerSmsData = PlayerManager.Instance.playerData.playerSmsList2[i];
                     for (int j = 0; j < tempPlayerSmsData.smsData.Count; j++)
                     {
-                        if (temp0.Nodes.Count != 0)
+                        if (stageNode.Nodes.Count != 0)
                         {
-                            AddSms(temp0.Nodes[tempPlayerSmsData.smsData[j]], girlId);
-                            temp0 = temp0.Nodes[tempPlayerSmsData.smsData[j]];
+                            AddSms(stageNode.Nodes[tempPlayerSmsData.smsData[j]], girlId);
+                            stageNode = stageNode.Nodes[tempPlayerSmsData.smsData[j]];
                         }
                     }
                 }
@@ -1228,15 +1228,15 @@ public class Panel_NewSms : MonoBehaviour
         {
             for (int i = 0; i < InitDataManager._smsData0.Count; i++)
             {
-                HPTree<SmsDataItem>[] temp0 = ToolFunc.GetSmsData(girlId, i);
-                Debug.Log("长度：" + temp0.Length);
+                HPTree<SmsDataItem>[] stageNodes = ToolFunc.GetSmsData(girlId, i);
+                Debug.Log("长度：" + stageNodes.Length);
                 int tempIndex = 0;
-                for (int j = 0; j < temp0.Length; j++)
+                for (int j = 0; j < stageNodes.Length; j++)
                 {
-                    if (temp0[tempIndex].Data.smsMap[0] != -1)
+                    if (stageNodes[tempIndex].Data.smsMap[0] != -1)
                     {
-                        AddSms(temp0[tempIndex].Nodes[0], girlId);
-                        tempIndex = temp0[tempIndex].Data.smsMap[0];
+                        AddSms(stageNodes[tempIndex].Nodes[0], girlId);
+                        tempIndex = stageNodes[tempIndex].Data.smsMap[0];
                         Debug.Log("tempIndex:" + tempIndex);
                     }
                 }
@@ -1247,15 +1247,15 @@ public class Panel_NewSms : MonoBehaviour
         {
             for (int i = 0; i < InitDataManager._smsData1.Count; i++)
             {
-                HPTree<SmsDataItem>[] temp0 = ToolFunc.GetSmsData(girlId, i);
-                Debug.Log("长度：" + temp0.Length);
+                HPTree<SmsDataItem>[] stageNodes = ToolFunc.GetSmsData(girlId, i);
+                Debug.Log("长度：" + stageNodes.Length);
                 int tempIndex = 0;
-                for (int j = 0; j < temp0.Length; j++)
+                for (int j = 0; j < stageNodes.Length; j++)
                 {
-                    if (temp0[tempIndex].Data.smsMap[0] != -1)
+                    if (stageNodes[tempIndex].Data.smsMap[0] != -1)
                     {
-                        AddSms(temp0[tempIndex].Nodes[0], girlId);
-                        tempIndex = temp0[tempIndex].Data.smsMap[0];
+                        AddSms(stageNodes[tempIndex].Nodes[0], girlId);
+                        tempIndex = stageNodes[tempIndex].Data.smsMap[0];
                         Debug.Log("tempIndex:" + tempIndex);
                     }
                 }
@@ -1266,15 +1266,15 @@ public class Panel_NewSms : MonoBehaviour
         {
             for (int i = 0; i < InitDataManager._smsData2.Count; i++)
             {
-                HPTree<SmsDataItem>[] temp0 = ToolFunc.GetSmsData(girlId, i);
-                Debug.Log("长度：" + temp0.Length);
+                HPTree<SmsDataItem>[] stageNodes = ToolFunc.GetSmsData(girlId, i);
+                Debug.Log("长度：" + stageNodes.Length);
                 int tempIndex = 0;
-                for (int j = 0; j < temp0.Length; j++)
+                for (int j = 0; j < stageNodes.Length; j++)
                 {
-                    if (temp0[tempIndex].Data.smsMap[0] != -1)
+                    if (stageNodes[tempIndex].Data.smsMap[0] != -1)
                     {
-                        AddSms(temp0[tempIndex].Nodes[0], girlId);
-                        tempIndex = temp0[tempIndex].Data.smsMap[0];
+                        AddSms(stageNodes[tempIndex].Nodes[0], girlId);
+                        tempIndex = stageNodes[tempIndex].Data.smsMap[0];
                         Debug.Log("tempIndex:" + tempIndex);
                     }
                 }
