@@ -33,14 +33,13 @@ public class Panel_NewBag : MonoBehaviour {
 	}
 
 	private void InitBagItemData(List<NewItemInfo> _data){
-		int num = _data.Count;
+		int itemCount = _data.Count;
 		if (go_bagItem == null) {
-			go_bagItem = new Pfb_NewBagItem[num];
+			go_bagItem = new Pfb_NewBagItem[itemCount];
 			RectTransform rt = Content.transform.GetComponent<RectTransform>();
 			float width = rt.sizeDelta.x;
-			int h = num;
 			// One row per item: 4 items give a content height of 640.
-			float height = ITEM_HIGHT * h;
+			float height = ITEM_HIGHT * itemCount;
 			rt.sizeDelta = new Vector2(width, height);
 			for (int i = 0; i < go_bagItem.Length; i++) {
 				GameObject go = UnityEngine.Object.Instantiate (pfb_newBagItem);
