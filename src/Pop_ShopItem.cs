@@ -100,12 +100,12 @@ public class Pop_ShopItem : MonoBehaviour {
     }
     void playVideoAdSuc() {
         CommnSdk.instance.OnTDEvent("视频广告：商城 播放奖励6个钻石", null);
-        int num = PlayerPrefs.GetInt(DateTimeUtils.instance.getDayString() + Panel_Login.userId, 0);
-        num++;
-        PlayerPrefs.SetInt(DateTimeUtils.instance.getDayString() + Panel_Login.userId, num);
+        int playerVideoNum = PlayerPrefs.GetInt(DateTimeUtils.instance.getDayString() + Panel_Login.userId, 0);
+        playerVideoNum++;
+        PlayerPrefs.SetInt(DateTimeUtils.instance.getDayString() + Panel_Login.userId, playerVideoNum);
         PlayerPrefs.SetString(AdsManager.ads_videoshop_time + Panel_Login.userId, DateTimeUtils.getCurrentDateTimeLongStatic() + "");
 
-        if (num == 10) {
+        if (playerVideoNum == 10) {
             Main.instance.panel_shop.Init(Panel_Shop.SHOP_TYPE_ITEMS);
         }
         PlayerManager pm = PlayerManager.Instance;
