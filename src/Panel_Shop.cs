@@ -366,9 +366,9 @@ public class Panel_Shop : MonoBehaviour
         if (go_shopPackage == null)
         {
             go_shopPackage = new Pfb_ShopPackage[number];
-            RectTransform group_shopTehui = add_shopPackage.transform.GetComponent<RectTransform>();
-            float x = group_shopTehui.sizeDelta.y;
-            group_shopTehui.sizeDelta = new Vector2(SHOP_ITEM_X + 180 * number, x);
+            RectTransform group_shopPackage = add_shopPackage.transform.GetComponent<RectTransform>();
+            float y = group_shopPackage.sizeDelta.y;
+            group_shopPackage.sizeDelta = new Vector2(SHOP_ITEM_X + 180 * number, y);
             for (int i = 0; i < go_shopPackage.Length; i++)
             {
                 GameObject go_child = GameObject.Instantiate(pfb_shopPackage);
@@ -413,11 +413,11 @@ public class Panel_Shop : MonoBehaviour
         if (go_shopCoin == null)
         {
             go_shopCoin = new Pfb_ShopCoin[number];
-            RectTransform group_shopTehui = add_shopCoin.transform.GetComponent<RectTransform>();
-            float x = group_shopTehui.sizeDelta.x;
-            int i = number % 2 == 0 ? number / 2 : number / 2 + 1;
-            float y = 5 + 255 * i;
-            group_shopTehui.sizeDelta = new Vector2(x, y);
+            RectTransform group_shopCoin = add_shopCoin.transform.GetComponent<RectTransform>();
+            float x = group_shopCoin.sizeDelta.x;
+            int rows = number % 2 == 0 ? number / 2 : number / 2 + 1;
+            float y = 5 + 255 * rows;
+            group_shopCoin.sizeDelta = new Vector2(x, y);
             for (int j = 0; j < go_shopCoin.Length; j++)
             {
                 GameObject go_child = GameObject.Instantiate(pfb_shopCoin);
@@ -441,11 +441,11 @@ public class Panel_Shop : MonoBehaviour
         if (go_shopCoin == null)
         {
             go_shopCoin = new Pfb_ShopCoin[number];
-            RectTransform group_shopTehui = add_shopCoin.transform.GetComponent<RectTransform>();
-            float x = group_shopTehui.sizeDelta.x;
-            int i = number % 2 == 0 ? number / 2 : number / 2 + 1;
-            float y = 5 + 255 * i;
-            group_shopTehui.sizeDelta = new Vector2(x, y);
+            RectTransform group_shopCoin = add_shopCoin.transform.GetComponent<RectTransform>();
+            float x = group_shopCoin.sizeDelta.x;
+            int rows = number % 2 == 0 ? number / 2 : number / 2 + 1;
+            float y = 5 + 255 * rows;
+            group_shopCoin.sizeDelta = new Vector2(x, y);
             for (int j = 0; j < go_shopCoin.Length; j++)
             {
                 GameObject go_child = GameObject.Instantiate(pfb_shopCoin);
