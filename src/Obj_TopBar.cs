@@ -138,9 +138,9 @@ public class Obj_TopBar : MonoBehaviour
     }
 
     //临时方法
-    public void showTaskTips(bool flag)
+    public void showTaskTips(bool show)
     {
-        taskTips.SetActive(flag);
+        taskTips.SetActive(show);
     }
 
     /// <summary>
