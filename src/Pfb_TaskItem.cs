@@ -54,19 +54,19 @@ public class Pfb_TaskItem : MonoBehaviour {
         SoundManager.instance.PlayNewAUD(1, false);
         if (PlayerManager.Instance.playerData.playerTask[itemIndex].taskNum>0) {
             //消耗
-            int _iting = 0;
-            if (_iting == -1) {
+            int _costItemId = 0;
+            if (_costItemId == -1) {
                 BeginTask();
             } else {
-                NewItemInfo itemInfo = ToolFunc.searchNewItem(_iting);
-                PlayerBagItemData _pb = ToolFunc.searchPlayerBagItem(_iting);
+                NewItemInfo costItemInfo = ToolFunc.searchNewItem(_costItemId);
+                PlayerBagItemData _pb = ToolFunc.searchPlayerBagItem(_costItemId);
                 if (_pb != null) {
                     if (_pb.itemNum > 0) {
-                        ToolFunc.PlayerUseItem(_iting);
+                        ToolFunc.PlayerUseItem(_costItemId);
                         BeginTask();
                     }
                 } else {
-                    PopUpManager.instance.ShowPopUp(StaticText.TIPS_TASK_NEEDITEM[0] + itemInfo.name + StaticText.TIPS_TASK_NEEDITEM[1], OnClick_GotoShop, null);
+                    PopUpManager.instance.ShowPopUp(StaticText.TIPS_TASK_NEEDITEM[0] + costItemInfo.name + StaticText.TIPS_TASK_NEEDITEM[1], OnClick_GotoShop, null);
                 }
             }
             
