@@ -190,11 +190,11 @@ public class Panel_NewTask : MonoBehaviour {
   void InitAllTaskByTaskData(NewTaskInfo[] newTaskInfo, int girlId) {
 
     ClearList();
-    RectTransform content = this.content.transform.GetComponent<RectTransform>();
-    float sizeDeltaY = content.sizeDelta.y;
+    RectTransform contentRect = this.content.transform.GetComponent<RectTransform>();
+    float sizeDeltaY = contentRect.sizeDelta.y;
     // Content width fits one 320-wide item plus a 10 gap per task, plus a leading 10. For example,
     // 3 tasks gives 10 + 330 * 3 = 1000.
-    content.sizeDelta = new Vector2(ITEM_X + (ITEM_WIDTH + 10) * newTaskInfo.Length, sizeDeltaY);
+    contentRect.sizeDelta = new Vector2(ITEM_X + (ITEM_WIDTH + 10) * newTaskInfo.Length, sizeDeltaY);
     for (int i = 0; i < newTaskInfo.Length; i++) {
       GameObject item = GameObject.Instantiate(pfb_Item);
       ToolFunc.AddChild(item.transform, this.content);
