@@ -280,12 +280,12 @@ public class Panel_Shop : MonoBehaviour
                 ToolFunc.AddChild(go_child.transform, add_shopItem);
                 go_child.name = "Pfb_ShopItem" + i;
                 go_shopItem[i].UpdateItem(newItemInfo[i], i);
-                ToolFunc.setScrollRectItem(go_child, scrollRect_panel[0], i, ShopItemClick);
+                ToolFunc.setScrollRectItem(go_child, scrollRect_panel[SHOP_TYPE_ITEMS], i, ShopItemClick);
             }
         }
         else
         {
-            ToolFunc.staticSR = scrollRect_panel[0];
+            ToolFunc.staticSR = scrollRect_panel[SHOP_TYPE_ITEMS];
         }
     }
     private void InitShopItemData(NewItemInfo[] _data)
@@ -306,12 +306,12 @@ public class Panel_Shop : MonoBehaviour
                 ToolFunc.AddChild(go_child.transform, add_shopItem);
                 go_child.name = "Pfb_ShopItem" + i;
                 go_shopItem[i].UpdateItem(_data[i], i);
-                ToolFunc.setScrollRectItem(go_child, scrollRect_panel[0], i, ShopItemClick);
+                ToolFunc.setScrollRectItem(go_child, scrollRect_panel[SHOP_TYPE_ITEMS], i, ShopItemClick);
             }
         }
         else
         {
-            ToolFunc.staticSR = scrollRect_panel[0];
+            ToolFunc.staticSR = scrollRect_panel[SHOP_TYPE_ITEMS];
         }
     }
     public void ShopItemClick(int _index)
@@ -342,12 +342,12 @@ public class Panel_Shop : MonoBehaviour
                 ToolFunc.AddChild(go_child.transform, add_shopTehui);
                 go_child.name = "Pfb_ShopTehui" + i;
                 go_shopTehui[i].Init(_data[i]);
-                ToolFunc.setScrollRectItem(go_child, scrollRect_panel[1], i, ShopTehuiClick);
+                ToolFunc.setScrollRectItem(go_child, scrollRect_panel[SHOP_TYPE_TEHUI], i, ShopTehuiClick);
             }
         }
         else
         {
-            ToolFunc.staticSR = scrollRect_panel[1];
+            ToolFunc.staticSR = scrollRect_panel[SHOP_TYPE_TEHUI];
         }
     }
     public void ShopTehuiClick(int _index)
@@ -377,12 +377,12 @@ public class Panel_Shop : MonoBehaviour
                 ToolFunc.AddChild(go_child.transform, add_shopPackage);
                 go_child.name = "Pfb_ShopPackage" + i;
                 go_shopPackage[i].Init(_data[i]);
-                ToolFunc.setScrollRectItem(go_child, scrollRect_panel[2], i, ShopPackageClick);
+                ToolFunc.setScrollRectItem(go_child, scrollRect_panel[SHOP_TYPE_PACKAGE], i, ShopPackageClick);
             }
         }
         else
         {
-            ToolFunc.staticSR = scrollRect_panel[2];
+            ToolFunc.staticSR = scrollRect_panel[SHOP_TYPE_PACKAGE];
         }
     }
     public void ShopPackageClick(int _index)
@@ -426,12 +426,12 @@ public class Panel_Shop : MonoBehaviour
                 ToolFunc.AddChild(go_child.transform, add_shopCoin);
                 go_child.name = "Pfb_ShopCoin" + j;
                 go_shopCoin[j].Init(data[j]);
-                ToolFunc.setScrollRectItem(go_child, scrollRect_panel[3], j, ShopCoinClick);
+                ToolFunc.setScrollRectItem(go_child, scrollRect_panel[SHOP_TYPE_COIN], j, ShopCoinClick);
             }
         }
         else
         {
-            ToolFunc.staticSR = scrollRect_panel[3];
+            ToolFunc.staticSR = scrollRect_panel[SHOP_TYPE_COIN];
         }
     }
 
@@ -454,12 +454,12 @@ public class Panel_Shop : MonoBehaviour
                 ToolFunc.AddChild(go_child.transform, add_shopCoin);
                 go_child.name = "Pfb_ShopCoin" + j;
                 go_shopCoin[j].Init(_data[j]);
-                ToolFunc.setScrollRectItem(go_child, scrollRect_panel[3], j, ShopCoinClick);
+                ToolFunc.setScrollRectItem(go_child, scrollRect_panel[SHOP_TYPE_COIN], j, ShopCoinClick);
             }
         }
         else
         {
-            ToolFunc.staticSR = scrollRect_panel[3];
+            ToolFunc.staticSR = scrollRect_panel[SHOP_TYPE_COIN];
         }
     }
     public void ShopCoinClick(int _index)
