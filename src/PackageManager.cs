@@ -78,10 +78,10 @@ public class PackageManager : MonoBehaviour {
             {
                 if(allCanvas[i].tag.Equals("_UICanvas"))
                 {
-                    GameObject tmp = Instantiate(Resources.Load<GameObject>("Panel_Pop_Package"));
+                    GameObject popupObj = Instantiate(Resources.Load<GameObject>("Panel_Pop_Package"));
                     Transform parentTransform = allCanvas[i].transform;
-                    tmp.transform.SetParent(parentTransform, false);
-                    pop_package = tmp.transform.GetComponent<Panel_Pop_Package>();
+                    popupObj.transform.SetParent(parentTransform, false);
+                    pop_package = popupObj.transform.GetComponent<Panel_Pop_Package>();
                     pop_package.gameObject.SetActive(false);
                 }
             }

@@ -77,10 +77,10 @@ public class Panel_Pop_GetItem : MonoBehaviour {
       Debug.Log("" + width);
       content.sizeDelta = new Vector2(width, sizeDeltaY);
       for (int i = 0; i < go_mailItem_item.Length; ++i) {
-        GameObject o = GameObject.Instantiate(pfb_mailItem_item);
-        this.go_mailItem_item[i] = o.GetComponent<Pfb_GetItem>();
-        ToolFunc.AddChild(o.transform, this.add_mailItem_item);
-        o.name = "Pfb_MailItem_Item" + i;
+        GameObject itemObj = GameObject.Instantiate(pfb_mailItem_item);
+        this.go_mailItem_item[i] = itemObj.GetComponent<Pfb_GetItem>();
+        ToolFunc.AddChild(itemObj.transform, this.add_mailItem_item);
+        itemObj.name = "Pfb_MailItem_Item" + i;
         go_mailItem_item[i].updateItem(_data[i]);
       }
     }

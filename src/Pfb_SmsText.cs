@@ -37,14 +37,14 @@ public class Pfb_SmsText : MonoBehaviour {
 			if(girlId == 2){
 				image_name.sprite = sprite[2];
 			}
-			float t=_s.Length*1.0f/20f;
-			if(t>2){
+			float lineCount=_s.Length*1.0f/20f;
+			if(lineCount>2){
 				_width = 450;
 				_height = 95;
-			}else if (t <= 2 && t > 1) {
+			}else if (lineCount <= 2 && lineCount > 1) {
 				_width = 450;
 				_height = 76;
-			}else if(t <= 1){
+			}else if(lineCount <= 1){
 				_width = _s.Length * SMS_FONT_W + 70;
 				_height = 76;
 			}else{
@@ -52,14 +52,14 @@ public class Pfb_SmsText : MonoBehaviour {
 				_height = 76;
 			}
 		}else {
-			float t=_s.Length*1.0f/20f;
-			if(t>2){
+			float lineCount=_s.Length*1.0f/20f;
+			if(lineCount>2){
 				_width = 450;
 				_height = 95;
-			}else if (t <= 2 && t > 1) {
+			}else if (lineCount <= 2 && lineCount > 1) {
 				_width = 450;
 				_height = 76;
-			}else if(t <= 1){
+			}else if(lineCount <= 1){
 				_width = _s.Length * SMS_FONT_W + 70;
 				_height = 76;
 			}else{
