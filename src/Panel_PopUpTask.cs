@@ -165,8 +165,8 @@ public class Panel_PopUpTask : MonoBehaviour {
       (value) => {
         // Floor keeps the counter showing whole numbers while the tween runs through fractions
         // over 1 second.
-        double fx = System.Math.Floor(value);
-        currentScoreText.text = "+" + fx;
+        double wholeValue = System.Math.Floor(value);
+        currentScoreText.text = "+" + wholeValue;
       },
       mOldScore,
       newScore, 1)).OnComplete(() => mScoreSequence.Kill());
