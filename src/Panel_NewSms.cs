@@ -398,16 +398,16 @@ public class Panel_NewSms : MonoBehaviour
                 // stage order that GetSmsData expects.
                 for (int i = 0; i < PlayerManager.Instance.playerData.playerSmsList0.Count - 1; i++)
                 {
-                    HPTree<SmsDataItem> temp0 = ToolFunc.GetSmsData(girlId, i)[0];
+                    HPTree<SmsDataItem> stageNode = ToolFunc.GetSmsData(girlId, i)[0];
                     PlayerSmsData tempPlayerSmsData = PlayerManager.Instance.playerData.playerSmsList0[i];
                     for (int j = 0; j < tempPlayerSmsData.smsData.Count; j++)
                     {
                         // Once a replayed path reaches a leaf, the remaining saved indices are
                         // ignored instead of indexing into an empty list.
-                        if (temp0.Nodes.Count != 0)
+                        if (stageNode.Nodes.Count != 0)
                         {
-                            AddSms(temp0.Nodes[tempPlayerSmsData.smsData[j]], girlId);
-                            temp0 = temp0.Nodes[tempPlayerSmsData.smsData[j]];
+                            AddSms(stageNode.Nodes[tempPlayerSmsData.smsData[j]], girlId);
+                            stageNode = stageNode.Nodes[tempPlayerSmsData.smsData[j]];
                         }
                     }
                 }
@@ -476,14 +476,14 @@ public class Panel_NewSms : MonoBehaviour
                 }
                 for (int i = 0; i < PlayerManager.Instance.playerData.playerSmsList1.Count - 1; i++)
                 {
-                    HPTree<SmsDataItem> temp0 = ToolFunc.GetSmsData(girlId, i)[0];
+                    HPTree<SmsDataItem> stageNode = ToolFunc.GetSmsData(girlId, i)[0];
                     PlayerSmsData tempPlayerSmsData = PlayerManager.Instance.playerData.playerSmsList1[i];
                     for (int j = 0; j < tempPlayerSmsData.smsData.Count; j++)
                     {
-                        if (temp0.Nodes.Count != 0)
+                        if (stageNode.Nodes.Count != 0)
                         {
-                            AddSms(temp0.Nodes[tempPlayerSmsData.smsData[j]], girlId);
-                            temp0 = temp0.Nodes[tempPlayerSmsData.smsData[j]];
+                            AddSms(stageNode.Nodes[tempPlayerSmsData.smsData[j]], girlId);
+                            stageNode = stageNode.Nodes[tempPlayerSmsData.smsData[j]];
                         }
                     }
                 }
@@ -553,14 +553,14 @@ public class Panel_NewSms : MonoBehaviour
                 }
                 for (int i = 0; i < PlayerManager.Instance.playerData.playerSmsList2.Count - 1; i++)
                 {
-                    HPTree<SmsDataItem> temp0 = ToolFunc.GetSmsData(girlId, i)[0];
+                    HPTree<SmsDataItem> stageNode = ToolFunc.GetSmsData(girlId, i)[0];
                     PlayerSmsData tempPlayerSmsData = PlayerManager.Instance.playerData.playerSmsList2[i];
                     for (int j = 0; j < tempPlayerSmsData.smsData.Count; j++)
                     {
-                        if (temp0.Nodes.Count != 0)
+                        if (stageNode.Nodes.Count != 0)
                         {
-                            AddSms(temp0.Nodes[tempPlayerSmsData.smsData[j]], girlId);
-                            temp0 = temp0.Nodes[tempPlayerSmsData.smsData[j]];
+                            AddSms(stageNode.Nodes[tempPlayerSmsData.smsData[j]], girlId);
+                            stageNode = stageNode.Nodes[tempPlayerSmsData.smsData[j]];
                         }
                     }
                 }
@@ -613,14 +613,14 @@ public class Panel_NewSms : MonoBehaviour
         {
             if (!ToolFunc.StringHaveLetter(_smsDataItem.Data.smsData, "s"))
             {
-                item = Instantiate(pfb_smsText_left) as GameObject;
+                item = Instantiate(pfb_smsText_left);
                 ToolFunc.AddChild(item.transform, content);
                 Pfb_SmsText smsText = item.GetComponent<Pfb_SmsText>();
                 smsText.SetSmsText(_smsDataItem.Data.smsData, girlId);
             }
             else
             {
-                item = Instantiate(pfb_smsVoice_Left) as GameObject;
+                item = Instantiate(pfb_smsVoice_Left);
                 ToolFunc.AddChild(item.transform, content);
                 Pfb_SmsVoice smsVoice = item.GetComponent<Pfb_SmsVoice>();
                 smsVoice.InitHeadIcon(girlId);
@@ -629,7 +629,7 @@ public class Panel_NewSms : MonoBehaviour
         }
         else // player
         {
-            item = Instantiate(pfb_smsText_right) as GameObject;
+            item = Instantiate(pfb_smsText_right);
             ToolFunc.AddChild(item.transform, content);
             Pfb_SmsText smsText = item.GetComponent<Pfb_SmsText>();
             smsText.SetSmsText(_smsDataItem.Data.smsData, girlId);
@@ -637,20 +637,20 @@ public class Panel_NewSms : MonoBehaviour
         // showSmsIndex counts every bubble added since the last InitChatInfo, including replayed
         // ones. Layout and the empty-padding logic depend on it.
         showSmsIndex++;
-        RectTransform tempRectTransform = content.gameObject.GetComponent<RectTransform>();
-        float d = tempRectTransform.anchoredPosition.x;
-        float e = tempRectTransform.anchoredPosition.y;
-        float f = tempRectTransform.sizeDelta.x;
+        RectTransform contentRect = content.gameObject.GetComponent<RectTransform>();
+        float posX = contentRect.anchoredPosition.x;
+        float posY = contentRect.anchoredPosition.y;
+        float width = contentRect.sizeDelta.x;
         // Content height grows by 100 per message, plus SMS_ITEM_Y. For example, 5 messages gives
         // 5 + 500 = 505. After the third message the content is scrolled by the overflow: with 5
         // messages, y = 5 + 100 * 2 = 205. SMS_ITEM_H is not used here.
-        float g = SMS_ITEM_Y + 100 * showSmsIndex;
+        float height = SMS_ITEM_Y + 100 * showSmsIndex;
         if (showSmsIndex > 3)
         {
-            e = SMS_ITEM_Y + 100 * (showSmsIndex-3);
+            posY = SMS_ITEM_Y + 100 * (showSmsIndex-3);
         }
-        tempRectTransform.anchoredPosition = new Vector2(d, e);
-        tempRectTransform.sizeDelta = new Vector2(f, g);
+        contentRect.anchoredPosition = new Vector2(posX, posY);
+        contentRect.sizeDelta = new Vector2(width, height);
     }
 
     private void SetSendState(int _state)
@@ -690,7 +690,7 @@ public class Panel_NewSms : MonoBehaviour
         }
     }
 
-    void OnPointerDownDelegate(BaseEventData arg0)
+    void OnPointerDownDelegate(BaseEventData eventData)
     {
         if (isToast)
         {
@@ -702,20 +702,20 @@ public class Panel_NewSms : MonoBehaviour
                 isMoveed = false;
                 for (int i = 0; i < 5; i++)
                 {
-                    GameObject th = content.Find("empty_item" + i).gameObject;
-                    Destroy(th);
-                    th = null;
+                    GameObject emptyItem = content.Find("empty_item" + i).gameObject;
+                    Destroy(emptyItem);
+                    emptyItem = null;
                 }
-                RectTransform tempRectTransform = content.gameObject.GetComponent<RectTransform>();
-                float d = tempRectTransform.anchoredPosition.x;
-                float e = tempRectTransform.anchoredPosition.y;
-                float f = tempRectTransform.sizeDelta.x;
-                float g = SMS_ITEM_Y + 100 * showSmsIndex;
+                RectTransform contentRect = content.gameObject.GetComponent<RectTransform>();
+                float posX = contentRect.anchoredPosition.x;
+                float posY = contentRect.anchoredPosition.y;
+                float width = contentRect.sizeDelta.x;
+                float height = SMS_ITEM_Y + 100 * showSmsIndex;
                 // The getter assigns 0 to bar.value as a side effect, so the scrollbar snaps to 0
                 // before the 0.1 s tween (which also targets 0).
                 DOTween.To(() => bar.value = 0, v => bar.value = v, 0, 0.1f).SetEase(Ease.InElastic);
-                tempRectTransform.anchoredPosition = new Vector2(d, e);
-                tempRectTransform.sizeDelta = new Vector2(f, g);
+                contentRect.anchoredPosition = new Vector2(posX, posY);
+                contentRect.sizeDelta = new Vector2(width, height);
             }
             image_InputBg.transform.position = endPosition.position;
             image_InputBg.transform.DOMove(startPosition.transform.position, 0.2f)
@@ -744,19 +744,19 @@ public class Panel_NewSms : MonoBehaviour
                 isMoveed = true;
                 for (int i = 0; i < 5; i++)
                 {
-                    GameObject go = Instantiate(empty_item) as GameObject;
+                    GameObject go = Instantiate(empty_item);
                     go.name = "empty_item" + i;
                     go.SetActive(true);
                     ToolFunc.AddChild(go.transform, content);
                 }
-                RectTransform tempRectTransform = content.gameObject.GetComponent<RectTransform>();
-                float d = tempRectTransform.anchoredPosition.x;
-                float e = tempRectTransform.anchoredPosition.y;
-                float f = tempRectTransform.sizeDelta.x;
-                float g = SMS_ITEM_Y + 100 * (showSmsIndex + 5);
+                RectTransform contentRect = content.gameObject.GetComponent<RectTransform>();
+                float posX = contentRect.anchoredPosition.x;
+                float posY = contentRect.anchoredPosition.y;
+                float width = contentRect.sizeDelta.x;
+                float height = SMS_ITEM_Y + 100 * (showSmsIndex + 5);
                 DOTween.To(() => bar.value = 0, v => bar.value = v, 0, 0.1f).SetEase(Ease.InElastic);
-                tempRectTransform.anchoredPosition = new Vector2(d, e);
-                tempRectTransform.sizeDelta = new Vector2(f, g);
+                contentRect.anchoredPosition = new Vector2(posX, posY);
+                contentRect.sizeDelta = new Vector2(width, height);
             }
             image_InputBg.transform.DOMove(endPosition.transform.position, 0.2f)
             .OnStepComplete(delegate ()
@@ -779,8 +779,7 @@ public class Panel_NewSms : MonoBehaviour
     public void OnClick_ChooseSms(int _index)
     {
         selectSmsIndex = _index;
-        // 1 is SMS_SEND_ST_CANSEND.
-        SetSendState(1);
+        SetSendState(SMS_SEND_ST_CANSEND);
     }
 
     public void OnClick_SendSms()
@@ -824,18 +823,18 @@ public class Panel_NewSms : MonoBehaviour
                 {
                     for (int i = 0; i < 5; i++)
                     {
-                        GameObject th = content.Find("empty_item"+i).gameObject;
-                        Destroy(th);
-                        th = null;
+                        GameObject emptyItem = content.Find("empty_item"+i).gameObject;
+                        Destroy(emptyItem);
+                        emptyItem = null;
                     }
-                    RectTransform tempRectTransform = content.gameObject.GetComponent<RectTransform>();
-                    float d = tempRectTransform.anchoredPosition.x;
-                    float e = tempRectTransform.anchoredPosition.y;
-                    float f = tempRectTransform.sizeDelta.x;
-                    float g = SMS_ITEM_Y + 100 * showSmsIndex;
+                    RectTransform contentRect = content.gameObject.GetComponent<RectTransform>();
+                    float posX = contentRect.anchoredPosition.x;
+                    float posY = contentRect.anchoredPosition.y;
+                    float width = contentRect.sizeDelta.x;
+                    float height = SMS_ITEM_Y + 100 * showSmsIndex;
                     DOTween.To(() => bar.value = 0, v => bar.value = v, 0, 0.1f).SetEase(Ease.InElastic);
-                    tempRectTransform.anchoredPosition = new Vector2(d, e);
-                    tempRectTransform.sizeDelta = new Vector2(f, g);
+                    contentRect.anchoredPosition = new Vector2(posX, posY);
+                    contentRect.sizeDelta = new Vector2(width, height);
                     isMoveed = false;
                 }
             }
@@ -1229,15 +1228,15 @@ public class Panel_NewSms : MonoBehaviour
         {
             for (int i = 0; i < InitDataManager._smsData0.Count; i++)
             {
-                HPTree<SmsDataItem>[] temp0 = ToolFunc.GetSmsData(girlId, i);
-                Debug.Log("长度：" + temp0.Length);
+                HPTree<SmsDataItem>[] stageNodes = ToolFunc.GetSmsData(girlId, i);
+                Debug.Log("长度：" + stageNodes.Length);
                 int tempIndex = 0;
-                for (int j = 0; j < temp0.Length; j++)
+                for (int j = 0; j < stageNodes.Length; j++)
                 {
-                    if (temp0[tempIndex].Data.smsMap[0] != -1)
+                    if (stageNodes[tempIndex].Data.smsMap[0] != -1)
                     {
-                        AddSms(temp0[tempIndex].Nodes[0], girlId);
-                        tempIndex = temp0[tempIndex].Data.smsMap[0];
+                        AddSms(stageNodes[tempIndex].Nodes[0], girlId);
+                        tempIndex = stageNodes[tempIndex].Data.smsMap[0];
                         Debug.Log("tempIndex:" + tempIndex);
                     }
                 }
@@ -1248,15 +1247,15 @@ public class Panel_NewSms : MonoBehaviour
         {
             for (int i = 0; i < InitDataManager._smsData1.Count; i++)
             {
-                HPTree<SmsDataItem>[] temp0 = ToolFunc.GetSmsData(girlId, i);
-                Debug.Log("长度：" + temp0.Length);
+                HPTree<SmsDataItem>[] stageNodes = ToolFunc.GetSmsData(girlId, i);
+                Debug.Log("长度：" + stageNodes.Length);
                 int tempIndex = 0;
-                for (int j = 0; j < temp0.Length; j++)
+                for (int j = 0; j < stageNodes.Length; j++)
                 {
-                    if (temp0[tempIndex].Data.smsMap[0] != -1)
+                    if (stageNodes[tempIndex].Data.smsMap[0] != -1)
                     {
-                        AddSms(temp0[tempIndex].Nodes[0], girlId);
-                        tempIndex = temp0[tempIndex].Data.smsMap[0];
+                        AddSms(stageNodes[tempIndex].Nodes[0], girlId);
+                        tempIndex = stageNodes[tempIndex].Data.smsMap[0];
                         Debug.Log("tempIndex:" + tempIndex);
                     }
                 }
@@ -1267,15 +1266,15 @@ public class Panel_NewSms : MonoBehaviour
         {
             for (int i = 0; i < InitDataManager._smsData2.Count; i++)
             {
-                HPTree<SmsDataItem>[] temp0 = ToolFunc.GetSmsData(girlId, i);
-                Debug.Log("长度：" + temp0.Length);
+                HPTree<SmsDataItem>[] stageNodes = ToolFunc.GetSmsData(girlId, i);
+                Debug.Log("长度：" + stageNodes.Length);
                 int tempIndex = 0;
-                for (int j = 0; j < temp0.Length; j++)
+                for (int j = 0; j < stageNodes.Length; j++)
                 {
-                    if (temp0[tempIndex].Data.smsMap[0] != -1)
+                    if (stageNodes[tempIndex].Data.smsMap[0] != -1)
                     {
-                        AddSms(temp0[tempIndex].Nodes[0], girlId);
-                        tempIndex = temp0[tempIndex].Data.smsMap[0];
+                        AddSms(stageNodes[tempIndex].Nodes[0], girlId);
+                        tempIndex = stageNodes[tempIndex].Data.smsMap[0];
                         Debug.Log("tempIndex:" + tempIndex);
                     }
                 }

@@ -274,18 +274,18 @@ public class Panel_Shop : MonoBehaviour
             group_shopItem.sizeDelta = new Vector2(x, y);
             for (int i = 0; i < go_shopItem.Length; i++)
             {
-                GameObject go_child = GameObject.Instantiate(pfb_shopItem) as GameObject;
+                GameObject go_child = GameObject.Instantiate(pfb_shopItem);
 
                 go_shopItem[i] = go_child.GetComponent<Pop_ShopItem>();
                 ToolFunc.AddChild(go_child.transform, add_shopItem);
                 go_child.name = "Pfb_ShopItem" + i;
                 go_shopItem[i].UpdateItem(newItemInfo[i], i);
-                ToolFunc.setScrollRectItem(go_child, scrollRect_panel[0], i, ShopItemClick);
+                ToolFunc.setScrollRectItem(go_child, scrollRect_panel[SHOP_TYPE_ITEMS], i, ShopItemClick);
             }
         }
         else
         {
-            ToolFunc.staticSR = scrollRect_panel[0];
+            ToolFunc.staticSR = scrollRect_panel[SHOP_TYPE_ITEMS];
         }
     }
     private void InitShopItemData(NewItemInfo[] _data)
@@ -300,18 +300,18 @@ public class Panel_Shop : MonoBehaviour
             group_shopItem.sizeDelta = new Vector2(x, y);
             for (int i = 0; i < go_shopItem.Length; i++)
             {
-                GameObject go_child = GameObject.Instantiate(pfb_shopItem) as GameObject;
+                GameObject go_child = GameObject.Instantiate(pfb_shopItem);
 
                 go_shopItem[i] = go_child.GetComponent<Pop_ShopItem>();
                 ToolFunc.AddChild(go_child.transform, add_shopItem);
                 go_child.name = "Pfb_ShopItem" + i;
                 go_shopItem[i].UpdateItem(_data[i], i);
-                ToolFunc.setScrollRectItem(go_child, scrollRect_panel[0], i, ShopItemClick);
+                ToolFunc.setScrollRectItem(go_child, scrollRect_panel[SHOP_TYPE_ITEMS], i, ShopItemClick);
             }
         }
         else
         {
-            ToolFunc.staticSR = scrollRect_panel[0];
+            ToolFunc.staticSR = scrollRect_panel[SHOP_TYPE_ITEMS];
         }
     }
     public void ShopItemClick(int _index)
@@ -336,18 +336,18 @@ public class Panel_Shop : MonoBehaviour
             group_shopTehui.sizeDelta = new Vector2(x, y);
             for (int i = 0; i < go_shopTehui.Length; i++)
             {
-                GameObject go_child = GameObject.Instantiate(pfb_shopTehui) as GameObject;
+                GameObject go_child = GameObject.Instantiate(pfb_shopTehui);
 
                 go_shopTehui[i] = go_child.GetComponent<Pfb_ShopTehui>();
                 ToolFunc.AddChild(go_child.transform, add_shopTehui);
                 go_child.name = "Pfb_ShopTehui" + i;
                 go_shopTehui[i].Init(_data[i]);
-                ToolFunc.setScrollRectItem(go_child, scrollRect_panel[1], i, ShopTehuiClick);
+                ToolFunc.setScrollRectItem(go_child, scrollRect_panel[SHOP_TYPE_TEHUI], i, ShopTehuiClick);
             }
         }
         else
         {
-            ToolFunc.staticSR = scrollRect_panel[1];
+            ToolFunc.staticSR = scrollRect_panel[SHOP_TYPE_TEHUI];
         }
     }
     public void ShopTehuiClick(int _index)
@@ -366,23 +366,23 @@ public class Panel_Shop : MonoBehaviour
         if (go_shopPackage == null)
         {
             go_shopPackage = new Pfb_ShopPackage[number];
-            RectTransform group_shopTehui = add_shopPackage.transform.GetComponent<RectTransform>();
-            float x = group_shopTehui.sizeDelta.y;
-            group_shopTehui.sizeDelta = new Vector2(SHOP_ITEM_X + 180 * number, x);
+            RectTransform group_shopPackage = add_shopPackage.transform.GetComponent<RectTransform>();
+            float y = group_shopPackage.sizeDelta.y;
+            group_shopPackage.sizeDelta = new Vector2(SHOP_ITEM_X + 180 * number, y);
             for (int i = 0; i < go_shopPackage.Length; i++)
             {
-                GameObject go_child = GameObject.Instantiate(pfb_shopPackage) as GameObject;
+                GameObject go_child = GameObject.Instantiate(pfb_shopPackage);
 
                 go_shopPackage[i] = go_child.GetComponent<Pfb_ShopPackage>();
                 ToolFunc.AddChild(go_child.transform, add_shopPackage);
                 go_child.name = "Pfb_ShopPackage" + i;
                 go_shopPackage[i].Init(_data[i]);
-                ToolFunc.setScrollRectItem(go_child, scrollRect_panel[2], i, ShopPackageClick);
+                ToolFunc.setScrollRectItem(go_child, scrollRect_panel[SHOP_TYPE_PACKAGE], i, ShopPackageClick);
             }
         }
         else
         {
-            ToolFunc.staticSR = scrollRect_panel[2];
+            ToolFunc.staticSR = scrollRect_panel[SHOP_TYPE_PACKAGE];
         }
     }
     public void ShopPackageClick(int _index)
@@ -413,25 +413,25 @@ public class Panel_Shop : MonoBehaviour
         if (go_shopCoin == null)
         {
             go_shopCoin = new Pfb_ShopCoin[number];
-            RectTransform group_shopTehui = add_shopCoin.transform.GetComponent<RectTransform>();
-            float x = group_shopTehui.sizeDelta.x;
-            int i = number % 2 == 0 ? number / 2 : number / 2 + 1;
-            float y = 5 + 255 * i;
-            group_shopTehui.sizeDelta = new Vector2(x, y);
+            RectTransform group_shopCoin = add_shopCoin.transform.GetComponent<RectTransform>();
+            float x = group_shopCoin.sizeDelta.x;
+            int rows = number % 2 == 0 ? number / 2 : number / 2 + 1;
+            float y = 5 + 255 * rows;
+            group_shopCoin.sizeDelta = new Vector2(x, y);
             for (int j = 0; j < go_shopCoin.Length; j++)
             {
-                GameObject go_child = GameObject.Instantiate(pfb_shopCoin) as GameObject;
+                GameObject go_child = GameObject.Instantiate(pfb_shopCoin);
 
                 go_shopCoin[j] = go_child.GetComponent<Pfb_ShopCoin>();
                 ToolFunc.AddChild(go_child.transform, add_shopCoin);
                 go_child.name = "Pfb_ShopCoin" + j;
                 go_shopCoin[j].Init(data[j]);
-                ToolFunc.setScrollRectItem(go_child, scrollRect_panel[3], j, ShopCoinClick);
+                ToolFunc.setScrollRectItem(go_child, scrollRect_panel[SHOP_TYPE_COIN], j, ShopCoinClick);
             }
         }
         else
         {
-            ToolFunc.staticSR = scrollRect_panel[3];
+            ToolFunc.staticSR = scrollRect_panel[SHOP_TYPE_COIN];
         }
     }
 
@@ -441,25 +441,25 @@ public class Panel_Shop : MonoBehaviour
         if (go_shopCoin == null)
         {
             go_shopCoin = new Pfb_ShopCoin[number];
-            RectTransform group_shopTehui = add_shopCoin.transform.GetComponent<RectTransform>();
-            float x = group_shopTehui.sizeDelta.x;
-            int i = number % 2 == 0 ? number / 2 : number / 2 + 1;
-            float y = 5 + 255 * i;
-            group_shopTehui.sizeDelta = new Vector2(x, y);
+            RectTransform group_shopCoin = add_shopCoin.transform.GetComponent<RectTransform>();
+            float x = group_shopCoin.sizeDelta.x;
+            int rows = number % 2 == 0 ? number / 2 : number / 2 + 1;
+            float y = 5 + 255 * rows;
+            group_shopCoin.sizeDelta = new Vector2(x, y);
             for (int j = 0; j < go_shopCoin.Length; j++)
             {
-                GameObject go_child = GameObject.Instantiate(pfb_shopCoin) as GameObject;
+                GameObject go_child = GameObject.Instantiate(pfb_shopCoin);
 
                 go_shopCoin[j] = go_child.GetComponent<Pfb_ShopCoin>();
                 ToolFunc.AddChild(go_child.transform, add_shopCoin);
                 go_child.name = "Pfb_ShopCoin" + j;
                 go_shopCoin[j].Init(_data[j]);
-                ToolFunc.setScrollRectItem(go_child, scrollRect_panel[3], j, ShopCoinClick);
+                ToolFunc.setScrollRectItem(go_child, scrollRect_panel[SHOP_TYPE_COIN], j, ShopCoinClick);
             }
         }
         else
         {
-            ToolFunc.staticSR = scrollRect_panel[3];
+            ToolFunc.staticSR = scrollRect_panel[SHOP_TYPE_COIN];
         }
     }
     public void ShopCoinClick(int _index)
