@@ -163,7 +163,7 @@ public class Panel_TaskGame_CleanRoom : MonoBehaviour {
 		text_Score.text = Score+"/10";
 		
 		slider_time.value = 1;
-		text_Time.text = 40+"秒";
+		text_Time.text = TIME_ALL+"秒";
 		slider_Score.value = 0;
 		Fill.GetComponent<Animator>().enabled = false;
 		Fill.GetComponent<Image>().color = new Color(1F, 1F, 1F, 1F);
@@ -184,8 +184,7 @@ public class Panel_TaskGame_CleanRoom : MonoBehaviour {
 
 	public void ClickGuide(){
 		guide.SetActive(false);
-		// Same value as TIME_READY, the ready animation countdown.
-		timeSpend = 4;
+		timeSpend = TIME_READY;
 		gameState=GAME_ST_READY_GO;
 		CleanRoomItem[] cleanItem = InitCleanRoomItemData();
 		InitTask(cleanItem,targetType);

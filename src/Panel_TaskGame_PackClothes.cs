@@ -21,7 +21,7 @@ public class Panel_TaskGame_PackClothes : MonoBehaviour
 
 	/// <summary>
 	/// Holds one of the GAME_ST_ values: -1 guide, 0 ready countdown, 1 play, 2 win, 3 lose, 4
-	/// finished. Update compares raw numbers, so renumbering a constant breaks it.
+	/// finished.
 	/// </summary>
 	private int gameState;
 
@@ -141,7 +141,7 @@ public class Panel_TaskGame_PackClothes : MonoBehaviour
 		// result popup opens only once.
 		switch (gameState)
 		{
-		case 0:
+		case GAME_ST_READY_GO:
 			// During the ready animation timeSpend counts down the 4 seconds from ClickGuide; when
 			// it reaches zero it is reset to the 40 second play time.
 			timeSpend -= Time.deltaTime;
@@ -150,11 +150,11 @@ public class Panel_TaskGame_PackClothes : MonoBehaviour
 			{
 				break;
 			}
-			gameState = 1;
+			gameState = GAME_ST_PLAY;
 			anim_ready.gameObject.SetActive(false);
-			timeSpend = 40f;
+			timeSpend = TIME_ALL;
 			break;
-		case 1:
+		case GAME_ST_PLAY:
 		{
 			// The package popup check runs once per game, on the first play frame. Time.timeScale
 			// 0 stops Time.deltaTime, so the clock stays frozen while the popup is open.
@@ -176,14 +176,14 @@ public class Panel_TaskGame_PackClothes : MonoBehaviour
 			timeSpend -= Time.deltaTime;
 			if (timeSpend <= 0f)
 			{
-				gameState = 3;
+				gameState = GAME_ST_Lose;
 				text_Time.text = "时间到";
 				slider_Time.value = 0f;
 				break;
 			}
 			// The cast truncates, so 9.8 seconds left shows "9秒".
 			text_Time.text = (int)timeSpend + "秒";
-			slider_Time.value = timeSpend / 40f;
+			slider_Time.value = timeSpend / TIME_ALL;
 			// Below 10 seconds the warning effects are switched on again every frame until the
 			// game leaves state 1.
 			if (timeSpend <= 10f)
@@ -194,21 +194,21 @@ public class Panel_TaskGame_PackClothes : MonoBehaviour
 			}
 			break;
 		}
-		case 2:
+		case GAME_ST_Win:
 			FX_TimeOut.SetActive(false);
 			Fill.GetComponent<Animator>().enabled = false;
 			smallDuiHuaControl.HideTimeLess();
-			gameState = 4;
+			gameState = GAME_ST_FINISH;
 			StartCoroutine(ShowWin());
 			break;
-		case 3:
+		case GAME_ST_Lose:
 			FX_TimeOut.SetActive(false);
 			Fill.GetComponent<Animator>().enabled = false;
 			smallDuiHuaControl.HideTimeLess();
-			gameState = 4;
+			gameState = GAME_ST_FINISH;
 			StartCoroutine(ShowLose());
 			break;
-		case 4:
+		case GAME_ST_FINISH:
 			break;
 		}
 	}
@@ -218,14 +218,14 @@ public class Panel_TaskGame_PackClothes : MonoBehaviour
 		isShowFinishPackage = false;
 		isTimePause = true;
 		// Starts in the guide state, in which Update does nothing until ClickGuide moves it to 0.
-		gameState = -1;
+		gameState = GAME_ST_Guide;
 		RewardCoin = 0;
 		RewardShuxing = 0;
 		task.gameObject.SetActive(false);
 		Score = 0;
 		text_Score.text = Score + "/10";
 		slider_Time.value = 1f;
-		text_Time.text = 40 + "秒";
+		text_Time.text = TIME_ALL + "秒";
 		slider_Count.value = 0f;
 		Fill.GetComponent<Animator>().enabled = false;
 		Fill.GetComponent<Image>().color = new Color(1f, 1f, 1f, 1f);
@@ -246,8 +246,8 @@ public class Panel_TaskGame_PackClothes : MonoBehaviour
 	public void ClickGuide()
 	{
 		guide.SetActive(false);
-		timeSpend = 4f;
-		gameState = 0;
+		timeSpend = TIME_READY;
+		gameState = GAME_ST_READY_GO;
 		InitTask();
 		anim_ready.transform.gameObject.SetActive(true);
 		anim_ready.Rebind();
@@ -258,7 +258,7 @@ public class Panel_TaskGame_PackClothes : MonoBehaviour
 		SoundManager.instance.PlayNewAUD(11);
 		yield return new WaitForSeconds(0.5f);
 		task.gameObject.SetActive(true);
-		gameState = 4;
+		gameState = GAME_ST_FINISH;
 		// Full charm and coin on a win; ShowLose passes half of each.
 		task.Init(3, taskInfo, "任务完成", 1, taskInfo.charm, taskInfo.addgold, true, OnYes, OnClose);
 	}
@@ -268,7 +268,7 @@ public class Panel_TaskGame_PackClothes : MonoBehaviour
 		SoundManager.instance.PlayNewAUD(11);
 		yield return new WaitForSeconds(0.5f);
 		task.gameObject.SetActive(true);
-		gameState = 4;
+		gameState = GAME_ST_FINISH;
 		// Integer division rounds down, so for example 15 coin becomes 7, and 1 becomes 0.
 		task.Init(3, taskInfo, "任务失败", 1, taskInfo.charm / 2, taskInfo.addgold / 2, false, OnNo, OnClose);
 	}
@@ -430,8 +430,8 @@ public class Panel_TaskGame_PackClothes : MonoBehaviour
 	{
 		// Waits 0.4s (waitSecond) so the drop resolves before the board is rebuilt; a game whose
 		// time ran out meanwhile is lost and goes no further.
-		yield return new WaitForSeconds(0.4f);
-		if (gameState != 1)
+		yield return new WaitForSeconds(waitSecond);
+		if (gameState != GAME_ST_PLAY)
 		{
 			yield break;
 		}
@@ -447,7 +447,7 @@ public class Panel_TaskGame_PackClothes : MonoBehaviour
 		else
 		{
 			text_Score.text = "完成任务";
-			gameState = 2;
+			gameState = GAME_ST_Win;
 			slider_Count.value = 1f;
 		}
 	}
@@ -506,13 +506,13 @@ public class Panel_TaskGame_PackClothes : MonoBehaviour
 		{
 			// Forces a win without playing, but only during play and when finish_Package is 1;
 			// otherwise the package popup is shown.
-			if (gameState != 1)
+			if (gameState != GAME_ST_PLAY)
 			{
 				return;
 			}
 			Score = 10;
 			text_Score.text = "完成任务";
-			gameState = 2;
+			gameState = GAME_ST_Win;
 			slider_Count.value = 1f;
 		}
 		else

@@ -115,18 +115,18 @@ public class Panel_TaskGame_Reading : MonoBehaviour
 	{
 		switch (gameState)
 		{
-		case 0:
+		case GAME_ST_READY_GO:
 			timeSpend -= Time.deltaTime;
 			button_Finish.gameObject.SetActive(false);
 			if (!(timeSpend <= 0f))
 			{
 				break;
 			}
-			gameState = 1;
+			gameState = GAME_ST_PLAY;
 			anim_ready.gameObject.SetActive(false);
-			timeSpend = 40f;
+			timeSpend = TIME_ALL;
 			break;
-		case 1:
+		case GAME_ST_PLAY:
 		{
 			if (!isShowFinishPackage)
 			{
@@ -146,13 +146,13 @@ public class Panel_TaskGame_Reading : MonoBehaviour
 			timeSpend -= Time.deltaTime;
 			if (timeSpend <= 0f)
 			{
-				gameState = 3;
+				gameState = GAME_ST_Lose;
 				text_Time.text = "时间到";
 				slider_time.value = 0f;
 				break;
 			}
 			text_Time.text = (int)timeSpend + "秒";
-			slider_time.value = timeSpend / 40f;
+			slider_time.value = timeSpend / TIME_ALL;
 			if (timeSpend <= 10f)
 			{
 				FX_TimeOut.SetActive(true);
@@ -163,12 +163,12 @@ public class Panel_TaskGame_Reading : MonoBehaviour
 		}
 		// Unlike the other game, state 2 does not move to 4, so these calls repeat every frame
 		// after a win. ShowWin is started from InitTaskNewRound and FinishOnClick instead.
-		case 2:
+		case GAME_ST_Win:
 			FX_TimeOut.SetActive(false);
 			Fill.GetComponent<Animator>().enabled = false;
 			smallDuiHuaControl.HideTimeLess();
 			break;
-		case 3:
+		case GAME_ST_Lose:
 			FX_TimeOut.SetActive(false);
 			Fill.GetComponent<Animator>().enabled = false;
 			smallDuiHuaControl.HideTimeLess();
@@ -183,14 +183,14 @@ public class Panel_TaskGame_Reading : MonoBehaviour
 		isShowFinishPackage = false;
 		isTimePause = true;
 		RemoveAllChild();
-		gameState = -1;
+		gameState = GAME_ST_Guide;
 		RewardCoin = 0;
 		RewardShuxing = 0;
 		task.gameObject.SetActive(false);
 		Score = 0;
 		text_Score.text = Score + "/10";
 		slider_time.value = 1f;
-		text_Time.text = 40 + "秒";
+		text_Time.text = TIME_ALL + "秒";
 		slider_Score.value = 0f;
 		Fill.GetComponent<Animator>().enabled = false;
 		Fill.GetComponent<Image>().color = new Color(1f, 1f, 1f, 1f);
@@ -211,8 +211,8 @@ public class Panel_TaskGame_Reading : MonoBehaviour
 	public void ClickGuide()
 	{
 		guide.SetActive(false);
-		timeSpend = 4f;
-		gameState = 0;
+		timeSpend = TIME_READY;
+		gameState = GAME_ST_READY_GO;
 		ReadingItem[] cri = InitCleanRoomItemData();
 		InitTask(cri, targetType);
 		anim_ready.transform.gameObject.SetActive(true);
@@ -355,8 +355,8 @@ public class Panel_TaskGame_Reading : MonoBehaviour
 
 	private void RemoveAllChild()
 	{
-		// Clears exactly 16 slots, matching showImageNum and the array size in RandomCountList.
-		for (int i = 0; i < 16; i++)
+		// Clears all showImageNum slots, the board size RandomCountList deals.
+		for (int i = 0; i < showImageNum; i++)
 		{
 			ToolFunc.RemoveAllChild(Position[i]);
 		}
@@ -405,7 +405,7 @@ public class Panel_TaskGame_Reading : MonoBehaviour
 			num = 0;
 			num2 = 1;
 		}
-		int[] array = new int[16];
+		int[] array = new int[showImageNum];
 		for (int i = 0; i < array.Length; i++)
 		{
 			array[i] = UnityEngine.Random.Range(0, 3);
@@ -454,7 +454,7 @@ public class Panel_TaskGame_Reading : MonoBehaviour
 			else
 			{
 				slider_Score.value = 1f;
-				gameState = 2;
+				gameState = GAME_ST_Win;
 				StartCoroutine(ShowWin());
 			}
 		}
@@ -506,14 +506,14 @@ public class Panel_TaskGame_Reading : MonoBehaviour
 	{
 		if (PlayerManager.Instance.playerData.finish_Package == 1)
 		{
-			if (gameState != 1)
+			if (gameState != GAME_ST_PLAY)
 			{
 				return;
 			}
 			Score = 10;
 			text_Score.text = Score + "/10";
 			slider_Score.value = 1f;
-			gameState = 2;
+			gameState = GAME_ST_Win;
 			StartCoroutine(ShowWin());
 		}
 		else
