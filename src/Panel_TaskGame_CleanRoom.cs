@@ -105,7 +105,7 @@ public class Panel_TaskGame_CleanRoom : MonoBehaviour {
 					// Time.timeScale 0 stops deltaTime, so the countdown halts while the package
 					// popup is open. isShowFinishPackage limits this to once per Init.
 					Time.timeScale = 0F;
-					PackageManager.instance.ShowPopPackage(24);
+					PackageManager.instance.ShowPopPackage((int)PACKAGEID.ID_25);
 				}
 			}
 			button_Finish.gameObject.SetActive(true);
@@ -474,7 +474,7 @@ public class Panel_TaskGame_CleanRoom : MonoBehaviour {
 			StartCoroutine(ShowWin());
 		}else{
 			Time.timeScale = 0F;
-			PackageManager.instance.ShowPopPackage(24);
+			PackageManager.instance.ShowPopPackage((int)PACKAGEID.ID_25);
 		}
 	}
 }

@@ -95,7 +95,7 @@ public class Panel_TaskGame_CutVegetable : MonoBehaviour
                             // coroutine here; this panel never sets it back, so the popup owns
                             // resuming time.
                             Time.timeScale = 0;
-                            PackageManager.instance.ShowPopPackage(24);
+                            PackageManager.instance.ShowPopPackage((int)PACKAGEID.ID_25);
                         }
                     }
                     button_Finish.gameObject.SetActive(true);
@@ -498,7 +498,7 @@ public class Panel_TaskGame_CutVegetable : MonoBehaviour
         else
         {
             Time.timeScale = 0;
-            PackageManager.instance.ShowPopPackage(24);
+            PackageManager.instance.ShowPopPackage((int)PACKAGEID.ID_25);
         }
     }
 }

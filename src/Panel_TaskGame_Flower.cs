@@ -88,7 +88,7 @@ public class Panel_TaskGame_Flower: MonoBehaviour {
                     if (PlayerManager.Instance.playerData.finish_Package == 0) {
 
                         Time.timeScale = 0;
-                        PackageManager.instance.ShowPopPackage(24);
+                        PackageManager.instance.ShowPopPackage((int)PACKAGEID.ID_25);
 
                     }
                 }
@@ -599,7 +599,7 @@ public class Panel_TaskGame_Flower: MonoBehaviour {
         } else {
 
             Time.timeScale = 0;
-            PackageManager.instance.ShowPopPackage(24);
+            PackageManager.instance.ShowPopPackage((int)PACKAGEID.ID_25);
 
         }
 

@@ -164,7 +164,7 @@ public class Panel_TaskGame_PackClothes : MonoBehaviour
 				if (PlayerManager.Instance.playerData.finish_Package == 0)
 				{
 					Time.timeScale = 0f;
-					PackageManager.instance.ShowPopPackage(24);
+					PackageManager.instance.ShowPopPackage((int)PACKAGEID.ID_25);
 				}
 			}
 			button_Finish.gameObject.SetActive(true);
@@ -518,7 +518,7 @@ public class Panel_TaskGame_PackClothes : MonoBehaviour
 		else
 		{
 			Time.timeScale = 0f;
-			PackageManager.instance.ShowPopPackage(24);
+			PackageManager.instance.ShowPopPackage((int)PACKAGEID.ID_25);
 		}
 	}
 }

@@ -134,7 +134,7 @@ public class Panel_TaskGame_Reading : MonoBehaviour
 				if (PlayerManager.Instance.playerData.finish_Package == 0)
 				{
 					Time.timeScale = 0f;
-					PackageManager.instance.ShowPopPackage(24);
+					PackageManager.instance.ShowPopPackage((int)PACKAGEID.ID_25);
 				}
 			}
 			button_Finish.gameObject.SetActive(true);
@@ -519,7 +519,7 @@ public class Panel_TaskGame_Reading : MonoBehaviour
 		else
 		{
 			Time.timeScale = 0f;
-			PackageManager.instance.ShowPopPackage(24);
+			PackageManager.instance.ShowPopPackage((int)PACKAGEID.ID_25);
 		}
 	}
 }
