@@ -280,9 +280,9 @@ public class Panel_TaskGame_PackClothes : MonoBehaviour
 		// effects. Otherwise the profile is changed locally first and then saved.
 		if (CommnSdk.syncPlayerInfo)
 		{
-			PlayerManager instance = PlayerManager.Instance;
-			instance.netCallback = OnTouchGameComplete;
-			Messager.Instance.SyncPlayerInfo(SyncPlayerCmd.taskcleanroom, taskInfo.id + "|0", instance.updatePlayerInfo);
+			PlayerManager playerManager = PlayerManager.Instance;
+			playerManager.netCallback = OnTouchGameComplete;
+			Messager.Instance.SyncPlayerInfo(SyncPlayerCmd.taskcleanroom, taskInfo.id + "|0", playerManager.updatePlayerInfo);
 		}
 		else
 		{
@@ -299,9 +299,9 @@ public class Panel_TaskGame_PackClothes : MonoBehaviour
 		SoundManager.instance.PlayNewAUD(1);
 		if (CommnSdk.syncPlayerInfo)
 		{
-			PlayerManager instance = PlayerManager.Instance;
-			instance.netCallback = OnTouchGameCompleteNo;
-			Messager.Instance.SyncPlayerInfo(SyncPlayerCmd.taskcleanroom, taskInfo.id + "|-1", instance.updatePlayerInfo);
+			PlayerManager playerManager = PlayerManager.Instance;
+			playerManager.netCallback = OnTouchGameCompleteNo;
+			Messager.Instance.SyncPlayerInfo(SyncPlayerCmd.taskcleanroom, taskInfo.id + "|-1", playerManager.updatePlayerInfo);
 		}
 		else
 		{
@@ -344,8 +344,8 @@ public class Panel_TaskGame_PackClothes : MonoBehaviour
 	{
 		if (header.code == 0)
 		{
-			ChangePlayerInfoResp changePlayerInfoResp = JsonParser.ToObject<ChangePlayerInfoResp>(s);
-			if (changePlayerInfoResp.data == 0)
+			ChangePlayerInfoResp resp = JsonParser.ToObject<ChangePlayerInfoResp>(s);
+			if (resp.data == 0)
 			{
 				DateTimeUtils.instance.initDefaultDateTime(header.time);
 				OnClose();
@@ -378,41 +378,41 @@ public class Panel_TaskGame_PackClothes : MonoBehaviour
 		{
 			ToolFunc.RemoveAllChild(Drag[i].transform);
 		}
-		for (int j = 0; j < Drop.Length; j++)
+		for (int i = 0; i < Drop.Length; i++)
 		{
-			ToolFunc.RemoveAllChild(Drop[j].transform);
+			ToolFunc.RemoveAllChild(Drop[i].transform);
 		}
 		Drop[0].transform.position = StartPosition.transform.position;
 		Drop[1].transform.position = StartPosition.transform.position;
 		Drop[2].transform.position = StartPosition.transform.position;
-		string[] array = new string[3] { "tomato", "pepper", "cabbage" };
-		// array2 is taken as a random order of the indices 0 to 2 that sets which outline goes in
+		string[] TargetName = new string[3] { "tomato", "pepper", "cabbage" };
+		// result is taken as a random order of the indices 0 to 2 that sets which outline goes in
 		// each Drop slot. Logging the array prints only its type name.
-		int[] array2 = ToolFunc.RandomArray(0, 2, 3);
-		Debug.Log("result:" + array2);
+		int[] result = ToolFunc.RandomArray(0, 2, 3);
+		Debug.Log("result:" + result);
 		Debug.Log("初始化游戏任务");
-		for (int k = 0; k < Drag.Length; k++)
+		for (int i = 0; i < Drag.Length; i++)
 		{
-			GameObject gameObject = UnityEngine.Object.Instantiate(Prefab_PackClothesDragMe);
-			gameObject.transform.parent = Drag[k].transform;
-			gameObject.transform.localPosition = Vector3.zero;
-			gameObject.transform.localScale = Drag[k].transform.localScale;
+			GameObject temp = Instantiate(Prefab_PackClothesDragMe);
+			temp.transform.parent = Drag[i].transform;
+			temp.transform.localPosition = Vector3.zero;
+			temp.transform.localScale = Drag[i].transform.localScale;
 			// Drag items are named after their kind and outlines get ReceiveName from the same
 			// names, so the match depends on the order of sprite and sprite_Shadow following
 			// names.
-			gameObject.name = array[k];
-			gameObject.GetComponent<Image>().sprite = sprite[k];
-			gameObject.GetComponent<Image>().SetNativeSize();
+			temp.name = TargetName[i];
+			temp.GetComponent<Image>().sprite = sprite[i];
+			temp.GetComponent<Image>().SetNativeSize();
 		}
-		for (int l = 0; l < Drop.Length; l++)
+		for (int i = 0; i < Drop.Length; i++)
 		{
-			GameObject gameObject2 = UnityEngine.Object.Instantiate(Prefab_PackClothesDropMe);
-			gameObject2.transform.parent = Drop[l].transform;
-			gameObject2.transform.localPosition = Vector3.zero;
-			gameObject2.transform.localScale = Drop[l].transform.localScale;
-			gameObject2.GetComponentInChildren<PackClothesDropMe>().ReceiveName = array[array2[l]];
-			gameObject2.GetComponent<Image>().sprite = sprite_Shadow[array2[l]];
-			gameObject2.GetComponent<Image>().SetNativeSize();
+			GameObject temp = Instantiate(Prefab_PackClothesDropMe);
+			temp.transform.parent = Drop[i].transform;
+			temp.transform.localPosition = Vector3.zero;
+			temp.transform.localScale = Drop[i].transform.localScale;
+			temp.GetComponentInChildren<PackClothesDropMe>().ReceiveName = TargetName[result[i]];
+			temp.GetComponent<Image>().sprite = sprite_Shadow[result[i]];
+			temp.GetComponent<Image>().SetNativeSize();
 		}
 		// Outlines slide in one after another from StartPosition, 0.2s each, 0.6s in total.
 		Drop[0].transform.DOMove(EndPositions[0].transform.position, 0.2f).OnStepComplete(delegate

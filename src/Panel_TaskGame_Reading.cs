@@ -242,9 +242,9 @@ public class Panel_TaskGame_Reading : MonoBehaviour
 		SoundManager.instance.PlayNewAUD(1);
 		if (CommnSdk.syncPlayerInfo)
 		{
-			PlayerManager instance = PlayerManager.Instance;
-			instance.netCallback = OnTouchGameComplete;
-			Messager.Instance.SyncPlayerInfo(SyncPlayerCmd.taskcleanroom, taskInfo.id + "|0", instance.updatePlayerInfo);
+			PlayerManager playerManager = PlayerManager.Instance;
+			playerManager.netCallback = OnTouchGameComplete;
+			Messager.Instance.SyncPlayerInfo(SyncPlayerCmd.taskcleanroom, taskInfo.id + "|0", playerManager.updatePlayerInfo);
 		}
 		else
 		{
@@ -261,9 +261,9 @@ public class Panel_TaskGame_Reading : MonoBehaviour
 		SoundManager.instance.PlayNewAUD(1);
 		if (CommnSdk.syncPlayerInfo)
 		{
-			PlayerManager instance = PlayerManager.Instance;
-			instance.netCallback = OnTouchGameCompleteNo;
-			Messager.Instance.SyncPlayerInfo(SyncPlayerCmd.taskcleanroom, taskInfo.id + "|-1", instance.updatePlayerInfo);
+			PlayerManager playerManager = PlayerManager.Instance;
+			playerManager.netCallback = OnTouchGameCompleteNo;
+			Messager.Instance.SyncPlayerInfo(SyncPlayerCmd.taskcleanroom, taskInfo.id + "|-1", playerManager.updatePlayerInfo);
 		}
 		else
 		{
@@ -303,8 +303,8 @@ public class Panel_TaskGame_Reading : MonoBehaviour
 	{
 		if (header.code == 0)
 		{
-			ChangePlayerInfoResp changePlayerInfoResp = JsonParser.ToObject<ChangePlayerInfoResp>(s);
-			if (changePlayerInfoResp.data == 0)
+			ChangePlayerInfoResp resp = JsonParser.ToObject<ChangePlayerInfoResp>(s);
+			if (resp.data == 0)
 			{
 				DateTimeUtils.instance.initDefaultDateTime(header.time);
 				OnClose();
@@ -338,7 +338,7 @@ public class Panel_TaskGame_Reading : MonoBehaviour
 		ItemParent.position = ItemParentEnd.position;
 		for (int i = 0; i < cri.Length; i++)
 		{
-			GameObject go = UnityEngine.Object.Instantiate(Prefab_CleanRoomItem);
+			GameObject go = Instantiate(Prefab_CleanRoomItem);
 			go.GetComponent<Prefab_ReadingItem>().Init(cri[i]);
 			// Position needs at least cri.Length slots (16); fewer gives an index error.
 			go.transform.parent = Position[i];
@@ -367,19 +367,19 @@ public class Panel_TaskGame_Reading : MonoBehaviour
 		// Range with int bounds excludes the maximum, so the target kind is 0, 1 or 2.
 		targetType = UnityEngine.Random.Range(0, 3);
 		Debug.Log("===targetType:" + targetType);
-		int[] array = RandomCountList(targetType);
-		List<ReadingItem> list = new List<ReadingItem>();
-		for (int i = 0; i < array.Length; i++)
+		int[] types = RandomCountList(targetType);
+		List<ReadingItem> items = new List<ReadingItem>();
+		for (int i = 0; i < types.Length; i++)
 		{
 			ReadingItem item = new ReadingItem
 			{
 				Index = i,
-				Type = array[i],
-				RightClick = ((targetType == array[i]) ? true : false)
+				Type = types[i],
+				RightClick = targetType == types[i]
 			};
-			list.Add(item);
+			items.Add(item);
 		}
-		return list.ToArray();
+		return items.ToArray();
 	}
 
 	private int[] RandomCountList(int TargteType)
@@ -387,40 +387,40 @@ public class Panel_TaskGame_Reading : MonoBehaviour
 		targetCount = 0;
 		anotherACount = 0;
 		anotherBCount = 0;
-		int num = 0;
-		int num2 = 0;
-		// num and num2 are the two kinds that are not the target.
+		int anotherA = 0;
+		int anotherB = 0;
+		// anotherA and anotherB are the two kinds that are not the target.
 		if (TargteType == 0)
 		{
-			num = 1;
-			num2 = 2;
+			anotherA = 1;
+			anotherB = 2;
 		}
 		if (TargteType == 1)
 		{
-			num = 0;
-			num2 = 2;
+			anotherA = 0;
+			anotherB = 2;
 		}
 		if (TargteType == 2)
 		{
-			num = 0;
-			num2 = 1;
+			anotherA = 0;
+			anotherB = 1;
 		}
-		int[] array = new int[showImageNum];
-		for (int i = 0; i < array.Length; i++)
+		int[] types = new int[showImageNum];
+		for (int i = 0; i < types.Length; i++)
 		{
-			array[i] = UnityEngine.Random.Range(0, 3);
+			types[i] = UnityEngine.Random.Range(0, 3);
 		}
-		for (int j = 0; j < array.Length; j++)
+		for (int i = 0; i < types.Length; i++)
 		{
-			if (array[j] == TargteType)
+			if (types[i] == TargteType)
 			{
 				targetCount++;
 			}
-			if (array[j] == num)
+			if (types[i] == anotherA)
 			{
 				anotherACount++;
 			}
-			if (array[j] == num2)
+			if (types[i] == anotherB)
 			{
 				anotherBCount++;
 			}
@@ -430,7 +430,7 @@ public class Panel_TaskGame_Reading : MonoBehaviour
 		if (targetCount >= 7 && anotherACount > 1 && anotherBCount > 1)
 		{
 			Debug.Log("TargteType:" + TargteType + "targetCount:" + targetCount + "anotherACount:" + anotherACount + "anotherBCount:" + anotherBCount);
-			return array;
+			return types;
 		}
 		Debug.Log("TargteType:" + TargteType + "targetCount:" + targetCount + "anotherACount:" + anotherACount + "anotherBCount:" + anotherBCount);
 		return RandomCountList(TargteType);
@@ -465,8 +465,8 @@ public class Panel_TaskGame_Reading : MonoBehaviour
 			ToolFunc.FlyTo(text_fly);
 			// A wrong tap costs 2 seconds and deals a new board without scoring.
 			timeSpend -= 2f;
-			ReadingItem[] cri2 = InitCleanRoomItemData();
-			InitTask(cri2, targetType);
+			ReadingItem[] cri = InitCleanRoomItemData();
+			InitTask(cri, targetType);
 		}
 	}
 

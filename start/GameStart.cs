@@ -34,8 +34,8 @@ public static class GameStart
         // The scene's length of the array fields whose count the code fixes (others get 32).
         Placeholders.Lengths["Panel_TaskGame_CutVegetable.Drag"] = 3; // Panel_TaskGame_CutVegetable.cs:368 TargetName[i]
         Placeholders.Lengths["Panel_TaskGame_CutVegetable.Drop"] = 3; // Panel_TaskGame_CutVegetable.cs:379 result[i]
-        Placeholders.Lengths["Panel_TaskGame_PackClothes.Drag"] = 3; // Panel_TaskGame_PackClothes.cs:397 array[k]
-        Placeholders.Lengths["Panel_TaskGame_PackClothes.Drop"] = 3; // Panel_TaskGame_PackClothes.cs:407 array2[l]
+        Placeholders.Lengths["Panel_TaskGame_PackClothes.Drag"] = 3; // Panel_TaskGame_PackClothes.cs:397 TargetName[i]
+        Placeholders.Lengths["Panel_TaskGame_PackClothes.Drop"] = 3; // Panel_TaskGame_PackClothes.cs:407 result[i]
         foreach (string row in new[] { "Image_ItemsBg_A", "Image_ItemsBg_B", "Image_ItemsBg_C", "Image_Items_A", "Image_Items_B", "Image_Items_C" })
         {
             Placeholders.Lengths["Panel_TaskGame_Flower." + row] = 4; // Panel_TaskGame_Flower.cs:537-565, slots of a row
