@@ -241,21 +241,21 @@ public class Panel_GameVideoPlay : MonoBehaviour
         switch (type)
         {
             case MiniGameType.JDSTBuGame:
-                GameObject temp_JDSTBu = Instantiate(image_JDSTBuBg[playerChoose].gameObject) as GameObject;
+                GameObject temp_JDSTBu = Instantiate(image_JDSTBuBg[playerChoose].gameObject);
                 temp_JDSTBu.transform.position = image_JDSTBuBg[playerChoose].gameObject.transform.position;
                 temp_JDSTBu.transform.parent = Parent.transform;
                 temp_JDSTBu.transform.localScale = Vector3.one;
                 temp_JDSTBu.transform.DOMove(Parent.transform.position, 1f);
                 break;
             case MiniGameType.CoinGame:
-                GameObject temp_Coin = Instantiate(image_CYBBg[curPlayerChoose_Coin].gameObject) as GameObject;
+                GameObject temp_Coin = Instantiate(image_CYBBg[curPlayerChoose_Coin].gameObject);
                 temp_Coin.transform.position = image_CYBBg[curPlayerChoose_Coin].gameObject.transform.position;
                 temp_Coin.transform.parent = Parent.transform;
                 temp_Coin.transform.localScale = Vector3.one;
                 temp_Coin.transform.DOMove(Parent.transform.position, 1f);
                 break;
             case MiniGameType.DiceGame:
-                GameObject obj = Instantiate(Image_DiceBg[curPlayerChoose_Dice].gameObject) as GameObject;
+                GameObject obj = Instantiate(Image_DiceBg[curPlayerChoose_Dice].gameObject);
                 obj.transform.position = Image_DiceBg[curPlayerChoose_Dice].gameObject.transform.position;
                 obj.transform.parent = Parent.transform;
                 obj.transform.localScale = Vector3.one;

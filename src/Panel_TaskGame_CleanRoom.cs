@@ -302,7 +302,7 @@ public class Panel_TaskGame_CleanRoom : MonoBehaviour {
 		ItemParent.position = ItemParentEnd.position;
 		for (int i=0; i<cri.Length; i++)
 		{
-			GameObject go = Instantiate(Prefab_CleanRoomItem) as GameObject;
+			GameObject go = Instantiate(Prefab_CleanRoomItem);
 			go.GetComponent<Prefab_CleanRoomItem>().Init(cri[i]);
 			// cri.Length is always showImageNum (16), so Position needs at least 16 slots.
 			go.transform.parent = Position[i];

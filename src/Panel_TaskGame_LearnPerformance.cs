@@ -272,7 +272,7 @@ public class Panel_TaskGame_LearnPerformance : MonoBehaviour
 				Main.instance.obj_topBar.gameObject.SetActive(true);
 				Main.instance.ShowPanelNewTask();
 				Main.instance.obj_topBar.ShowMoneyEffect(RewardCoin);
-				Main.instance.obj_topBar.ShowCommerceEffect((int)RewardShuxing);
+				Main.instance.obj_topBar.ShowCommerceEffect(RewardShuxing);
 				return;
 			}
 		}

@@ -441,7 +441,7 @@ public class Panel_TaskGame_PackClothes : MonoBehaviour
 			ShowRightFX();
 			text_Score.text = Score + "/10";
 			// Score 3 gives 0.3 fill.
-			slider_Count.value = (float)Score * 1f / 10f;
+			slider_Count.value = Score * 1f / 10f;
 			InitTask();
 		}
 		else

@@ -447,7 +447,7 @@ public class Panel_TaskGame_Reading : MonoBehaviour
 			// win.
 			if (Score != 10)
 			{
-				slider_Score.value = (float)Score * 1f / 10f;
+				slider_Score.value = Score * 1f / 10f;
 				ReadingItem[] cri = InitCleanRoomItemData();
 				InitTask(cri, targetType);
 			}
