@@ -336,7 +336,7 @@ public class Panel_Game : MonoBehaviour
             Tweener tween = Image_Bg.transform
                 .DOMove(StartPosition.transform.position, Config.GameHideTime).SetUpdate(true).SetEase(Ease.OutCubic).OnStepComplete(() =>
                 {
-                    this.gameObject.SetActive(false);
+                    gameObject.SetActive(false);
                     isOpen = false;
 
                     //隐藏之后通知主界面激活选中的ImageBg
@@ -362,7 +362,7 @@ public class Panel_Game : MonoBehaviour
               Tweener tween = Image_Bg.transform
                 .DOMove(StartPosition.transform.position, Config.GameHideTime).SetUpdate(true).SetEase(Ease.OutCubic).OnStepComplete(() =>
                 {
-                    this.gameObject.SetActive(false);
+                    gameObject.SetActive(false);
                     isOpen = false;
 
                     //隐藏之后通知主界面激活选中的ImageBg

@@ -196,23 +196,23 @@ public class Panel_TaskGame_CleanRoom : MonoBehaviour {
 	private IEnumerator ShowWin(){
 		SoundManager.instance.PlayNewAUD(11,false);
 		yield return new WaitForSeconds(0.5F);
-		this.task.gameObject.SetActive(true);
-		this.task.Init(1,taskInfo,"任务完成",1,taskInfo.charm,taskInfo.addgold,true,OnYes,OnClose);
+		task.gameObject.SetActive(true);
+		task.Init(1,taskInfo,"任务完成",1,taskInfo.charm,taskInfo.addgold,true,OnYes,OnClose);
 	}
 
 	private IEnumerator ShowLose(){
 		SoundManager.instance.PlayNewAUD(11,false);
 		yield return new WaitForSeconds(0.5F);
-		this.task.gameObject.SetActive(true);
+		task.gameObject.SetActive(true);
 		// Integer division halves the reward and rounds down, so charm 5 gives 2.
-		this.task.Init(1,taskInfo,"任务失败", 1,taskInfo.charm/2,taskInfo.addgold/2,false,OnNo,OnClose);
+		task.Init(1,taskInfo,"任务失败", 1,taskInfo.charm/2,taskInfo.addgold/2,false,OnNo,OnClose);
 	}
 
 	public void OnYes(){
 		SoundManager.instance.PlayNewAUD(1,false);
 		if(CommnSdk.syncPlayerInfo){
 			PlayerManager thisPlayerManager = PlayerManager.Instance;
-			thisPlayerManager.netCallback = this.OnTouchGameComplete;
+			thisPlayerManager.netCallback = OnTouchGameComplete;
 			// The server payload is "taskId|0" for a win; OnNo sends "taskId|-1".
 			Messager.Instance.SyncPlayerInfo(SyncPlayerCmd.taskcleanroom, taskInfo.id+"|"+0,new DelegateGameNetCallBack(thisPlayerManager.updatePlayerInfo));
 		}else{
@@ -228,7 +228,7 @@ public class Panel_TaskGame_CleanRoom : MonoBehaviour {
 		SoundManager.instance.PlayNewAUD(1,false);
 		if(CommnSdk.syncPlayerInfo){
 			PlayerManager thisPlayerManager = PlayerManager.Instance;
-			thisPlayerManager.netCallback = this.OnTouchGameCompleteNo;
+			thisPlayerManager.netCallback = OnTouchGameCompleteNo;
 			Messager.Instance.SyncPlayerInfo(SyncPlayerCmd.taskcleanroom, taskInfo.id+"|"+-1,new DelegateGameNetCallBack(thisPlayerManager.updatePlayerInfo));
 		}else{
 			PlayerManager.Instance.SelfInfo.money += taskInfo.addgold/2;

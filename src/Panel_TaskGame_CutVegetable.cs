@@ -211,8 +211,8 @@ public class Panel_TaskGame_CutVegetable : MonoBehaviour
         task.gameObject.SetActive(true);
         task.Init(4, taskInfo,
             "任务完成", 0, taskInfo.commerce, taskInfo.addgold, true,
-            this.OnYes,
-            this.OnClose
+            OnYes,
+            OnClose
             );
         gameState = GAME_ST_END;
     }
@@ -225,8 +225,8 @@ public class Panel_TaskGame_CutVegetable : MonoBehaviour
         // Losing shows half of each reward, rounded down, matching what OnNo pays.
         task.Init(4, taskInfo,
             "任务失败", 0, taskInfo.commerce / 2, taskInfo.addgold / 2, false,
-            this.OnNo,
-           this.OnClose
+            OnNo,
+           OnClose
             );
         gameState = GAME_ST_END;
     }

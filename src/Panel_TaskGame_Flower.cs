@@ -593,7 +593,7 @@ public class Panel_TaskGame_Flower: MonoBehaviour {
             Score = 10;
             text_Score.text = Score + "/10";
             slider_Score.value = 1f;
-            gameState = Panel_TaskGame_Flower.GAME_ST_Win;
+            gameState = GAME_ST_Win;
             StartCoroutine(ShowWin());
 
         } else {

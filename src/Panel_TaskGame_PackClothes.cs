@@ -363,7 +363,7 @@ public class Panel_TaskGame_PackClothes : MonoBehaviour
 	public void OnClose()
 	{
 		AdsManager.instance.showInsertAds_TaskResult();
-		base.gameObject.SetActive(false);
+		gameObject.SetActive(false);
 		Main.instance.obj_topBar.gameObject.SetActive(true);
 		Main.instance.ShowPanelNewTask();
 	}

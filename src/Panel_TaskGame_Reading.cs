@@ -326,7 +326,7 @@ public class Panel_TaskGame_Reading : MonoBehaviour
 	public void OnClose()
 	{
 		AdsManager.instance.showInsertAds_TaskResult();
-		base.gameObject.SetActive(false);
+		gameObject.SetActive(false);
 		Main.instance.obj_topBar.Move_Out();
 	}
 
