@@ -102,36 +102,36 @@ public class Panel_GameVideoPlay : MonoBehaviour
         //表中读取
         newGameData = ToolFunc.InitGameData();
 
-        List<NewGameData> tmpValue = new List<NewGameData>();
-        List<NewGameData> tmpValue2 = new List<NewGameData>();
-        List<NewGameData> tmpValue3 = new List<NewGameData>();
+        List<NewGameData> listJ = new List<NewGameData>();
+        List<NewGameData> listCoin = new List<NewGameData>();
+        List<NewGameData> listDice = new List<NewGameData>();
         if (newGameData != null && newGameData.Length > 0)
         {
             for (int i = 0; i < newGameData.Length; i++)
             {
                 if (newGameData[i].name == "猜拳")
                 {
-                    tmpValue.Add(newGameData[i]);
+                    listJ.Add(newGameData[i]);
                     staminaJ = newGameData[i].stamina;
                     gameIdJ = newGameData[i].id;
                 }
                 if (newGameData[i].name == "猜硬币")
                 {
-                    tmpValue2.Add(newGameData[i]);
+                    listCoin.Add(newGameData[i]);
                     staminaC = newGameData[i].stamina;
                     gameIdC = newGameData[i].id;
                 }
                 if (newGameData[i].name == "猜骰子")
                 {
-                    tmpValue3.Add(newGameData[i]);
+                    listDice.Add(newGameData[i]);
                     staminaD = newGameData[i].stamina;
                     gameIdD = newGameData[i].id;
                 }
             }
         }
-        newGameData_JDSTBu = tmpValue.ToArray();
-        newGameData_Coin = tmpValue2.ToArray();
-        newGameData_Dice = tmpValue3.ToArray();
+        newGameData_JDSTBu = listJ.ToArray();
+        newGameData_Coin = listCoin.ToArray();
+        newGameData_Dice = listDice.ToArray();
 
         money_JDSTBu = newGameData_JDSTBu[0].money;
         money_Coin = newGameData_Coin[0].money;
@@ -255,11 +255,11 @@ public class Panel_GameVideoPlay : MonoBehaviour
                 temp_Coin.transform.DOMove(Parent.transform.position, 1f);
                 break;
             case MiniGameType.DiceGame:
-                GameObject obj = Instantiate(Image_DiceBg[curPlayerChoose_Dice].gameObject);
-                obj.transform.position = Image_DiceBg[curPlayerChoose_Dice].gameObject.transform.position;
-                obj.transform.parent = Parent.transform;
-                obj.transform.localScale = Vector3.one;
-                obj.transform.DOMove(Parent.transform.position, 1f);
+                GameObject temp_Dice = Instantiate(Image_DiceBg[curPlayerChoose_Dice].gameObject);
+                temp_Dice.transform.position = Image_DiceBg[curPlayerChoose_Dice].gameObject.transform.position;
+                temp_Dice.transform.parent = Parent.transform;
+                temp_Dice.transform.localScale = Vector3.one;
+                temp_Dice.transform.DOMove(Parent.transform.position, 1f);
                 break;
         }
     }
@@ -974,7 +974,7 @@ public class Panel_GameVideoPlay : MonoBehaviour
 
     }
 
-    private void GameWin(int gameIdD, Text text, int rewardWin)
+    private void GameWin(int gameId, Text text, int rewardWin)
     {
         PlayerManager player = PlayerManager.Instance;
         player.netCallback = OnGameWin;
@@ -983,11 +983,11 @@ public class Panel_GameVideoPlay : MonoBehaviour
             Sequence mScoreSequence = DOTween.Sequence();
             mScoreSequence.SetAutoKill(false);
             StartCoroutine(playTeXiao(mScoreSequence, text, rewardWin, rewardWin * 2));
-            Messager.Instance.SyncPlayerInfo(SyncPlayerCmd.gamewindouble, gameIdD + string.Empty, new DelegateGameNetCallBack(player.updatePlayerInfo));
+            Messager.Instance.SyncPlayerInfo(SyncPlayerCmd.gamewindouble, gameId + string.Empty, new DelegateGameNetCallBack(player.updatePlayerInfo));
         }
         else
         {
-            Messager.Instance.SyncPlayerInfo(SyncPlayerCmd.OnYes, gameIdD + string.Empty, new DelegateGameNetCallBack(player.updatePlayerInfo));
+            Messager.Instance.SyncPlayerInfo(SyncPlayerCmd.OnYes, gameId + string.Empty, new DelegateGameNetCallBack(player.updatePlayerInfo));
         }
     }
 
@@ -1047,8 +1047,8 @@ public class Panel_GameVideoPlay : MonoBehaviour
             {
                 staminaBuyCount = 5;
             }
-            int cast = Config.TaskBuyStaminaUseDiamond * staminaBuyCount;
-            PopUpManager.instance.ShowPopUp("精力不足", "是否花费" + cast + "钻石补满精力", OnYes, OnNo, true);
+            int cost = Config.TaskBuyStaminaUseDiamond * staminaBuyCount;
+            PopUpManager.instance.ShowPopUp("精力不足", "是否花费" + cost + "钻石补满精力", OnYes, OnNo, true);
         }
     }
 
@@ -1160,15 +1160,15 @@ public class Panel_GameVideoPlay : MonoBehaviour
     private string GetRandomStringByALongString(string _data)
     {
         string[] strs = null;
-        int a = 0;
+        int count = 0;
         if (_data != null && !_data.Equals(string.Empty))
         {
             strs = _data.Split('|');
-            a = strs.Length;
+            count = strs.Length;
         }
         if (strs == null)
             return string.Empty;
-        return strs[UnityEngine.Random.Range(0, a)];
+        return strs[UnityEngine.Random.Range(0, count)];
     }
 
     public void Event_PlayMovie()
