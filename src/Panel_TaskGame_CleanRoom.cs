@@ -331,19 +331,19 @@ public class Panel_TaskGame_CleanRoom : MonoBehaviour {
 		// The integer Range excludes its upper bound, so targetType is 0, 1 or 2.
 		targetType = UnityEngine.Random.Range(0,3);
 		Debug.Log("===targetType:"+targetType);
-		int[] _Arr = RandomCountList(targetType);
-		List<CleanRoomItem> CRIL = new List<CleanRoomItem>();
-		for (int i=0; i<_Arr.Length; i++)
+		int[] types = RandomCountList(targetType);
+		List<CleanRoomItem> items = new List<CleanRoomItem>();
+		for (int i=0; i<types.Length; i++)
 		{
 			CleanRoomItem cri = new CleanRoomItem();
 			cri.Index = i;
-			cri.Type = _Arr[i];
+			cri.Type = types[i];
 			// An item counts as a right click only when its type equals the round's target type.
-			cri.RightClick = targetType == _Arr[i]?true:false;
-			CRIL.Add(cri);
+			cri.RightClick = targetType == types[i];
+			items.Add(cri);
 		}
 
-		return CRIL.ToArray();
+		return items.ToArray();
 	}
 
 	private int[] RandomCountList(int TargteType){
@@ -365,22 +365,22 @@ public class Panel_TaskGame_CleanRoom : MonoBehaviour {
 			anotherB = 1;
 		}
 
-		int[] Arr = new int[showImageNum];
+		int[] types = new int[showImageNum];
 
-		for (int i=0; i<Arr.Length; i++)
+		for (int i=0; i<types.Length; i++)
 		{
-			Arr[i] = UnityEngine.Random.Range(0,3);
+			types[i] = UnityEngine.Random.Range(0,3);
 		}
 
-		for (int i=0; i<Arr.Length; i++)
+		for (int i=0; i<types.Length; i++)
 		{
-			if(Arr[i] == TargteType){
+			if(types[i] == TargteType){
 				targetCount++;
 			}
-			if(Arr[i] == anotherA){
+			if(types[i] == anotherA){
 				anotherACount++;
 			}
-			if(Arr[i] == anotherB){
+			if(types[i] == anotherB){
 				anotherBCount++;
 			}
 		}
@@ -389,7 +389,7 @@ public class Panel_TaskGame_CleanRoom : MonoBehaviour {
 		// type. Otherwise it is redrawn recursively with no retry limit.
 		if(targetCount>=7 && anotherACount>1 && anotherBCount>1){
 			Debug.Log("TargteType:"+TargteType+"targetCount:"+targetCount+"anotherACount:"+ anotherACount+ "anotherBCount:" +anotherBCount);
-			return Arr;
+			return types;
 		}else{
 			Debug.Log("TargteType:"+TargteType+"targetCount:"+targetCount+"anotherACount:"+ anotherACount+ "anotherBCount:" +anotherBCount);
 			return RandomCountList(TargteType);

@@ -502,9 +502,9 @@ public class Panel_TaskGame_Flower: MonoBehaviour {
 
         // The pause lasts as long as the particle effect, as measured by
         // ToolFunc.ParticleSystemLength.
-        float f = ToolFunc.ParticleSystemLength(ps_Right.transform);
+        float time = ToolFunc.ParticleSystemLength(ps_Right.transform);
 
-        StartCoroutine(ChangeTimePause(f));
+        StartCoroutine(ChangeTimePause(time));
     }
 
     private void ShowWrongFX() {
@@ -519,8 +519,8 @@ public class Panel_TaskGame_Flower: MonoBehaviour {
 
         smallDuiHuaControl.ShowWrong();
 
-        float f = ToolFunc.ParticleSystemLength(ps_Wrong.transform);
-        StartCoroutine(ChangeTimePause(f));
+        float time = ToolFunc.ParticleSystemLength(ps_Wrong.transform);
+        StartCoroutine(ChangeTimePause(time));
     }
 
     IEnumerator ChangeTimePause(float time) {
