@@ -213,7 +213,7 @@ public class Panel_TaskGame_Reading : MonoBehaviour
 		guide.SetActive(false);
 		timeSpend = TIME_READY;
 		gameState = GAME_ST_READY_GO;
-		ReadingItem[] cri = InitCleanRoomItemData();
+		ReadingItem[] cri = InitReadingItemData();
 		InitTask(cri, targetType);
 		anim_ready.transform.gameObject.SetActive(true);
 		anim_ready.Rebind();
@@ -362,7 +362,7 @@ public class Panel_TaskGame_Reading : MonoBehaviour
 		}
 	}
 
-	private ReadingItem[] InitCleanRoomItemData()
+	private ReadingItem[] InitReadingItemData()
 	{
 		// Range with int bounds excludes the maximum, so the target kind is 0, 1 or 2.
 		targetType = UnityEngine.Random.Range(0, 3);
@@ -448,7 +448,7 @@ public class Panel_TaskGame_Reading : MonoBehaviour
 			if (Score != 10)
 			{
 				slider_Score.value = Score * 1f / 10f;
-				ReadingItem[] cri = InitCleanRoomItemData();
+				ReadingItem[] cri = InitReadingItemData();
 				InitTask(cri, targetType);
 			}
 			else
@@ -465,7 +465,7 @@ public class Panel_TaskGame_Reading : MonoBehaviour
 			ToolFunc.FlyTo(text_fly);
 			// A wrong tap costs 2 seconds and deals a new board without scoring.
 			timeSpend -= 2f;
-			ReadingItem[] cri = InitCleanRoomItemData();
+			ReadingItem[] cri = InitReadingItemData();
 			InitTask(cri, targetType);
 		}
 	}
