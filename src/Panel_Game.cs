@@ -185,7 +185,7 @@ public class Panel_Game : MonoBehaviour
 
             // SetUpdate(true) runs the slide-in on unscaled time, so it still plays while
             // Time.timeScale is 0.
-            Tweener tween = Image_Bg.transform
+            Image_Bg.transform
                 .DOMove(EndPosition.transform.position, Config.GameInitTime, false).SetUpdate(true).SetEase(Ease.OutCubic).OnStepComplete(() =>
                 {
                 });
@@ -333,7 +333,7 @@ public class Panel_Game : MonoBehaviour
             Image_Bg.transform.position = pos;
             // The tween does not loop, so OnStepComplete fires once, at the end of the slide. Only
             // then are the object deactivated and isOpen cleared.
-            Tweener tween = Image_Bg.transform
+            Image_Bg.transform
                 .DOMove(StartPosition.transform.position, Config.GameHideTime).SetUpdate(true).SetEase(Ease.OutCubic).OnStepComplete(() =>
                 {
                     gameObject.SetActive(false);
@@ -359,7 +359,7 @@ public class Panel_Game : MonoBehaviour
             Image_Bg.transform.position = pos;
               // This is the same slide-out as Hide, plus a close sound. It clears no callback and
               // invokes none.
-              Tweener tween = Image_Bg.transform
+              Image_Bg.transform
                 .DOMove(StartPosition.transform.position, Config.GameHideTime).SetUpdate(true).SetEase(Ease.OutCubic).OnStepComplete(() =>
                 {
                     gameObject.SetActive(false);

@@ -868,9 +868,8 @@ public class Panel_GameVideoPlay : MonoBehaviour
                     title = "获胜";
                     result = "+" + money_Coin;
                     RewardCoin = money_Coin;
-                    int id=gameIdC;
                     if (CommnSdk.syncPlayerInfo)
-                        GameWin(id, text_Pop, RewardCoin);
+                        GameWin(gameIdC, text_Pop, RewardCoin);
                     else
                         PlayerManager.Instance.SelfInfo.money += money_Coin;
                 }
@@ -896,9 +895,8 @@ public class Panel_GameVideoPlay : MonoBehaviour
                     title = "获胜";
                     result = "+" + money_JDSTBu;
                     RewardCoin = money_JDSTBu;
-                    int id=gameIdJ;
                     if (CommnSdk.syncPlayerInfo)
-                        GameWin(id, text_Pop, RewardCoin);
+                        GameWin(gameIdJ, text_Pop, RewardCoin);
                     else
                         PlayerManager.Instance.SelfInfo.money += money_JDSTBu;
                 }
@@ -924,9 +922,8 @@ public class Panel_GameVideoPlay : MonoBehaviour
                     title = "获胜";
                     result = "+" + money_Dice;
                     RewardCoin = money_Dice;
-                    int id=gameIdD;
                     if (CommnSdk.syncPlayerInfo)
-                        GameWin(id, text_Pop, RewardCoin);
+                        GameWin(gameIdD, text_Pop, RewardCoin);
                     else
                         PlayerManager.Instance.SelfInfo.money += money_Dice;
                 }
