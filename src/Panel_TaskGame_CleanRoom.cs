@@ -105,7 +105,7 @@ public class Panel_TaskGame_CleanRoom : MonoBehaviour {
 					// Time.timeScale 0 stops deltaTime, so the countdown halts while the package
 					// popup is open. isShowFinishPackage limits this to once per Init.
 					Time.timeScale = 0F;
-					PackageManager.instance.ShowPopPackage(24);
+					PackageManager.instance.ShowPopPackage((int)PACKAGEID.ID_25);
 				}
 			}
 			button_Finish.gameObject.SetActive(true);
@@ -163,7 +163,7 @@ public class Panel_TaskGame_CleanRoom : MonoBehaviour {
 		text_Score.text = Score+"/10";
 		
 		slider_time.value = 1;
-		text_Time.text = 40+"秒";
+		text_Time.text = TIME_ALL+"秒";
 		slider_Score.value = 0;
 		Fill.GetComponent<Animator>().enabled = false;
 		Fill.GetComponent<Image>().color = new Color(1F, 1F, 1F, 1F);
@@ -184,8 +184,7 @@ public class Panel_TaskGame_CleanRoom : MonoBehaviour {
 
 	public void ClickGuide(){
 		guide.SetActive(false);
-		// Same value as TIME_READY, the ready animation countdown.
-		timeSpend = 4;
+		timeSpend = TIME_READY;
 		gameState=GAME_ST_READY_GO;
 		CleanRoomItem[] cleanItem = InitCleanRoomItemData();
 		InitTask(cleanItem,targetType);
@@ -197,23 +196,23 @@ public class Panel_TaskGame_CleanRoom : MonoBehaviour {
 	private IEnumerator ShowWin(){
 		SoundManager.instance.PlayNewAUD(11,false);
 		yield return new WaitForSeconds(0.5F);
-		this.task.gameObject.SetActive(true);
-		this.task.Init(1,taskInfo,"任务完成",1,taskInfo.charm,taskInfo.addgold,true,OnYes,OnClose);
+		task.gameObject.SetActive(true);
+		task.Init(1,taskInfo,"任务完成",1,taskInfo.charm,taskInfo.addgold,true,OnYes,OnClose);
 	}
 
 	private IEnumerator ShowLose(){
 		SoundManager.instance.PlayNewAUD(11,false);
 		yield return new WaitForSeconds(0.5F);
-		this.task.gameObject.SetActive(true);
+		task.gameObject.SetActive(true);
 		// Integer division halves the reward and rounds down, so charm 5 gives 2.
-		this.task.Init(1,taskInfo,"任务失败", 1,taskInfo.charm/2,taskInfo.addgold/2,false,OnNo,OnClose);
+		task.Init(1,taskInfo,"任务失败", 1,taskInfo.charm/2,taskInfo.addgold/2,false,OnNo,OnClose);
 	}
 
 	public void OnYes(){
 		SoundManager.instance.PlayNewAUD(1,false);
 		if(CommnSdk.syncPlayerInfo){
 			PlayerManager thisPlayerManager = PlayerManager.Instance;
-			thisPlayerManager.netCallback = this.OnTouchGameComplete;
+			thisPlayerManager.netCallback = OnTouchGameComplete;
 			// The server payload is "taskId|0" for a win; OnNo sends "taskId|-1".
 			Messager.Instance.SyncPlayerInfo(SyncPlayerCmd.taskcleanroom, taskInfo.id+"|"+0,new DelegateGameNetCallBack(thisPlayerManager.updatePlayerInfo));
 		}else{
@@ -229,7 +228,7 @@ public class Panel_TaskGame_CleanRoom : MonoBehaviour {
 		SoundManager.instance.PlayNewAUD(1,false);
 		if(CommnSdk.syncPlayerInfo){
 			PlayerManager thisPlayerManager = PlayerManager.Instance;
-			thisPlayerManager.netCallback = this.OnTouchGameCompleteNo;
+			thisPlayerManager.netCallback = OnTouchGameCompleteNo;
 			Messager.Instance.SyncPlayerInfo(SyncPlayerCmd.taskcleanroom, taskInfo.id+"|"+-1,new DelegateGameNetCallBack(thisPlayerManager.updatePlayerInfo));
 		}else{
 			PlayerManager.Instance.SelfInfo.money += taskInfo.addgold/2;
@@ -303,7 +302,7 @@ public class Panel_TaskGame_CleanRoom : MonoBehaviour {
 		ItemParent.position = ItemParentEnd.position;
 		for (int i=0; i<cri.Length; i++)
 		{
-			GameObject go = Instantiate(Prefab_CleanRoomItem) as GameObject;
+			GameObject go = Instantiate(Prefab_CleanRoomItem);
 			go.GetComponent<Prefab_CleanRoomItem>().Init(cri[i]);
 			// cri.Length is always showImageNum (16), so Position needs at least 16 slots.
 			go.transform.parent = Position[i];
@@ -332,19 +331,19 @@ public class Panel_TaskGame_CleanRoom : MonoBehaviour {
 		// The integer Range excludes its upper bound, so targetType is 0, 1 or 2.
 		targetType = UnityEngine.Random.Range(0,3);
 		Debug.Log("===targetType:"+targetType);
-		int[] _Arr = RandomCountList(targetType);
-		List<CleanRoomItem> CRIL = new List<CleanRoomItem>();
-		for (int i=0; i<_Arr.Length; i++)
+		int[] types = RandomCountList(targetType);
+		List<CleanRoomItem> items = new List<CleanRoomItem>();
+		for (int i=0; i<types.Length; i++)
 		{
 			CleanRoomItem cri = new CleanRoomItem();
 			cri.Index = i;
-			cri.Type = _Arr[i];
+			cri.Type = types[i];
 			// An item counts as a right click only when its type equals the round's target type.
-			cri.RightClick = targetType == _Arr[i]?true:false;
-			CRIL.Add(cri);
+			cri.RightClick = targetType == types[i];
+			items.Add(cri);
 		}
 
-		return CRIL.ToArray();
+		return items.ToArray();
 	}
 
 	private int[] RandomCountList(int TargteType){
@@ -366,22 +365,22 @@ public class Panel_TaskGame_CleanRoom : MonoBehaviour {
 			anotherB = 1;
 		}
 
-		int[] Arr = new int[showImageNum];
+		int[] types = new int[showImageNum];
 
-		for (int i=0; i<Arr.Length; i++)
+		for (int i=0; i<types.Length; i++)
 		{
-			Arr[i] = UnityEngine.Random.Range(0,3);
+			types[i] = UnityEngine.Random.Range(0,3);
 		}
 
-		for (int i=0; i<Arr.Length; i++)
+		for (int i=0; i<types.Length; i++)
 		{
-			if(Arr[i] == TargteType){
+			if(types[i] == TargteType){
 				targetCount++;
 			}
-			if(Arr[i] == anotherA){
+			if(types[i] == anotherA){
 				anotherACount++;
 			}
-			if(Arr[i] == anotherB){
+			if(types[i] == anotherB){
 				anotherBCount++;
 			}
 		}
@@ -390,7 +389,7 @@ public class Panel_TaskGame_CleanRoom : MonoBehaviour {
 		// type. Otherwise it is redrawn recursively with no retry limit.
 		if(targetCount>=7 && anotherACount>1 && anotherBCount>1){
 			Debug.Log("TargteType:"+TargteType+"targetCount:"+targetCount+"anotherACount:"+ anotherACount+ "anotherBCount:" +anotherBCount);
-			return Arr;
+			return types;
 		}else{
 			Debug.Log("TargteType:"+TargteType+"targetCount:"+targetCount+"anotherACount:"+ anotherACount+ "anotherBCount:" +anotherBCount);
 			return RandomCountList(TargteType);
@@ -475,7 +474,7 @@ public class Panel_TaskGame_CleanRoom : MonoBehaviour {
 			StartCoroutine(ShowWin());
 		}else{
 			Time.timeScale = 0F;
-			PackageManager.instance.ShowPopPackage(24);
+			PackageManager.instance.ShowPopPackage((int)PACKAGEID.ID_25);
 		}
 	}
 }

@@ -95,7 +95,7 @@ public class Panel_TaskGame_CutVegetable : MonoBehaviour
                             // coroutine here; this panel never sets it back, so the popup owns
                             // resuming time.
                             Time.timeScale = 0;
-                            PackageManager.instance.ShowPopPackage(24);
+                            PackageManager.instance.ShowPopPackage((int)PACKAGEID.ID_25);
                         }
                     }
                     button_Finish.gameObject.SetActive(true);
@@ -211,8 +211,8 @@ public class Panel_TaskGame_CutVegetable : MonoBehaviour
         task.gameObject.SetActive(true);
         task.Init(4, taskInfo,
             "任务完成", 0, taskInfo.commerce, taskInfo.addgold, true,
-            this.OnYes,
-            this.OnClose
+            OnYes,
+            OnClose
             );
         gameState = GAME_ST_END;
     }
@@ -225,8 +225,8 @@ public class Panel_TaskGame_CutVegetable : MonoBehaviour
         // Losing shows half of each reward, rounded down, matching what OnNo pays.
         task.Init(4, taskInfo,
             "任务失败", 0, taskInfo.commerce / 2, taskInfo.addgold / 2, false,
-            this.OnNo,
-           this.OnClose
+            OnNo,
+           OnClose
             );
         gameState = GAME_ST_END;
     }
@@ -498,7 +498,7 @@ public class Panel_TaskGame_CutVegetable : MonoBehaviour
         else
         {
             Time.timeScale = 0;
-            PackageManager.instance.ShowPopPackage(24);
+            PackageManager.instance.ShowPopPackage((int)PACKAGEID.ID_25);
         }
     }
 }

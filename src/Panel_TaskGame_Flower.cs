@@ -88,7 +88,7 @@ public class Panel_TaskGame_Flower: MonoBehaviour {
                     if (PlayerManager.Instance.playerData.finish_Package == 0) {
 
                         Time.timeScale = 0;
-                        PackageManager.instance.ShowPopPackage(24);
+                        PackageManager.instance.ShowPopPackage((int)PACKAGEID.ID_25);
 
                     }
                 }
@@ -502,9 +502,9 @@ public class Panel_TaskGame_Flower: MonoBehaviour {
 
         // The pause lasts as long as the particle effect, as measured by
         // ToolFunc.ParticleSystemLength.
-        float f = ToolFunc.ParticleSystemLength(ps_Right.transform);
+        float time = ToolFunc.ParticleSystemLength(ps_Right.transform);
 
-        StartCoroutine(ChangeTimePause(f));
+        StartCoroutine(ChangeTimePause(time));
     }
 
     private void ShowWrongFX() {
@@ -519,8 +519,8 @@ public class Panel_TaskGame_Flower: MonoBehaviour {
 
         smallDuiHuaControl.ShowWrong();
 
-        float f = ToolFunc.ParticleSystemLength(ps_Wrong.transform);
-        StartCoroutine(ChangeTimePause(f));
+        float time = ToolFunc.ParticleSystemLength(ps_Wrong.transform);
+        StartCoroutine(ChangeTimePause(time));
     }
 
     IEnumerator ChangeTimePause(float time) {
@@ -593,13 +593,13 @@ public class Panel_TaskGame_Flower: MonoBehaviour {
             Score = 10;
             text_Score.text = Score + "/10";
             slider_Score.value = 1f;
-            gameState = Panel_TaskGame_Flower.GAME_ST_Win;
+            gameState = GAME_ST_Win;
             StartCoroutine(ShowWin());
 
         } else {
 
             Time.timeScale = 0;
-            PackageManager.instance.ShowPopPackage(24);
+            PackageManager.instance.ShowPopPackage((int)PACKAGEID.ID_25);
 
         }
 

@@ -115,18 +115,18 @@ public class Panel_TaskGame_Reading : MonoBehaviour
 	{
 		switch (gameState)
 		{
-		case 0:
+		case GAME_ST_READY_GO:
 			timeSpend -= Time.deltaTime;
 			button_Finish.gameObject.SetActive(false);
 			if (!(timeSpend <= 0f))
 			{
 				break;
 			}
-			gameState = 1;
+			gameState = GAME_ST_PLAY;
 			anim_ready.gameObject.SetActive(false);
-			timeSpend = 40f;
+			timeSpend = TIME_ALL;
 			break;
-		case 1:
+		case GAME_ST_PLAY:
 		{
 			if (!isShowFinishPackage)
 			{
@@ -134,7 +134,7 @@ public class Panel_TaskGame_Reading : MonoBehaviour
 				if (PlayerManager.Instance.playerData.finish_Package == 0)
 				{
 					Time.timeScale = 0f;
-					PackageManager.instance.ShowPopPackage(24);
+					PackageManager.instance.ShowPopPackage((int)PACKAGEID.ID_25);
 				}
 			}
 			button_Finish.gameObject.SetActive(true);
@@ -146,13 +146,13 @@ public class Panel_TaskGame_Reading : MonoBehaviour
 			timeSpend -= Time.deltaTime;
 			if (timeSpend <= 0f)
 			{
-				gameState = 3;
+				gameState = GAME_ST_Lose;
 				text_Time.text = "时间到";
 				slider_time.value = 0f;
 				break;
 			}
 			text_Time.text = (int)timeSpend + "秒";
-			slider_time.value = timeSpend / 40f;
+			slider_time.value = timeSpend / TIME_ALL;
 			if (timeSpend <= 10f)
 			{
 				FX_TimeOut.SetActive(true);
@@ -163,12 +163,12 @@ public class Panel_TaskGame_Reading : MonoBehaviour
 		}
 		// Unlike the other game, state 2 does not move to 4, so these calls repeat every frame
 		// after a win. ShowWin is started from InitTaskNewRound and FinishOnClick instead.
-		case 2:
+		case GAME_ST_Win:
 			FX_TimeOut.SetActive(false);
 			Fill.GetComponent<Animator>().enabled = false;
 			smallDuiHuaControl.HideTimeLess();
 			break;
-		case 3:
+		case GAME_ST_Lose:
 			FX_TimeOut.SetActive(false);
 			Fill.GetComponent<Animator>().enabled = false;
 			smallDuiHuaControl.HideTimeLess();
@@ -183,14 +183,14 @@ public class Panel_TaskGame_Reading : MonoBehaviour
 		isShowFinishPackage = false;
 		isTimePause = true;
 		RemoveAllChild();
-		gameState = -1;
+		gameState = GAME_ST_Guide;
 		RewardCoin = 0;
 		RewardShuxing = 0;
 		task.gameObject.SetActive(false);
 		Score = 0;
 		text_Score.text = Score + "/10";
 		slider_time.value = 1f;
-		text_Time.text = 40 + "秒";
+		text_Time.text = TIME_ALL + "秒";
 		slider_Score.value = 0f;
 		Fill.GetComponent<Animator>().enabled = false;
 		Fill.GetComponent<Image>().color = new Color(1f, 1f, 1f, 1f);
@@ -211,9 +211,9 @@ public class Panel_TaskGame_Reading : MonoBehaviour
 	public void ClickGuide()
 	{
 		guide.SetActive(false);
-		timeSpend = 4f;
-		gameState = 0;
-		ReadingItem[] cri = InitCleanRoomItemData();
+		timeSpend = TIME_READY;
+		gameState = GAME_ST_READY_GO;
+		ReadingItem[] cri = InitReadingItemData();
 		InitTask(cri, targetType);
 		anim_ready.transform.gameObject.SetActive(true);
 		anim_ready.Rebind();
@@ -242,9 +242,9 @@ public class Panel_TaskGame_Reading : MonoBehaviour
 		SoundManager.instance.PlayNewAUD(1);
 		if (CommnSdk.syncPlayerInfo)
 		{
-			PlayerManager instance = PlayerManager.Instance;
-			instance.netCallback = OnTouchGameComplete;
-			Messager.Instance.SyncPlayerInfo(SyncPlayerCmd.taskcleanroom, taskInfo.id + "|0", instance.updatePlayerInfo);
+			PlayerManager playerManager = PlayerManager.Instance;
+			playerManager.netCallback = OnTouchGameComplete;
+			Messager.Instance.SyncPlayerInfo(SyncPlayerCmd.taskcleanroom, taskInfo.id + "|0", playerManager.updatePlayerInfo);
 		}
 		else
 		{
@@ -261,9 +261,9 @@ public class Panel_TaskGame_Reading : MonoBehaviour
 		SoundManager.instance.PlayNewAUD(1);
 		if (CommnSdk.syncPlayerInfo)
 		{
-			PlayerManager instance = PlayerManager.Instance;
-			instance.netCallback = OnTouchGameCompleteNo;
-			Messager.Instance.SyncPlayerInfo(SyncPlayerCmd.taskcleanroom, taskInfo.id + "|-1", instance.updatePlayerInfo);
+			PlayerManager playerManager = PlayerManager.Instance;
+			playerManager.netCallback = OnTouchGameCompleteNo;
+			Messager.Instance.SyncPlayerInfo(SyncPlayerCmd.taskcleanroom, taskInfo.id + "|-1", playerManager.updatePlayerInfo);
 		}
 		else
 		{
@@ -303,8 +303,8 @@ public class Panel_TaskGame_Reading : MonoBehaviour
 	{
 		if (header.code == 0)
 		{
-			ChangePlayerInfoResp changePlayerInfoResp = JsonParser.ToObject<ChangePlayerInfoResp>(s);
-			if (changePlayerInfoResp.data == 0)
+			ChangePlayerInfoResp resp = JsonParser.ToObject<ChangePlayerInfoResp>(s);
+			if (resp.data == 0)
 			{
 				DateTimeUtils.instance.initDefaultDateTime(header.time);
 				OnClose();
@@ -326,7 +326,7 @@ public class Panel_TaskGame_Reading : MonoBehaviour
 	public void OnClose()
 	{
 		AdsManager.instance.showInsertAds_TaskResult();
-		base.gameObject.SetActive(false);
+		gameObject.SetActive(false);
 		Main.instance.obj_topBar.Move_Out();
 	}
 
@@ -338,7 +338,7 @@ public class Panel_TaskGame_Reading : MonoBehaviour
 		ItemParent.position = ItemParentEnd.position;
 		for (int i = 0; i < cri.Length; i++)
 		{
-			GameObject go = UnityEngine.Object.Instantiate(Prefab_CleanRoomItem);
+			GameObject go = Instantiate(Prefab_CleanRoomItem);
 			go.GetComponent<Prefab_ReadingItem>().Init(cri[i]);
 			// Position needs at least cri.Length slots (16); fewer gives an index error.
 			go.transform.parent = Position[i];
@@ -355,31 +355,31 @@ public class Panel_TaskGame_Reading : MonoBehaviour
 
 	private void RemoveAllChild()
 	{
-		// Clears exactly 16 slots, matching showImageNum and the array size in RandomCountList.
-		for (int i = 0; i < 16; i++)
+		// Clears all showImageNum slots, the board size RandomCountList deals.
+		for (int i = 0; i < showImageNum; i++)
 		{
 			ToolFunc.RemoveAllChild(Position[i]);
 		}
 	}
 
-	private ReadingItem[] InitCleanRoomItemData()
+	private ReadingItem[] InitReadingItemData()
 	{
 		// Range with int bounds excludes the maximum, so the target kind is 0, 1 or 2.
 		targetType = UnityEngine.Random.Range(0, 3);
 		Debug.Log("===targetType:" + targetType);
-		int[] array = RandomCountList(targetType);
-		List<ReadingItem> list = new List<ReadingItem>();
-		for (int i = 0; i < array.Length; i++)
+		int[] types = RandomCountList(targetType);
+		List<ReadingItem> items = new List<ReadingItem>();
+		for (int i = 0; i < types.Length; i++)
 		{
 			ReadingItem item = new ReadingItem
 			{
 				Index = i,
-				Type = array[i],
-				RightClick = ((targetType == array[i]) ? true : false)
+				Type = types[i],
+				RightClick = targetType == types[i]
 			};
-			list.Add(item);
+			items.Add(item);
 		}
-		return list.ToArray();
+		return items.ToArray();
 	}
 
 	private int[] RandomCountList(int TargteType)
@@ -387,40 +387,40 @@ public class Panel_TaskGame_Reading : MonoBehaviour
 		targetCount = 0;
 		anotherACount = 0;
 		anotherBCount = 0;
-		int num = 0;
-		int num2 = 0;
-		// num and num2 are the two kinds that are not the target.
+		int anotherA = 0;
+		int anotherB = 0;
+		// anotherA and anotherB are the two kinds that are not the target.
 		if (TargteType == 0)
 		{
-			num = 1;
-			num2 = 2;
+			anotherA = 1;
+			anotherB = 2;
 		}
 		if (TargteType == 1)
 		{
-			num = 0;
-			num2 = 2;
+			anotherA = 0;
+			anotherB = 2;
 		}
 		if (TargteType == 2)
 		{
-			num = 0;
-			num2 = 1;
+			anotherA = 0;
+			anotherB = 1;
 		}
-		int[] array = new int[16];
-		for (int i = 0; i < array.Length; i++)
+		int[] types = new int[showImageNum];
+		for (int i = 0; i < types.Length; i++)
 		{
-			array[i] = UnityEngine.Random.Range(0, 3);
+			types[i] = UnityEngine.Random.Range(0, 3);
 		}
-		for (int j = 0; j < array.Length; j++)
+		for (int i = 0; i < types.Length; i++)
 		{
-			if (array[j] == TargteType)
+			if (types[i] == TargteType)
 			{
 				targetCount++;
 			}
-			if (array[j] == num)
+			if (types[i] == anotherA)
 			{
 				anotherACount++;
 			}
-			if (array[j] == num2)
+			if (types[i] == anotherB)
 			{
 				anotherBCount++;
 			}
@@ -430,7 +430,7 @@ public class Panel_TaskGame_Reading : MonoBehaviour
 		if (targetCount >= 7 && anotherACount > 1 && anotherBCount > 1)
 		{
 			Debug.Log("TargteType:" + TargteType + "targetCount:" + targetCount + "anotherACount:" + anotherACount + "anotherBCount:" + anotherBCount);
-			return array;
+			return types;
 		}
 		Debug.Log("TargteType:" + TargteType + "targetCount:" + targetCount + "anotherACount:" + anotherACount + "anotherBCount:" + anotherBCount);
 		return RandomCountList(TargteType);
@@ -447,14 +447,14 @@ public class Panel_TaskGame_Reading : MonoBehaviour
 			// win.
 			if (Score != 10)
 			{
-				slider_Score.value = (float)Score * 1f / 10f;
-				ReadingItem[] cri = InitCleanRoomItemData();
+				slider_Score.value = Score * 1f / 10f;
+				ReadingItem[] cri = InitReadingItemData();
 				InitTask(cri, targetType);
 			}
 			else
 			{
 				slider_Score.value = 1f;
-				gameState = 2;
+				gameState = GAME_ST_Win;
 				StartCoroutine(ShowWin());
 			}
 		}
@@ -465,8 +465,8 @@ public class Panel_TaskGame_Reading : MonoBehaviour
 			ToolFunc.FlyTo(text_fly);
 			// A wrong tap costs 2 seconds and deals a new board without scoring.
 			timeSpend -= 2f;
-			ReadingItem[] cri2 = InitCleanRoomItemData();
-			InitTask(cri2, targetType);
+			ReadingItem[] cri = InitReadingItemData();
+			InitTask(cri, targetType);
 		}
 	}
 
@@ -506,20 +506,20 @@ public class Panel_TaskGame_Reading : MonoBehaviour
 	{
 		if (PlayerManager.Instance.playerData.finish_Package == 1)
 		{
-			if (gameState != 1)
+			if (gameState != GAME_ST_PLAY)
 			{
 				return;
 			}
 			Score = 10;
 			text_Score.text = Score + "/10";
 			slider_Score.value = 1f;
-			gameState = 2;
+			gameState = GAME_ST_Win;
 			StartCoroutine(ShowWin());
 		}
 		else
 		{
 			Time.timeScale = 0f;
-			PackageManager.instance.ShowPopPackage(24);
+			PackageManager.instance.ShowPopPackage((int)PACKAGEID.ID_25);
 		}
 	}
 }
