@@ -54,7 +54,7 @@ public class NewTaskItem : MonoBehaviour {
 
         Main.instance.obj_topBar.showTaskTips(false);
 
-        SoundManager.instance.PlayNewAUD(8, false);
+        SoundManager.instance.PlayNewAUD(SoundManager.AUD_TASK_CLICK, false);
         if (PlayerManager.Instance.playerData.tili >= curNTI.NeedTiLi) {    //体力足够可以做任务
             if (CommnSdk.syncPlayerInfo) {
                 PlayerManager.Instance.netCallback = OnCompleteChangeInfo;

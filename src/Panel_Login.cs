@@ -115,7 +115,7 @@ public class Panel_Login : MonoBehaviour
 
     public void OnClick_QuickLogin()
     {
-        SoundManager.instance.PlayNewAUD(1, false);
+        SoundManager.instance.PlayNewAUD(SoundManager.AUD_CLOSE, false);
         //	第三方示例sdk的登陆相关。第三方请按同样逻辑处理。
         if (userId == null)
         {
@@ -263,7 +263,7 @@ public class Panel_Login : MonoBehaviour
 
     public void OnClick_CreatePlayer()
     {
-        SoundManager.instance.PlayNewAUD(1, false);
+        SoundManager.instance.PlayNewAUD(SoundManager.AUD_CLOSE, false);
         // An empty name is refused before the character check runs.
         if (input_name.text != null && input_name.text.Length > 0)
         {

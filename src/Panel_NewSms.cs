@@ -209,7 +209,7 @@ public class Panel_NewSms : MonoBehaviour
     }
     public void buySiglePackage()
     {
-        SoundManager.instance.PlayNewAUD(1);
+        SoundManager.instance.PlayNewAUD(SoundManager.AUD_CLOSE);
         // buyPackageData is never assigned in this class, so it must be set before this call.
         CommnSdk.instance.StartPay(string.Empty, "buyPackageSuccess",
         buyPackageData.id + string.Empty, buyPackageData.name, buyPackageData.newPrice, buyPackageSuccess);
@@ -786,7 +786,7 @@ public class Panel_NewSms : MonoBehaviour
     {
         if (canSend)
         {
-            SoundManager.instance.PlayNewAUD(4);
+            SoundManager.instance.PlayNewAUD(SoundManager.AUD_SEND);
             if (curGirlId == 0)
             {
                 // The choice is written to the record at playerSmsIndex before the save. The
@@ -996,7 +996,7 @@ public class Panel_NewSms : MonoBehaviour
 
     void OnSaveGirlSms()
     {
-        SoundManager.instance.PlayNewAUD(7);
+        SoundManager.instance.PlayNewAUD(SoundManager.AUD_WECHAT);
         // This only advances when a child exists. A leaf means the stage is over and is reported
         // with endSms as "girlId|playerSmsIndex", for example "1|2".
         if (nowData.Nodes.Count != 0)
@@ -1033,7 +1033,7 @@ public class Panel_NewSms : MonoBehaviour
             ChangePlayerInfoResp resp = JsonParser.ToObject<ChangePlayerInfoResp>(s);
             if (resp.data == 0)
             {
-                SoundManager.instance.PlayNewAUD(7);
+                SoundManager.instance.PlayNewAUD(SoundManager.AUD_WECHAT);
                 if (nowData.Nodes.Count != 0)
                 {
                     AddSms(nowData.Nodes[0], curGirlId);

@@ -160,7 +160,7 @@ public class Panel_NewTask : MonoBehaviour {
   /// callback.
   /// </summary>
   public void HideAndClose() {
-    SoundManager.instance.PlayNewAUD(1, false);
+    SoundManager.instance.PlayNewAUD(SoundManager.AUD_CLOSE, false);
     Main.instance.obj_topBar.showTaskTips(false);
     Debug.Log("隐藏游戏界面");
 

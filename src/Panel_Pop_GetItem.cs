@@ -48,7 +48,7 @@ public class Panel_Pop_GetItem : MonoBehaviour {
       UpDateGetItemData(_data);
 
     }
-    SoundManager.instance.PlayNewAUD(11, false);
+    SoundManager.instance.PlayNewAUD(SoundManager.AUD_TASK_WIN, false);
   }
 
   public void ClearGetItem() {

@@ -213,7 +213,7 @@ public class Panel_Pop_Package : MonoBehaviour
 
     public void OnClick_Buy()
     {
-        SoundManager.instance.PlayNewAUD(1, false);
+        SoundManager.instance.PlayNewAUD(SoundManager.AUD_CLOSE, false);
         Debug.Log("OnClick_Buy " + giftData.type);
         string className = string.Empty;
         switch (giftData.type)

@@ -233,7 +233,7 @@ public class Panel_Shop : MonoBehaviour
     /// <param name="_index"></param>
     public void PopShopLableButtonClick(int _index)
     {
-        SoundManager.instance.PlayNewAUD(1, false);
+        SoundManager.instance.PlayNewAUD(SoundManager.AUD_CLOSE, false);
         Init(_index);
         ShowButtonBg(_index);
     }

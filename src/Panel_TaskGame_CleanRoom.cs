@@ -194,14 +194,14 @@ public class Panel_TaskGame_CleanRoom : MonoBehaviour {
 	}
 
 	private IEnumerator ShowWin(){
-		SoundManager.instance.PlayNewAUD(11,false);
+		SoundManager.instance.PlayNewAUD(SoundManager.AUD_TASK_WIN,false);
 		yield return new WaitForSeconds(0.5F);
 		task.gameObject.SetActive(true);
 		task.Init(1,taskInfo,"任务完成",1,taskInfo.charm,taskInfo.addgold,true,OnYes,OnClose);
 	}
 
 	private IEnumerator ShowLose(){
-		SoundManager.instance.PlayNewAUD(11,false);
+		SoundManager.instance.PlayNewAUD(SoundManager.AUD_TASK_WIN,false);
 		yield return new WaitForSeconds(0.5F);
 		task.gameObject.SetActive(true);
 		// Integer division halves the reward and rounds down, so charm 5 gives 2.
@@ -209,7 +209,7 @@ public class Panel_TaskGame_CleanRoom : MonoBehaviour {
 	}
 
 	public void OnYes(){
-		SoundManager.instance.PlayNewAUD(1,false);
+		SoundManager.instance.PlayNewAUD(SoundManager.AUD_CLOSE,false);
 		if(CommnSdk.syncPlayerInfo){
 			PlayerManager thisPlayerManager = PlayerManager.Instance;
 			thisPlayerManager.netCallback = OnTouchGameComplete;
@@ -225,7 +225,7 @@ public class Panel_TaskGame_CleanRoom : MonoBehaviour {
 	}
 	
 	public void OnNo(){
-		SoundManager.instance.PlayNewAUD(1,false);
+		SoundManager.instance.PlayNewAUD(SoundManager.AUD_CLOSE,false);
 		if(CommnSdk.syncPlayerInfo){
 			PlayerManager thisPlayerManager = PlayerManager.Instance;
 			thisPlayerManager.netCallback = OnTouchGameCompleteNo;
@@ -428,7 +428,7 @@ public class Panel_TaskGame_CleanRoom : MonoBehaviour {
 	}
 
 	void ShowRightFX(){
-		SoundManager.instance.PlayNewAUD(9,false);
+		SoundManager.instance.PlayNewAUD(SoundManager.AUD_TASK_RIGHT,false);
 		isTimePause = false;
 		// Turning the object off and back on restarts the particle effect from the beginning.
 		ps_Right.gameObject.SetActive(false);
@@ -440,7 +440,7 @@ public class Panel_TaskGame_CleanRoom : MonoBehaviour {
 	}
 
 	void ShowWrongFX(){
-		SoundManager.instance.PlayNewAUD(10,false);
+		SoundManager.instance.PlayNewAUD(SoundManager.AUD_TASK_WRONG,false);
 		isTimePause = false;
 		ps_Wrong.gameObject.SetActive(false);
 		ps_Wrong.gameObject.SetActive(true);

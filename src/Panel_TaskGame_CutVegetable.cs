@@ -206,7 +206,7 @@ public class Panel_TaskGame_CutVegetable : MonoBehaviour
 
     IEnumerator ShowWin()
     {
-        SoundManager.instance.PlayNewAUD(11, false);
+        SoundManager.instance.PlayNewAUD(SoundManager.AUD_TASK_WIN, false);
         yield return new WaitForSeconds(0.5f);
         task.gameObject.SetActive(true);
         task.Init(4, taskInfo,
@@ -219,7 +219,7 @@ public class Panel_TaskGame_CutVegetable : MonoBehaviour
 
     IEnumerator ShowLose()
     {
-        SoundManager.instance.PlayNewAUD(11, false);
+        SoundManager.instance.PlayNewAUD(SoundManager.AUD_TASK_WIN, false);
         yield return new WaitForSeconds(0.5f);
         task.gameObject.SetActive(true);
         // Losing shows half of each reward, rounded down, matching what OnNo pays.
@@ -233,7 +233,7 @@ public class Panel_TaskGame_CutVegetable : MonoBehaviour
 
     public void OnYes()
     {
-        SoundManager.instance.PlayNewAUD(1, false);
+        SoundManager.instance.PlayNewAUD(SoundManager.AUD_CLOSE, false);
         if (CommnSdk.syncPlayerInfo)
         {
             PlayerManager pm = PlayerManager.Instance;
@@ -255,7 +255,7 @@ public class Panel_TaskGame_CutVegetable : MonoBehaviour
 
     public void OnNo()
     {
-        SoundManager.instance.PlayNewAUD(1, false);
+        SoundManager.instance.PlayNewAUD(SoundManager.AUD_CLOSE, false);
         if (CommnSdk.syncPlayerInfo)
         {
             PlayerManager pm = PlayerManager.Instance;
@@ -432,7 +432,7 @@ public class Panel_TaskGame_CutVegetable : MonoBehaviour
     /// </summary>
     public void ShowRightFX()
     {
-        SoundManager.instance.PlayNewAUD(9, false);
+        SoundManager.instance.PlayNewAUD(SoundManager.AUD_TASK_RIGHT, false);
         isTimePause = false;
         // Turning it off and on again restarts an effect that may still be playing.
         ps_Right.gameObject.SetActive(false);
@@ -454,7 +454,7 @@ public class Panel_TaskGame_CutVegetable : MonoBehaviour
 
     public void ShowWrongFX()
     {
-        SoundManager.instance.PlayNewAUD(10, false);
+        SoundManager.instance.PlayNewAUD(SoundManager.AUD_TASK_WRONG, false);
         isTimePause = false;
         ps_Wrong.gameObject.SetActive(false);
         ps_Wrong.gameObject.SetActive(true);

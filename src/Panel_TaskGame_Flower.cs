@@ -214,7 +214,7 @@ public class Panel_TaskGame_Flower: MonoBehaviour {
         // popup.
         isWin = true;
 
-        SoundManager.instance.PlayNewAUD(11, false);
+        SoundManager.instance.PlayNewAUD(SoundManager.AUD_TASK_WIN, false);
 
         yield return new WaitForSeconds(0.5f);
 
@@ -226,7 +226,7 @@ public class Panel_TaskGame_Flower: MonoBehaviour {
 
         isWin = false;
 
-        SoundManager.instance.PlayNewAUD(11, false);
+        SoundManager.instance.PlayNewAUD(SoundManager.AUD_TASK_WIN, false);
 
         yield return new WaitForSeconds(0.5f);
 
@@ -238,7 +238,7 @@ public class Panel_TaskGame_Flower: MonoBehaviour {
     }
 
     public void OnYes() {
-        SoundManager.instance.PlayNewAUD(1, false);
+        SoundManager.instance.PlayNewAUD(SoundManager.AUD_CLOSE, false);
         if (CommnSdk.syncPlayerInfo) {
             PlayerManager.Instance.netCallback = OnTouchGameComplete;
             // In sync mode the server applies the reward. The suffix "|0" marks a full reward and
@@ -257,7 +257,7 @@ public class Panel_TaskGame_Flower: MonoBehaviour {
         }
     }
     public void OnNo() {
-        SoundManager.instance.PlayNewAUD(1, false);
+        SoundManager.instance.PlayNewAUD(SoundManager.AUD_CLOSE, false);
         if (CommnSdk.syncPlayerInfo) {
             PlayerManager.Instance.netCallback = OnTouchGameCompleteNo;
             Messager.Instance.SyncPlayerInfo(SyncPlayerCmd.taskcleanroom, taskInfo.id + "|-1", PlayerManager.Instance.updatePlayerInfo);
@@ -489,7 +489,7 @@ public class Panel_TaskGame_Flower: MonoBehaviour {
 
     private void ShowRightFX() {
 
-        SoundManager.instance.PlayNewAUD(9, false);
+        SoundManager.instance.PlayNewAUD(SoundManager.AUD_TASK_RIGHT, false);
 
         isTimePause = false;
         // Deactivating and reactivating the effect object restarts the particles even if the
@@ -509,7 +509,7 @@ public class Panel_TaskGame_Flower: MonoBehaviour {
 
     private void ShowWrongFX() {
 
-        SoundManager.instance.PlayNewAUD(10, false);
+        SoundManager.instance.PlayNewAUD(SoundManager.AUD_TASK_WRONG, false);
 
         isTimePause = false;
         ps_Wrong.gameObject.SetActive(false);

@@ -212,7 +212,7 @@ public class Panel_TaskGame_LearnPerformance : MonoBehaviour
 	/// </summary>
 	private IEnumerator ShowWin()
 	{
-		SoundManager.instance.PlayNewAUD(11);
+		SoundManager.instance.PlayNewAUD(SoundManager.AUD_TASK_WIN);
 		yield return new WaitForSeconds(0.5f);
 		task.gameObject.SetActive(true);
 		task.Init((int)PanelYname.New_Learn_Performance, taskInfo, "任务完成", 0,taskInfo.commerce,taskInfo.addgold, true, OnYes, OnClose);
@@ -222,7 +222,7 @@ public class Panel_TaskGame_LearnPerformance : MonoBehaviour
 	/// </summary>
 	private IEnumerator ShowLose()
 	{
-		SoundManager.instance.PlayNewAUD(11);
+		SoundManager.instance.PlayNewAUD(SoundManager.AUD_TASK_WIN);
 		yield return new WaitForSeconds(0.5f);
 		task.gameObject.SetActive(true);
 		// A loss still pays half of commerce and gold. Integer division rounds down, e.g. addgold
@@ -232,7 +232,7 @@ public class Panel_TaskGame_LearnPerformance : MonoBehaviour
 	
 	public void OnYes()
 	{
-		SoundManager.instance.PlayNewAUD(1);
+		SoundManager.instance.PlayNewAUD(SoundManager.AUD_CLOSE);
 		// Local values are changed before the server call. Rewards are kept in fields so the top
 		// bar can show them after success, or they are taken back after a failure.
 		PlayerManager.Instance.SelfInfo.money += taskInfo.addgold;
@@ -244,7 +244,7 @@ public class Panel_TaskGame_LearnPerformance : MonoBehaviour
 	
 	public void OnNo()
 	{
-		SoundManager.instance.PlayNewAUD(1);
+		SoundManager.instance.PlayNewAUD(SoundManager.AUD_CLOSE);
 		// These halves match the amounts shown by ShowLose.
 		PlayerManager.Instance.SelfInfo.money += taskInfo.addgold / 2;
 		PlayerManager.Instance.playerData.commerce += taskInfo.commerce / 2;
@@ -481,7 +481,7 @@ public class Panel_TaskGame_LearnPerformance : MonoBehaviour
 	/// </summary>
 	private void ShowRightFX()
 	{
-		SoundManager.instance.PlayNewAUD(9);
+		SoundManager.instance.PlayNewAUD(SoundManager.AUD_TASK_RIGHT);
 		isTimePause=false;
 		// Deactivating and then reactivating restarts the effect even if the previous one is still
 		// playing.
@@ -500,7 +500,7 @@ public class Panel_TaskGame_LearnPerformance : MonoBehaviour
 	/// </summary>
 	private void ShowWrongFX()
 	{
-		SoundManager.instance.PlayNewAUD(10);
+		SoundManager.instance.PlayNewAUD(SoundManager.AUD_TASK_WRONG);
 		isTimePause=false;
 		ps_Wrong.gameObject.SetActive (false);
 		ps_Wrong.gameObject.SetActive (true);

@@ -255,7 +255,7 @@ public class Panel_TaskGame_PackClothes : MonoBehaviour
 
 	private IEnumerator ShowWin()
 	{
-		SoundManager.instance.PlayNewAUD(11);
+		SoundManager.instance.PlayNewAUD(SoundManager.AUD_TASK_WIN);
 		yield return new WaitForSeconds(0.5f);
 		task.gameObject.SetActive(true);
 		gameState = GAME_ST_FINISH;
@@ -265,7 +265,7 @@ public class Panel_TaskGame_PackClothes : MonoBehaviour
 
 	private IEnumerator ShowLose()
 	{
-		SoundManager.instance.PlayNewAUD(11);
+		SoundManager.instance.PlayNewAUD(SoundManager.AUD_TASK_WIN);
 		yield return new WaitForSeconds(0.5f);
 		task.gameObject.SetActive(true);
 		gameState = GAME_ST_FINISH;
@@ -275,7 +275,7 @@ public class Panel_TaskGame_PackClothes : MonoBehaviour
 
 	public void OnYes()
 	{
-		SoundManager.instance.PlayNewAUD(1);
+		SoundManager.instance.PlayNewAUD(SoundManager.AUD_CLOSE);
 		// With syncPlayerInfo the reward is applied by the server call and netCallback shows the
 		// effects. Otherwise the profile is changed locally first and then saved.
 		if (CommnSdk.syncPlayerInfo)
@@ -296,7 +296,7 @@ public class Panel_TaskGame_PackClothes : MonoBehaviour
 
 	public void OnNo()
 	{
-		SoundManager.instance.PlayNewAUD(1);
+		SoundManager.instance.PlayNewAUD(SoundManager.AUD_CLOSE);
 		if (CommnSdk.syncPlayerInfo)
 		{
 			PlayerManager playerManager = PlayerManager.Instance;
@@ -454,7 +454,7 @@ public class Panel_TaskGame_PackClothes : MonoBehaviour
 
 	public void ShowRightFX()
 	{
-		SoundManager.instance.PlayNewAUD(9);
+		SoundManager.instance.PlayNewAUD(SoundManager.AUD_TASK_RIGHT);
 		isTimePause = false;
 		ps_Right.gameObject.SetActive(false);
 		ps_Right.gameObject.SetActive(true);
@@ -466,7 +466,7 @@ public class Panel_TaskGame_PackClothes : MonoBehaviour
 
 	public void ShowWrongFX()
 	{
-		SoundManager.instance.PlayNewAUD(10);
+		SoundManager.instance.PlayNewAUD(SoundManager.AUD_TASK_WRONG);
 		isTimePause = false;
 		ps_Wrong.gameObject.SetActive(false);
 		ps_Wrong.gameObject.SetActive(true);

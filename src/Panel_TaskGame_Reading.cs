@@ -221,7 +221,7 @@ public class Panel_TaskGame_Reading : MonoBehaviour
 
 	private IEnumerator ShowWin()
 	{
-		SoundManager.instance.PlayNewAUD(11);
+		SoundManager.instance.PlayNewAUD(SoundManager.AUD_TASK_WIN);
 		yield return new WaitForSeconds(0.5f);
 		task.gameObject.SetActive(true);
 		// Knowledge is the stat reward here; a loss pays half of it and half of the coin, rounded
@@ -231,7 +231,7 @@ public class Panel_TaskGame_Reading : MonoBehaviour
 
 	private IEnumerator ShowLose()
 	{
-		SoundManager.instance.PlayNewAUD(11);
+		SoundManager.instance.PlayNewAUD(SoundManager.AUD_TASK_WIN);
 		yield return new WaitForSeconds(0.5f);
 		task.gameObject.SetActive(true);
 		task.Init(2, taskInfo, "任务失败", 2, taskInfo.knowledge / 2, taskInfo.addgold / 2, false, OnNo, OnClose);
@@ -239,7 +239,7 @@ public class Panel_TaskGame_Reading : MonoBehaviour
 
 	public void OnYes()
 	{
-		SoundManager.instance.PlayNewAUD(1);
+		SoundManager.instance.PlayNewAUD(SoundManager.AUD_CLOSE);
 		if (CommnSdk.syncPlayerInfo)
 		{
 			PlayerManager playerManager = PlayerManager.Instance;
@@ -258,7 +258,7 @@ public class Panel_TaskGame_Reading : MonoBehaviour
 
 	public void OnNo()
 	{
-		SoundManager.instance.PlayNewAUD(1);
+		SoundManager.instance.PlayNewAUD(SoundManager.AUD_CLOSE);
 		if (CommnSdk.syncPlayerInfo)
 		{
 			PlayerManager playerManager = PlayerManager.Instance;
@@ -472,7 +472,7 @@ public class Panel_TaskGame_Reading : MonoBehaviour
 
 	private void ShowRightFX()
 	{
-		SoundManager.instance.PlayNewAUD(9);
+		SoundManager.instance.PlayNewAUD(SoundManager.AUD_TASK_RIGHT);
 		isTimePause = false;
 		ps_Right.gameObject.SetActive(false);
 		ps_Right.gameObject.SetActive(true);
@@ -484,7 +484,7 @@ public class Panel_TaskGame_Reading : MonoBehaviour
 
 	private void ShowWrongFX()
 	{
-		SoundManager.instance.PlayNewAUD(10);
+		SoundManager.instance.PlayNewAUD(SoundManager.AUD_TASK_WRONG);
 		isTimePause = false;
 		ps_Wrong.gameObject.SetActive(false);
 		ps_Wrong.gameObject.SetActive(true);

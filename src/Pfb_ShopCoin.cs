@@ -73,7 +73,7 @@ public class Pfb_ShopCoin : MonoBehaviour
     
     public void OnClick_Buy()
     {
-        SoundManager.instance.PlayNewAUD(1, false);
+        SoundManager.instance.PlayNewAUD(SoundManager.AUD_CLOSE, false);
         if (buyCoinData.priceType==0)
         {
             Debug.Log("回掉");

@@ -186,7 +186,7 @@ public class Pfb_ShopPackage : MonoBehaviour {
 	public void OnClick_Buy()
 	{
         Debug.Log("ShopPackager OnClick_Buy!!!");
-		SoundManager.instance.PlayNewAUD(1);
+		SoundManager.instance.PlayNewAUD(SoundManager.AUD_CLOSE);
 		CommnSdk.instance.StartPay(gameObject.name, "buyPackageSuccess", buyPackageData.id+string.Empty, buyPackageData.name, buyPackageData.newPrice, buyPackageSuccess);
 	}
 

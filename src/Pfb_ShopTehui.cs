@@ -69,7 +69,7 @@ public class Pfb_ShopTehui : MonoBehaviour {
 	
 	public void OnClick_Buy()
 	{
-		SoundManager.instance.PlayNewAUD(1);
+		SoundManager.instance.PlayNewAUD(SoundManager.AUD_CLOSE);
 		CommnSdk.instance.StartPay(gameObject.name, "buyTeHuiSuccess", buyGiftData.id+string.Empty, buyGiftData.name, buyGiftData.newPrice, buyTeHuiSuccess);
 	}
 

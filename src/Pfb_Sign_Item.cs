@@ -58,7 +58,7 @@ public class Pfb_Sign_Item : MonoBehaviour {
 	}
 	
 	public void OnClick_Get() {
-		SoundManager.instance.PlayNewAUD(1);
+		SoundManager.instance.PlayNewAUD(SoundManager.AUD_CLOSE);
 
 		if (Main.instance.panel_newMainMenu.isTutorial && Main.instance.gameMainProgress == 115) {
 			Main.instance.panel_introduce.Event_PointerClick();

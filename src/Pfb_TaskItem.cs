@@ -51,7 +51,7 @@ public class Pfb_TaskItem : MonoBehaviour {
     
     public void OnClick_Play() {
         Debug.Log("OnClick_Play ");
-        SoundManager.instance.PlayNewAUD(1, false);
+        SoundManager.instance.PlayNewAUD(SoundManager.AUD_CLOSE, false);
         if (PlayerManager.Instance.playerData.playerTask[itemIndex].taskNum>0) {
             //消耗
             int _costItemId = 0;
@@ -111,7 +111,7 @@ public class Pfb_TaskItem : MonoBehaviour {
     }
 
     public void OnClick_GotoShop() {
-        SoundManager.instance.PlayNewAUD(1, false);
+        SoundManager.instance.PlayNewAUD(SoundManager.AUD_CLOSE, false);
     }
 
     public void OnClick_BuyTime() {

@@ -55,7 +55,7 @@ public class Pop_ShopCoin : MonoBehaviour {
             Debug.Log("购买 " + shopGoodsInfo.item.itemid + " 成功!!!");
             PlayerManager.Instance.SelfInfo = response.data.role;
 
-            SoundManager.instance.PlayNewAUD(10, false);
+            SoundManager.instance.PlayNewAUD(SoundManager.AUD_TASK_WRONG, false);
             WarningManager.instance.ShowWarning(WarningManager.WARNING_TYPE_0, StaticText.TIPS_BUY_OK);
         }
         else {

@@ -65,7 +65,7 @@ public class Pop_ShopItem : MonoBehaviour {
     public void BuyButtonClick() {
         if (!isSpenTime) {
             isSpenTime = true;
-            SoundManager.instance.PlayNewAUD(1, false);
+            SoundManager.instance.PlayNewAUD(SoundManager.AUD_CLOSE, false);
             if (CommnSdk.syncPlayerInfo || shopGoodsInfo.id == -99)
             {
                 if (shopGoodsInfo.id == -99) {

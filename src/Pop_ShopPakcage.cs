@@ -70,7 +70,7 @@ public class Pop_ShopPakcage : MonoBehaviour
             PlayerManager.Instance.SelfInfo = resp.data.role;
 
             CommnSdk.instance.notifyBuySuccess();
-            SoundManager.instance.PlayNewAUD(10, false);
+            SoundManager.instance.PlayNewAUD(SoundManager.AUD_TASK_WRONG, false);
             WarningManager.instance.ShowWarning(WarningManager.WARNING_TYPE_0, StaticText.TIPS_BUY_OK);
         }
         else
